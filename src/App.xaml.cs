@@ -1,0 +1,13 @@
+using System.Windows;
+
+namespace DalbeVio
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+
+    }
+
+}

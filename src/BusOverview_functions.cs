@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics.Metrics;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace DalbeVio
+{
+    /// <summary>
+    /// Interaction logic for BusOverview.xaml
+    /// </summary>
+    /// 
+    public partial class BusOverview : Window
+    {
+        /// <summary>
+        /// Lets only top-row and numpad digit keys through; editing keys such as Backspace, Delete,
+        /// Tab and the arrows are blocked too.
+        /// </summary>
+        private void Control_level_setting_KeyDown(object sender, KeyEventArgs e)
+        {
+            // Only allow numerals
+            if ((e.Key < Key.D0) || (e.Key > Key.D9)) // if key is not a numeral
+            {
+                if ((e.Key < Key.NumPad0) || (e.Key > Key.NumPad9)) // if key is not a numpad numeral
+                {
+                    e.Handled = true;    // Disallow the input if not numeral
+                }
+            }
+        }
+
+        private void Burst_timebase_setting_GotFocus(object sender, RoutedEventArgs e)
+        {
+            byte DeviceNumber = 0;
+            TextBox TempTextBox = (TextBox)sender;          // type casting of the sender object
+            // The Tag holds the device number, counted from 1, so device 1 maps to index 0. A Tag
+            // of null gives 0, and 0 - 1 then indexes out of range.
+            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            myDevices_burst_timebase_textbox[DeviceNumber - 1].Clear();
+        }
+
+
+        private void Burst_timebase_setting_LostFocus(object sender, RoutedEventArgs e)
+        {
+            byte DeviceNumber = 0;
+            TextBox TempTextBox = (TextBox)sender;                                  // type casting of the sender object
+            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            // Always shows element 0 of the read timebase values, whichever device's box lost
+            // focus.
+            myDevices_burst_timebase_textbox[DeviceNumber - 1].Text = Convert.ToString(Timebase_setting_read[0]);
+        }
+
+        private void Control_level_setting_GotFocus(object sender, RoutedEventArgs e)
+        {
+            byte DeviceNumber = 0;
+            TextBox TempTextBox = (TextBox)sender;          // type casting of the sender object
+            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            myDevices_control_level_textbox[DeviceNumber - 1].Clear();
+        }
+
+
+        private void Control_level_setting_LostFocus(object sender, RoutedEventArgs e)
+        {
+            byte DeviceNumber;
+            TextBox TempTextBox = (TextBox)sender;                                      // type casting of the sender object
+            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            // Always restores element 0 of the read control levels, whatever the device number.
+            myDevices_control_level_textbox[DeviceNumber - 1].Text = Convert.ToString(Control_level_read[0]);
+        }
+    }    
+}
