@@ -4,6 +4,10 @@ namespace IpUserControls
 {
     public partial class IpUserControl : System.Windows.Controls.UserControl
     {
+        public IpUserControl()
+        {
+            InitializeComponent();
+        }
 
         /// <summary>
         /// Dotted IPv4 text built from and split across the four part text boxes; no range or digit
