@@ -17,23 +17,13 @@ namespace DalbeVio
     public partial class BusOverview : Window
     {
         private int Timer_flag = 0;
-        private int Device_connected_flag = 0;
-        private int lists_complete_flag = 0;
         private readonly List<string> myDevices_type = new();
         private readonly List<WrapPanel> myDevices_wrappanel = new();
         private readonly List<Image> myDevices_image = new();
         private readonly List<TextBox> myDevices_alarm_descriptions_textbox = new();
         private readonly List<WrapPanel> myDevices_alarms_wrappanel = new();
         private readonly List<TextBox> myDevices_type_textbox = new();
-        private readonly List<ComboBox> myDevices_switching_mode_combobox = new();
-        private readonly List<ComboBox> myDevices_load_config_combobox = new();
         private readonly List<WrapPanel> myDevices_load_config_wrappanel = new();
-        private readonly List<WrapPanel> myDevices_burst_timebase_wrappanel = new();
-        private readonly List<Slider> myDevices_burst_timebase_slider = new();
-        private readonly List<TextBox> myDevices_burst_timebase_textbox = new();
-        private readonly List<WrapPanel> myDevices_control_level_wrappanel = new();
-        private readonly List<Slider> myDevices_control_level_slider = new();
-        private readonly List<TextBox> myDevices_control_level_textbox = new();
         private readonly List<WrapPanel> myDevices_current_labels_wrappanel = new();
         private readonly List<TextBox> myDevices_current_L1_textbox = new();
         private readonly List<TextBox> myDevices_current_L2_textbox = new();
@@ -57,6 +47,41 @@ namespace DalbeVio
         public BusOverview(ushort[] Total_devices, ushort[] Device_types, string[] devices_type, List<int> device_order)
         {
             InitializeComponent();
+            // Same pattern for the load-type choices. Index positions follow LoadType_List's
+            // declared order.
+            Device_1_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_2_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_3_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_4_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_5_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_6_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_7_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_8_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_9_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_10_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_11_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_12_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_13_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_14_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_15_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_16_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_17_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_18_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_19_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_20_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_21_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_22_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_23_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_24_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_25_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_26_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_27_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_28_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_29_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_30_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_31_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_32_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+
             SetBUSWindowTimer();
             // The per-device control lists must be filled, with lists_complete_flag set to 1,
             // before any device is read. Otherwise the whole read block is skipped.

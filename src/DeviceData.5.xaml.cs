@@ -1,4 +1,4 @@
-using IPUserControls;
+using IpUserControls;
 using NModbus;
 using System;
 using System.Net.Sockets;

@@ -1,4 +1,4 @@
-using Isolated_configuration.IPUserControl;
+using IpUserControls;
 using NModbus;
 using System;
 using System.IO;
@@ -7,7 +7,7 @@ using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static Isolated_configuration.IPUserControl.IpBox;
+using static IpUserControls.IpUserControl;
 
 namespace DalbeVio
 {

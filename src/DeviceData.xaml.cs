@@ -32,6 +32,7 @@ namespace DalbeVio
             device_type = Device_Type;
             device_ID = Device_ID;
             InitializeComponent();
+            ConnectNamedControls();
 
             try
             {

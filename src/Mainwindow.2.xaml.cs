@@ -12,7 +12,6 @@ using Microsoft.Win32;
 using System.IO;
 
 using NModbus;
-using NModbus.Device;
 
 // Diagnostics:
 using System.Diagnostics;

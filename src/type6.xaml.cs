@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using NModbus;
-using NModbus.Utility;
-using NModbus.Device;
 
 
 namespace DalbeVio
