@@ -334,7 +334,7 @@ namespace DalbeVio
                 if (Frequency_limit_under.Text.Length == 0 || double.Parse(Frequency_limit_under.Text) > 66 || double.Parse(Frequency_limit_under.Text) >= Frequency_alarm_over_read[0] / 100.0 || double.Parse(Frequency_limit_under.Text) < 44)
                 {
                     MessageBox.Show("Incorrect Under Frequency Alarm value." + Environment.NewLine + Environment.NewLine +
-                        "Acceptable values: 0 - 66Hz" + Environment.NewLine + Environment.NewLine +
+                        "Acceptable values: 44 - 66Hz" + Environment.NewLine + Environment.NewLine +
                         "Note: The Under Frequency Limit alarm must be smaller" + Environment.NewLine +
                         "          than the Over Frequency Limit alarm (" + (Frequency_alarm_over_read[0]/100.0).ToString("0.00") + "Hz)",
                         "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -699,10 +699,9 @@ namespace DalbeVio
                 Alarm_Recovery_Mode.Text = "Manual";
                 Reset_Alarm.IsEnabled = true;
 
-                // Only RGx1P..N writes register 63. Every other type, including RGx1A..N, writes
-                // register 70, which differs from how the over-temperature handler groups device
-                // types.
-                if (device_type == "RGx1P..N")
+                // The single-phase types (RGx1P..N, RGx1A..N) write register 63, where the
+                // constructor reads the mode. Every other type writes register 70.
+                if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
                     ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 63, 1);
                 else
                     ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 70, 1);

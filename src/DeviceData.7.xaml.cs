@@ -25,9 +25,9 @@ namespace DalbeVio
                 // whether the write succeeds.
                 Alarm_Recovery_Mode.Text = "Automatic";
                 Reset_Alarm.IsEnabled = false;
-                // Only the "RGx1P..N" type writes register 63; every other device type, including
-                // "RGx1A..N", goes to register 70.
-                if (device_type == "RGx1P..N")
+                // The single-phase types "RGx1P..N" and "RGx1A..N" write register 63; every other
+                // device type goes to register 70.
+                if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
                 {
                     //If single-phase unit
                     ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 63, (ushort)0);

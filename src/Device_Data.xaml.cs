@@ -249,15 +249,9 @@ namespace DalbeVio
                           Convert.ToInt16(Voltage_compensation_setting.Text) <= 600) ||
                          Convert.ToInt16(Voltage_compensation_setting.Text) == 0))
                     {
-                        // The compensation value is written only when Burst_timebase_setting is
-                        // between 1 and 100. Otherwise nothing is written, and line 238 restores
-                        // the stored value.
-                        if (int.Parse(Burst_timebase_setting.Text) >= 1 && int.Parse(Burst_timebase_setting.Text) <= 100)
-                        {
-                            ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)114, (ushort)ushort.Parse(Voltage_compensation_setting.Text));
- 
-                            System.Diagnostics.Debug.WriteLine("Voltage compensation updated to " + Voltage_compensation_setting.Text + " V");
-                        }
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)114, (ushort)ushort.Parse(Voltage_compensation_setting.Text));
+
+                        System.Diagnostics.Debug.WriteLine("Voltage compensation updated to " + Voltage_compensation_setting.Text + " V");
                     }
                     else if ((Voltage_compensation_setting.Text.Length == 0 ||
                               (Convert.ToInt16(Voltage_compensation_setting.Text) > 0 && 

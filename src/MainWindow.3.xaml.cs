@@ -30,7 +30,7 @@ namespace DalbeVio
         /// </summary>
         public readonly ModbusFactory factory = new ModbusFactory();
         public IModbusMaster? master;
-        public readonly TcpClient client = new TcpClient();
+        public TcpClient client = new TcpClient();
         public IAsyncResult? result;
         /// <summary>
         /// Host byte of the 192.168.1.x address, taken from the sixth MAC octet.
@@ -699,9 +699,11 @@ namespace DalbeVio
                             // EndConnect is where a refused or failed connect surfaces, as a
                             // SocketException caught below.
                             new_client.EndConnect(result);
+                            client = new_client;
 
-                            // The master wraps new_client, not the client field. Every later
-                            // ReadInputRegisters call goes through this socket.
+                            // The field client keeps the connection, so disconnecting and the bus
+                            // overview act on it. Every later ReadInputRegisters call goes through
+                            // this socket.
                             master = factory.CreateMaster(new_client);
 
                             // The polling timer starts before the bus scan. An exception from
@@ -716,8 +718,7 @@ namespace DalbeVio
                         }
                         else if (Connected_flag == 1)
                         {
-                            // Disposes the client field. The connection actually used lives in
-                            // new_client, held through master.
+                            // Disposes the client field, which holds the open connection.
                             client.Dispose();
                             StopMainWindowTimer();
                             Change_connection_options(true);
@@ -770,6 +771,7 @@ namespace DalbeVio
                         }
 
                         new_client.EndConnect(result);
+                        client = new_client;
 
                         master = factory.CreateMaster(new_client);
 
@@ -1207,6 +1209,11 @@ namespace DalbeVio
             Combo_RGx1.IsEnabled = true;
             Combo_RGC2P.IsEnabled = true;
             Combo_RGC3P.IsEnabled = true;
+            // Pads device_order to 32 entries so the planning handlers can index every slot. A
+            // list already holding scanned units keeps its length. The pad comes before the
+            // clears, which raise the combos' SelectionChanged handlers.
+            while (device_order.Count < 32)
+                device_order.Add(0);
             Combo_RGx1.Items.Clear();
             for (int i = 0; i <= 32; i++)
             {
@@ -1222,10 +1229,6 @@ namespace DalbeVio
             {
                 Combo_RGC3P.Items.Add(i);
             }
-            // Pads device_order to 32 entries so the planning handlers can index every slot. A
-            // list already holding scanned units keeps its length.
-            while (device_order.Count < 32)
-                device_order.Add(0);
             // Hides all 32 chain buttons and blanks their kind and type, so nothing from an
             // earlier scan or plan stays drawn.
             for (int i = 0; i < 32; i++)
