@@ -151,7 +151,7 @@ namespace DalbeVio
                                     Alarm_4.Opacity = 1;
                                     Alarm_description_4.Text = NRG_Alarm_descriptions[Alarm_count_5_4];
                                     Alarm_5.Opacity = 1;
-                                    Alarm_description_4.Text = NRG_Alarm_descriptions[Alarm_count_5_5];
+                                    Alarm_description_5.Text = NRG_Alarm_descriptions[Alarm_count_5_5];
                                     break;
                             }
                             #endregion

@@ -565,6 +565,8 @@ namespace DalbeVio
             // "Device_7_Burst_timebase_slider".
             string prefix = "Device_" + number + "_";
             var wrappanel = Named(new WrapPanel(), prefix + "wrappanel");
+            // Rows start collapsed: the constructor shows the ones that device_order names.
+            wrappanel.Visibility = Visibility.Collapsed;
 
             // The button is left unnamed, so it cannot be reached by FindName or through a field.
             // Its only link to the device is the click handler passed in, and the image inside it
@@ -578,25 +580,31 @@ namespace DalbeVio
             typeTextbox = Named(new TextBox(), prefix + "type_textbox");
             wrappanel.Children.Add(typeTextbox);
 
-            // Load configuration and switching mode share one wrap panel, so hiding or collapsing
-            // that panel affects both combo boxes together.
+            // The load configuration panel starts collapsed and is shown only for the three-phase
+            // types. The switching mode combo box sits beside it in the row, so every type keeps
+            // it. Each input control carries the device number in Tag, where its handler reads
+            // the unit address.
             loadConfigWrappanel = Named(new WrapPanel(), prefix + "Load_config_wrappanel");
+            loadConfigWrappanel.Visibility = Visibility.Collapsed;
             loadConfigCombobox = Named(new ComboBox(), prefix + "Load_config_combobox");
+            loadConfigCombobox.Tag = number;
             loadConfigCombobox.SelectionChanged += Load_config_combobox_SelectionChanged;
             loadConfigWrappanel.Children.Add(loadConfigCombobox);
-            switchingModeCombobox = Named(new ComboBox(), prefix + "Switching_mode_combobox");
-            switchingModeCombobox.SelectionChanged += Switching_mode_options_SelectionChanged;
-            loadConfigWrappanel.Children.Add(switchingModeCombobox);
             wrappanel.Children.Add(loadConfigWrappanel);
+            switchingModeCombobox = Named(new ComboBox(), prefix + "Switching_mode_combobox");
+            switchingModeCombobox.Tag = number;
+            switchingModeCombobox.SelectionChanged += Switching_mode_options_SelectionChanged;
+            wrappanel.Children.Add(switchingModeCombobox);
 
             // The slider and the textbox for burst timebase are separate controls with separate
             // handlers. Nothing here binds one to the other, so any syncing between them depends
             // on the handlers.
             burstTimebaseWrappanel = Named(new WrapPanel(), prefix + "Burst_timebase_wrappanel");
-            burstTimebaseSlider = Named(new Slider(), prefix + "Burst_timebase_slider");
+            burstTimebaseWrappanel.Visibility = Visibility.Collapsed;
+            burstTimebaseSlider = Named(new Slider { Minimum = 1, Maximum = 100, TickFrequency = 1, IsSnapToTickEnabled = true, Tag = number }, prefix + "Burst_timebase_slider");
             burstTimebaseSlider.ValueChanged += Burst_timebase_slider_setting_ValueChanged;
             burstTimebaseWrappanel.Children.Add(burstTimebaseSlider);
-            burstTimebaseTextbox = Named(new TextBox(), prefix + "Burst_timebase_textbox");
+            burstTimebaseTextbox = Named(new TextBox { Tag = number }, prefix + "Burst_timebase_textbox");
             // PreviewKeyDown tunnels and fires before KeyDown on the same textbox. If a key is
             // marked handled during the preview, the KeyDown handler is not called for it.
             burstTimebaseTextbox.KeyDown += Burst_timebase_setting_KeyDown;
@@ -607,10 +615,10 @@ namespace DalbeVio
             wrappanel.Children.Add(burstTimebaseWrappanel);
 
             controlLevelWrappanel = Named(new WrapPanel(), prefix + "Control_level_wrappanel");
-            controlLevelSlider = Named(new Slider(), prefix + "Control_level_slider");
+            controlLevelSlider = Named(new Slider { Minimum = 0, Maximum = 100, TickFrequency = 1, IsSnapToTickEnabled = true, Tag = number }, prefix + "Control_level_slider");
             controlLevelSlider.ValueChanged += Control_level_slider_setting_ValueChanged;
             controlLevelWrappanel.Children.Add(controlLevelSlider);
-            controlLevelTextbox = Named(new TextBox(), prefix + "Control_level_textbox");
+            controlLevelTextbox = Named(new TextBox { Tag = number }, prefix + "Control_level_textbox");
             // The preview handler is attached before KeyDown here, which is the reverse of the
             // burst textbox. WPF still raises the tunnelling preview event first, whatever order
             // the handlers are attached in.
