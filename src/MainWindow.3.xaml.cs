@@ -314,9 +314,10 @@ namespace DalbeVio
                         devices_type[i] = "";
 
                     }
-                    // Emptying device_order means a later Reset_BUS pads it back to 32, and a
-                    // later scan appends from slot 0.
+                    // Emptying device_order and the current limits means a later Reset_BUS pads
+                    // device_order back to 32, and a later scan appends both from slot 0.
                     device_order.Clear();
+                    device_current_limit.Clear();
                     // Connected_flag decides, in Connect, whether the button connects or
                     // disconnects.
                     Connected_flag = 0;
