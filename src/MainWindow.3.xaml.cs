@@ -752,7 +752,7 @@ namespace DalbeVio
             }
             else
             {
-                // Whatever text the IpField returns is passed to BeginConnect as a host name. An
+                // Whatever text the IP control returns is passed to BeginConnect as a host name. An
                 // empty or null value surfaces as one of the exceptions caught below.
                 IP_address_input = IP_address.Value;
                 try
