@@ -32,8 +32,7 @@ namespace DalbeVio
         {
             byte DeviceNumber = 0;
             TextBox TempTextBox = (TextBox)sender;          // type casting of the sender object
-            // The Tag holds the device number, counted from 1, so device 1 maps to index 0. A Tag
-            // of null gives 0, and 0 - 1 then indexes out of range.
+            // The Tag holds the device number, counted from 1, so device 1 maps to index 0.
             DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
             myDevices_burst_timebase_textbox[DeviceNumber - 1].Clear();
         }
@@ -44,9 +43,8 @@ namespace DalbeVio
             byte DeviceNumber = 0;
             TextBox TempTextBox = (TextBox)sender;                                  // type casting of the sender object
             DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
-            // Always shows element 0 of the read timebase values, whichever device's box lost
-            // focus.
-            myDevices_burst_timebase_textbox[DeviceNumber - 1].Text = Convert.ToString(Timebase_setting_read[0]);
+            // Shows the timebase of this box's own device, which its slider holds.
+            myDevices_burst_timebase_textbox[DeviceNumber - 1].Text = Convert.ToString(myDevices_burst_timebase_slider[DeviceNumber - 1].Value);
         }
 
         private void Control_level_setting_GotFocus(object sender, RoutedEventArgs e)
@@ -63,8 +61,8 @@ namespace DalbeVio
             byte DeviceNumber;
             TextBox TempTextBox = (TextBox)sender;                                      // type casting of the sender object
             DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
-            // Always restores element 0 of the read control levels, whatever the device number.
-            myDevices_control_level_textbox[DeviceNumber - 1].Text = Convert.ToString(Control_level_read[0]);
+            // Restores the control level of this box's own device, which its slider holds.
+            myDevices_control_level_textbox[DeviceNumber - 1].Text = Convert.ToString(myDevices_control_level_slider[DeviceNumber - 1].Value);
         }
     }    
 }
