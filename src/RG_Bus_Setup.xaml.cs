@@ -510,7 +510,7 @@ public partial class BusOrderWindow : Window {
         ((MainWindow)Application.Current.MainWindow).Show();
         ((MainWindow)Application.Current.MainWindow).Opacity = 1;
         int check = 0;
-        for (int i = 0; i < 32; i++) {
+        for (int i = 0; i < ((MainWindow)Application.Current.MainWindow).device_order.Count; i++) {
             check += ((MainWindow)Application.Current.MainWindow).device_order[i];
         }
 
