@@ -47,7 +47,7 @@ namespace DalbeVio
         public BusOverview(ushort[] Total_devices, ushort[] Device_types, string[] devices_type, List<int> device_order)
         {
             InitializeComponent();
-            // Same pattern for the load-type choices. Index positions follow LoadType_List's
+            // The load-type choices of each device. Index positions follow LoadType_List's
             // declared order.
             Device_1_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
             Device_2_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));

@@ -699,8 +699,8 @@ namespace DalbeVio
                 Alarm_Recovery_Mode.Text = "Manual";
                 Reset_Alarm.IsEnabled = true;
 
-                // The single-phase types (RGx1P..N, RGx1A..N) write register 63, where the
-                // constructor reads the mode. Every other type writes register 70.
+                // The two single-phase types write register 63, where the constructor reads the
+                // mode. Every other type writes register 70.
                 if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
                     ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 63, 1);
                 else

@@ -25,8 +25,8 @@ namespace DalbeVio
                 // whether the write succeeds.
                 Alarm_Recovery_Mode.Text = "Automatic";
                 Reset_Alarm.IsEnabled = false;
-                // The single-phase types "RGx1P..N" and "RGx1A..N" write register 63; every other
-                // device type goes to register 70.
+                // The two single-phase types write register 63; every other device type goes to
+                // register 70.
                 if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
                 {
                     //If single-phase unit
@@ -237,8 +237,7 @@ namespace DalbeVio
 
         private void TEACH_load_deviation_LostFocus(object sender, RoutedEventArgs e)
         {
-            // Unlike the alarm recovery handler, both "RGx1P..N" and "RGx1A..N" count as
-            // single-phase here. Each group reads its own stored array.
+            // Both single-phase types share this branch. Each group reads its own stored array.
             if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
             {
                 //If single-phase unit

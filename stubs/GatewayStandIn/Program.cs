@@ -5,7 +5,7 @@
 // against the limit registers, and the commands of register 32.
 //
 // Usage: GatewayStandIn [--address 127.0.0.1] [--port 502] FAMILY:B2:B3:B4 ...
-// Each device is the family code (2 RGx1A, 3 RGx1P, 4 RGC2P, 5 RGC3P) and the three rating bytes
+// Each device is the family code (2 and 3 single-phase, 4 and 5 three-phase) and the three rating bytes
 // read from the gateway's input registers 480 onwards, for instance: 3:2:1:1 5:8:4:10
 using System;
 using System.Collections.Generic;
