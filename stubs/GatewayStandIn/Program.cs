@@ -5,8 +5,8 @@
 // against the limit registers, and the commands of register 32.
 //
 // Usage: GatewayStandIn [--address 127.0.0.1] [--port 502] FAMILY:B2:B3:B4 ...
-// Each device is the family code (2 and 3 single-phase, 4 and 5 three-phase) and the three rating bytes
-// read from the gateway's input registers 480 onwards, for instance: 3:2:1:1 5:8:4:10
+// Each device is the family code (2 and 3 single-phase, 4 and 5 three-phase) and the three
+// rating bytes read from the gateway's input registers 480 onwards, for instance: 3:2:1:1 5:8:4:10
 using System;
 using System.Collections.Generic;
 using System.IO;
