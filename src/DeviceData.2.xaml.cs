@@ -21,13 +21,16 @@ namespace DalbeVio
             {
                 // The ramp time register holds tenths of a second, so 25.5 s is the largest value
                 // accepted here; 25.5 is stored as 255.
-                if (Softstart_time_setting.Text.Length == 0 || (double.Parse(Softstart_time_setting.Text) > 25.5))
+                if (Softstart_time_setting.Text.Length == 0 || !double.TryParse(Softstart_time_setting.Text, out _) || (double.Parse(Softstart_time_setting.Text) > 25.5))
                 {
                     System.Windows.MessageBox.Show("Incorrect Ramping Time value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 25.5s", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // On rejected input the field is restored from the device instead of being
                     // left with the bad text.
-                    Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006B, (ushort)(0x0001));
-                    Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
+                    Restore_rejected_entry(() =>
+                    {
+                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006B, (ushort)(0x0001));
+                        Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
+                    });
 
                 }
                 else
@@ -146,13 +149,16 @@ namespace DalbeVio
             {
                 // The upper limit for this device is taken from the main window's per-device
                 // table, indexed by device_ID - 1, so device IDs start at 1.
-                if (Softstart_current_setting.Text.Length == 0 || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1]))
+                if (Softstart_current_setting.Text.Length == 0 || !double.TryParse(Softstart_current_setting.Text, out _) || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1]))
                 {
                     System.Windows.MessageBox.Show("Incorrect Current Limit value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - " + ((double)(((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1])).ToString("0") + "A", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Register 0x006D holds hundredths of an ampere, so a stored 1250 shows as
                     // 12.50.
-                    Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006D, (ushort)(0x0001));
-                    Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006D, (ushort)(0x0001));
+                        Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
+                    });
 
                 }
                 else
@@ -257,13 +263,16 @@ namespace DalbeVio
             {
                 // This field uses the same tenths-of-a-second encoding and the same 0 to 25.5 s
                 // range as the ramp time field.
-                if (Softstart_OFFtimeto_setting.Text.Length == 0 || (double.Parse(Softstart_OFFtimeto_setting.Text) > 25.5))
+                if (Softstart_OFFtimeto_setting.Text.Length == 0 || !double.TryParse(Softstart_OFFtimeto_setting.Text, out _) || (double.Parse(Softstart_OFFtimeto_setting.Text) > 25.5))
                 {
                     System.Windows.MessageBox.Show("Incorrect OFF-time to Soft Start value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 25.5s", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Register 0x006C holds this OFF-time, read back to replace the rejected
                     // input.
-                    Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006C, (ushort)(0x0001));
-                    Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
+                    Restore_rejected_entry(() =>
+                    {
+                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006C, (ushort)(0x0001));
+                        Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
+                    });
 
                 }
                 else
@@ -437,9 +446,9 @@ namespace DalbeVio
             {
                 try
                 {
-                    // Convert.ToInt16 throws an OverflowException on text longer than five digits,
-                    // which none of the catch blocks below handle.
-                    if (Burst_timebase_setting.Text.Length > 0 && Convert.ToInt16(Burst_timebase_setting.Text) >= 1 && Convert.ToInt16(Burst_timebase_setting.Text) <= 100)
+                    // Text that is not a whole number within Int16 fails short.TryParse, so it is
+                    // rejected below instead of throwing from Convert.ToInt16.
+                    if (Burst_timebase_setting.Text.Length > 0 && short.TryParse(Burst_timebase_setting.Text, out _) && Convert.ToInt16(Burst_timebase_setting.Text) >= 1 && Convert.ToInt16(Burst_timebase_setting.Text) <= 100)
                     {
                         // This repeats the range check above with int.Parse, so the write only
                         // happens for 1 to 100.
@@ -453,7 +462,7 @@ namespace DalbeVio
 
                         }
                     }
-                    else if (Burst_timebase_setting.Text.Length == 0 || Convert.ToInt16(Burst_timebase_setting.Text) == 0 || Convert.ToInt16(Burst_timebase_setting.Text) > 100)
+                    else if (Burst_timebase_setting.Text.Length == 0 || !short.TryParse(Burst_timebase_setting.Text, out _) || Convert.ToInt16(Burst_timebase_setting.Text) == 0 || Convert.ToInt16(Burst_timebase_setting.Text) > 100)
                     {
                         System.Windows.MessageBox.Show("Incorrect Timebase input value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 1 - 100", "Burst Timebase - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         Burst_timebase_setting.Clear();

@@ -35,10 +35,11 @@ namespace DalbeVio
                     TEACH_current_lower_limit = 0.5;    // Version 3.0.0 & newer RS485
                 }
 
-                // An empty field is treated like an over-limit value, and this test comes first.
-                // That means double.Parse is never called on an empty string. Because GotFocus
-                // clears the field, pressing Enter right after focusing lands here.
-                if (TEACH_Current_L2.Text.Length == 0 || double.Parse(TEACH_Current_L2.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                // An empty field, or text that is not a number, is treated like an over-limit
+                // value, and this test comes first. That means double.Parse is only called on text
+                // that parses. Because GotFocus clears the field, pressing Enter right after
+                // focusing lands here.
+                if (TEACH_Current_L2.Text.Length == 0 || !double.TryParse(TEACH_Current_L2.Text, out _) || double.Parse(TEACH_Current_L2.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
                 {
                     // The message shows the lower bound as a double and the device limit with no
                     // decimals, for example "0.5 - 63A".
@@ -46,12 +47,15 @@ namespace DalbeVio
                         "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // After a rejected entry, the field is restored from register 63 so it shows
-                    // the value the device really holds. This read is outside the try block, so a
-                    // bus error here is not handled by the disconnect logic below.
-                    TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
-                    // The register holds hundredths of an ampere, so a raw value of 125 is shown
-                    // as "1.25".
-                    TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
+                    // the value the device really holds. A bus error here closes the window like
+                    // the write below.
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
+                        // The register holds hundredths of an ampere, so a raw value of 125 is shown
+                        // as "1.25".
+                        TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
+                    });
                 }
                 // TEACH parameter cannot be negative and < lowest accepted value for hardware
                 else if (double.Parse(TEACH_Current_L2.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L2.Text) > 0)
@@ -63,8 +67,11 @@ namespace DalbeVio
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Same restore as the over-limit branch: register 63 is re-read so the field
                     // matches the device.
-                    TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
-                    TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
+                        TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
+                    });
                 }
                 // Valid input
                 else if (double.Parse(TEACH_Current_L2.Text) == 0 || double.Parse(TEACH_Current_L2.Text) <= ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
@@ -217,15 +224,17 @@ namespace DalbeVio
 
                 // An empty field or a value above the device current limit is rejected, and the
                 // field is restored from register 65.
-                if (TEACH_Current_L3.Text.Length == 0 || double.Parse(TEACH_Current_L3.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                if (TEACH_Current_L3.Text.Length == 0 || !double.TryParse(TEACH_Current_L3.Text, out _) || double.Parse(TEACH_Current_L3.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    // This restore read is outside the try block, so its bus errors do not trigger
-                    // the disconnect teardown.
-                    TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
-                    TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
+                    // A bus error in this restore read closes the window like the write below.
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
+                        TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
+                    });
                 }
                 // TEACH parameter cannot be negative and < lowest accepted value for hardware
                 else if (double.Parse(TEACH_Current_L3.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L3.Text) > 0)
@@ -233,8 +242,11 @@ namespace DalbeVio
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
     "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
-                    TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
+                        TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
+                    });
                 }
                 // Valid input
                 else if (double.Parse(TEACH_Current_L3.Text) == 0 || double.Parse(TEACH_Current_L3.Text) <= ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
@@ -358,13 +370,16 @@ namespace DalbeVio
 
                 // An empty field or a value over the device limit restores the field from register
                 // 61.
-                if (TEACH_Current_1P.Text.Length == 0 || double.Parse(TEACH_Current_1P.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                if (TEACH_Current_1P.Text.Length == 0 || !double.TryParse(TEACH_Current_1P.Text, out _) || double.Parse(TEACH_Current_1P.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
-                    TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
+                        TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
+                    });
                 }
                 // TEACH parameter cannot be negative and < lowest accepted value for hardware
                 else if (double.Parse(TEACH_Current_1P.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_1P.Text) > 0)
@@ -372,8 +387,11 @@ namespace DalbeVio
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
     "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
-                    TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
+                        TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
+                    });
                 }
                 // Valid input
                 else if (double.Parse(TEACH_Current_1P.Text) == 0 || double.Parse(TEACH_Current_1P.Text) <= ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
@@ -477,24 +495,32 @@ namespace DalbeVio
         {
             if (e.Key == System.Windows.Input.Key.Enter)
             {
-                // An empty field or a value above 660 is rejected first, so Parse never sees an
-                // empty string.
-                if (TEACH_Voltage_L1.Text.Length == 0 || double.Parse(TEACH_Voltage_L1.Text) > 660)
+                // An empty field, text that is not a number, or a value above 660 or above the
+                // Over Voltage Limit alarm is rejected first, so Parse only sees text that parses.
+                if (TEACH_Voltage_L1.Text.Length == 0 || !double.TryParse(TEACH_Voltage_L1.Text, out _) || double.Parse(TEACH_Voltage_L1.Text) > 660 || double.Parse(TEACH_Voltage_L1.Text) > Voltage_alarm_over_read[0])
                 {
-                    MessageBox.Show("Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 and 42 - 660V",
+                    MessageBox.Show("Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 and 42 - 660V" + Environment.NewLine + Environment.NewLine +
+                        "Note: The TEACH Voltage must not be above the" + Environment.NewLine +
+                        "          Over Voltage Limit alarm (" + Voltage_alarm_over_read[0].ToString("0") + "V)",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Register 60 holds whole volts with no scaling, so the raw value is shown as
                     // it is.
-                    TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
-                    TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
+                        TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
+                    });
                 }
 
                 else if (double.Parse(TEACH_Voltage_L1.Text) > 0 && double.Parse(TEACH_Voltage_L1.Text) < 42)
                 {
                     MessageBox.Show("Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 and 42- 660V",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
-                    TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
+                        TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
+                    });
                 }
 
                 // Peak Voltage L1 must be lower than Voltage_alarm_over_read on the Protections tab

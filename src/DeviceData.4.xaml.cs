@@ -15,27 +15,33 @@ public partial class DeviceData : Window
 {
     /// <summary>
     /// Applies the phase 1 TEACH voltage when Enter is pressed. The value is accepted only if it is
-    /// 0, or from 42 to 660 and not above Voltage_alarm_over_read[0]. A value from 42 to 660 that
-    /// is above that alarm reading matches no branch, so nothing is shown or written.
+    /// 0, or from 42 to 660 and not above Voltage_alarm_over_read[0]. A value above that alarm
+    /// reading is rejected like one above 660.
     /// </summary>
     private void TEACH_Voltage_1P_PreviewKeyDown(object sender, KeyEventArgs e)
     {
         // This runs on the tunnelling PreviewKeyDown event, so it sees Enter before the digit
         // filter on KeyDown marks that key as handled.
         if (e.Key == Key.Enter)
-            if (TEACH_Voltage_1P.Text.Length == 0 || double.Parse(TEACH_Voltage_1P.Text) > 660)
+            if (TEACH_Voltage_1P.Text.Length == 0 || !double.TryParse(TEACH_Voltage_1P.Text, out _) || double.Parse(TEACH_Voltage_1P.Text) > 660 || double.Parse(TEACH_Voltage_1P.Text) > Voltage_alarm_over_read[0])
             {
                 // An empty box is caught by the length test first, so double.Parse is never
                 // reached for empty text on this path.
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
-                    "Acceptable values: 0 and 42 - 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    "Acceptable values: 0 and 42 - 660V" + Environment.NewLine + Environment.NewLine +
+                    "Note: The TEACH Voltage must not be above the" + Environment.NewLine +
+                    "          Over Voltage Limit alarm (" + Voltage_alarm_over_read[0].ToString("0") + "V)",
+                    "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 // After a rejected entry, register 60 is read back so the box shows the value the
                 // device still holds instead of the rejected text.
-                TEACH_voltage_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
-                    (byte)device_ID,
-                    60, 1);
-                TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
+                Restore_rejected_entry(() =>
+                {
+                    TEACH_voltage_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
+                        (byte)device_ID,
+                        60, 1);
+                    TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
+                });
             }
             else if (double.Parse(TEACH_Voltage_1P.Text) > 0 && double.Parse(TEACH_Voltage_1P.Text) < 42)
             {
@@ -44,10 +50,13 @@ public partial class DeviceData : Window
                     "Acceptable values: 0 and 42 - 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 // The range from 0 to 42 excludes both ends. Zero itself falls through to the next
                 // branch, where it is written as the value that switches the function off.
-                TEACH_voltage_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
-                    (byte)device_ID,
-                    60, 1);
-                TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
+                Restore_rejected_entry(() =>
+                {
+                    TEACH_voltage_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
+                        (byte)device_ID,
+                        60, 1);
+                    TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
+                });
             }
             else if (double.Parse(TEACH_Voltage_1P.Text) == 0 || double.Parse(TEACH_Voltage_1P.Text) <= Voltage_alarm_over_read[0])
             {
@@ -163,26 +172,35 @@ public partial class DeviceData : Window
     private void TEACH_Voltage_L2_PreviewKeyDown(object sender, KeyEventArgs e)
     {
         if (e.Key == Key.Enter)
-            if (TEACH_Voltage_L2.Text.Length == 0 || double.Parse(TEACH_Voltage_L2.Text) > 660)
+            if (TEACH_Voltage_L2.Text.Length == 0 || !double.TryParse(TEACH_Voltage_L2.Text, out _) || double.Parse(TEACH_Voltage_L2.Text) > 660 || double.Parse(TEACH_Voltage_L2.Text) > Voltage_alarm_over_read[0])
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
-                    "Acceptable values: 0 and 42 - 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    "Acceptable values: 0 and 42 - 660V" + Environment.NewLine + Environment.NewLine +
+                    "Note: The TEACH Voltage must not be above the" + Environment.NewLine +
+                    "          Over Voltage Limit alarm (" + Voltage_alarm_over_read[0].ToString("0") + "V)",
+                    "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 // This restores the box from register 62 after a rejected entry.
-                TEACH_voltage_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
-                    (byte)device_ID,
-                    62, 1);
-                TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
+                Restore_rejected_entry(() =>
+                {
+                    TEACH_voltage_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
+                        (byte)device_ID,
+                        62, 1);
+                    TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
+                });
             }
             else if (double.Parse(TEACH_Voltage_L2.Text) > 0 && double.Parse(TEACH_Voltage_L2.Text) < 42)
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
                     "Acceptable values: 0 and 42 - 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                TEACH_voltage_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
-                    (byte)device_ID,
-                    62, 1);
-                TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
+                Restore_rejected_entry(() =>
+                {
+                    TEACH_voltage_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
+                        (byte)device_ID,
+                        62, 1);
+                    TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
+                });
             }
             else if (double.Parse(TEACH_Voltage_L2.Text) == 0 || double.Parse(TEACH_Voltage_L2.Text) <= Voltage_alarm_over_read[0])
             {
@@ -282,26 +300,35 @@ public partial class DeviceData : Window
     private void TEACH_Voltage_L3_PreviewKeyDown(object sender, KeyEventArgs e)
     {
         if (e.Key == Key.Enter)
-            if (TEACH_Voltage_L3.Text.Length == 0 || double.Parse(TEACH_Voltage_L3.Text) > 660)
+            if (TEACH_Voltage_L3.Text.Length == 0 || !double.TryParse(TEACH_Voltage_L3.Text, out _) || double.Parse(TEACH_Voltage_L3.Text) > 660 || double.Parse(TEACH_Voltage_L3.Text) > Voltage_alarm_over_read[0])
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
-                    "Acceptable values: 0 and 42 - 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    "Acceptable values: 0 and 42 - 660V" + Environment.NewLine + Environment.NewLine +
+                    "Note: The TEACH Voltage must not be above the" + Environment.NewLine +
+                    "          Over Voltage Limit alarm (" + Voltage_alarm_over_read[0].ToString("0") + "V)",
+                    "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 // This restores the box from register 64 after a rejected entry.
-                TEACH_voltage_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
-                    (byte)device_ID,
-                    64, 1);
-                TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
+                Restore_rejected_entry(() =>
+                {
+                    TEACH_voltage_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
+                        (byte)device_ID,
+                        64, 1);
+                    TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
+                });
             }
             else if (double.Parse(TEACH_Voltage_L3.Text) > 0 && double.Parse(TEACH_Voltage_L3.Text) < 42)
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
                     "Acceptable values: 0 and 42- 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                TEACH_voltage_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
-                    (byte)device_ID,
-                    64, 1);
-                TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
+                Restore_rejected_entry(() =>
+                {
+                    TEACH_voltage_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
+                        (byte)device_ID,
+                        64, 1);
+                    TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
+                });
             }
             else if (double.Parse(TEACH_Voltage_L3.Text) == 0 || double.Parse(TEACH_Voltage_L3.Text) <= Voltage_alarm_over_read[0])
             {
@@ -396,8 +423,9 @@ public partial class DeviceData : Window
             // failure on either one closes the window.
             try
             {
-                // The length test comes first, so Convert.ToInt16 is never called on empty text.
-                if (TEACH_load_deviation.Text.Length > 0 && Convert.ToInt16(TEACH_load_deviation.Text) >= 5 &&
+                // The length test comes first, so Convert.ToInt16 is never called on empty text,
+                // and short.TryParse keeps it from text that is not a whole number within Int16.
+                if (TEACH_load_deviation.Text.Length > 0 && short.TryParse(TEACH_load_deviation.Text, out _) && Convert.ToInt16(TEACH_load_deviation.Text) >= 5 &&
                     !(Convert.ToInt16(TEACH_load_deviation.Text) > 100))
                 {
                     if (int.Parse(TEACH_load_deviation.Text) >= 5 && !(int.Parse(TEACH_load_deviation.Text) > 100))
@@ -436,7 +464,7 @@ public partial class DeviceData : Window
                         Debug.WriteLine("Load deviation updated to " + TEACH_load_deviation.Text + " %");
                     }
                 }
-                else if (TEACH_load_deviation.Text.Length == 0 || Convert.ToInt16(TEACH_load_deviation.Text) < 5 ||
+                else if (TEACH_load_deviation.Text.Length == 0 || !short.TryParse(TEACH_load_deviation.Text, out _) || Convert.ToInt16(TEACH_load_deviation.Text) < 5 ||
                          Convert.ToInt16(TEACH_load_deviation.Text) > 100)
                 {
                     MessageBox.Show(

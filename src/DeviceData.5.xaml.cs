@@ -22,10 +22,10 @@ namespace DalbeVio
             {
                 // Enter reaches this tunnelling handler before the digit filter on KeyDown sees
                 // it, so the check runs even though that filter would drop Enter. The entry is
-                // rejected when empty, above 660, or above the over-limit cached in
-                // Voltage_alarm_over_read. That cache must already hold one element read from the
-                // device.
-                if (Voltage_limit_under.Text.Length == 0 || double.Parse(Voltage_limit_under.Text) > 660 || double.Parse(Voltage_limit_under.Text) > Voltage_alarm_over_read[0])
+                // rejected when empty, not a number, above 660, or not below the over-limit cached
+                // in Voltage_alarm_over_read. That cache must already hold one element read from
+                // the device.
+                if (Voltage_limit_under.Text.Length == 0 || !double.TryParse(Voltage_limit_under.Text, out _) || double.Parse(Voltage_limit_under.Text) > 660 || double.Parse(Voltage_limit_under.Text) >= Voltage_alarm_over_read[0])
                 {
                     // The message quotes the cached over-limit, so the user sees the bound the
                     // check just used.
@@ -35,20 +35,23 @@ namespace DalbeVio
                         "          than the Over Voltage Limit alarm (" + Voltage_alarm_over_read[0].ToString("0") + "V)",
                         "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                    Restore_rejected_entry(() =>
                     {
-                        // On rejection the box is refilled from the device rather than from a
-                        // cached value, so it always shows what the device holds. The two listed
-                        // device types keep the under-voltage limit at address 65. All other types
-                        // keep it at 72.
-                        Voltage_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 65, 1);
-                        Voltage_limit_under.Text = Voltage_alarm_under_read[0].ToString("0");
-                    }
-                    else
-                    {
-                        Voltage_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 72, 1);
-                        Voltage_limit_under.Text = Voltage_alarm_under_read[0].ToString("0");
-                    }
+                        if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                        {
+                            // On rejection the box is refilled from the device rather than from a
+                            // cached value, so it always shows what the device holds. The two listed
+                            // device types keep the under-voltage limit at address 65. All other types
+                            // keep it at 72.
+                            Voltage_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 65, 1);
+                            Voltage_limit_under.Text = Voltage_alarm_under_read[0].ToString("0");
+                        }
+                        else
+                        {
+                            Voltage_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 72, 1);
+                            Voltage_limit_under.Text = Voltage_alarm_under_read[0].ToString("0");
+                        }
+                    });
                 }
                 else
                 {
@@ -169,7 +172,7 @@ namespace DalbeVio
                 // The first branch checks for an empty entry and the 660 ceiling. The next branch
                 // separately checks the ordering against the cached under-limit. Both refill the
                 // box from the device.
-                if (Voltage_limit_over.Text.Length == 0 || double.Parse(Voltage_limit_over.Text) > 660)
+                if (Voltage_limit_over.Text.Length == 0 || !double.TryParse(Voltage_limit_over.Text, out _) || double.Parse(Voltage_limit_over.Text) > 660)
                 {
                     MessageBox.Show("Incorrect Over Voltage Alarm value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: 0 - 660V" + Environment.NewLine + Environment.NewLine +
@@ -179,16 +182,19 @@ namespace DalbeVio
 
                     // For the two listed device types the over-voltage limit is at address 64.
                     // Other types keep it at 71.
-                    if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                    Restore_rejected_entry(() =>
                     {
-                        Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 64, 1);
-                        Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
-                    }
-                    else
-                    {
-                        Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 71, 1);
-                        Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
-                    }
+                        if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                        {
+                            Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 64, 1);
+                            Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
+                        }
+                        else
+                        {
+                            Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 71, 1);
+                            Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
+                        }
+                    });
                 }
                 else if (double.Parse(Voltage_limit_over.Text) <= Voltage_alarm_under_read[0])
                 {
@@ -198,16 +204,19 @@ namespace DalbeVio
                         "          than the Under Voltage Limit alarm (" + Voltage_alarm_under_read[0].ToString("0") + "V)",
                         "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                    Restore_rejected_entry(() =>
                     {
-                        Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 64, 1);
-                        Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
-                    }
-                    else
-                    {
-                        Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 71, 1);
-                        Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
-                    }
+                        if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                        {
+                            Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 64, 1);
+                            Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
+                        }
+                        else
+                        {
+                            Voltage_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 71, 1);
+                            Voltage_limit_over.Text = Voltage_alarm_over_read[0].ToString("0");
+                        }
+                    });
                 }
                 else
                 {
@@ -331,7 +340,7 @@ namespace DalbeVio
                 // The under-frequency must lie from 44 to 66 and stay strictly below the
                 // over-limit. The over-limit is kept on the device in hundredths of a hertz, so it
                 // is divided by 100.0 before comparing; for example, 5500 becomes 55.00 Hz.
-                if (Frequency_limit_under.Text.Length == 0 || double.Parse(Frequency_limit_under.Text) > 66 || double.Parse(Frequency_limit_under.Text) >= Frequency_alarm_over_read[0] / 100.0 || double.Parse(Frequency_limit_under.Text) < 44)
+                if (Frequency_limit_under.Text.Length == 0 || !double.TryParse(Frequency_limit_under.Text, out _) || double.Parse(Frequency_limit_under.Text) > 66 || double.Parse(Frequency_limit_under.Text) >= Frequency_alarm_over_read[0] / 100.0 || double.Parse(Frequency_limit_under.Text) < 44)
                 {
                     MessageBox.Show("Incorrect Under Frequency Alarm value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: 44 - 66Hz" + Environment.NewLine + Environment.NewLine +
@@ -341,17 +350,20 @@ namespace DalbeVio
 
                     // For the two listed device types the under-frequency limit is at address 69.
                     // Other types keep it at 80.
-                    if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                    Restore_rejected_entry(() =>
                     {
-                        Frequency_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 69, 1);
-                        // The register holds hundredths of a hertz. 4800 is shown as 48.00.
-                        Frequency_limit_under.Text = (Frequency_alarm_under_read[0] / 100.0).ToString("0.00");
-                    }
-                    else
-                    {
-                        Frequency_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 80, 1);
-                        Frequency_limit_under.Text = (Frequency_alarm_under_read[0] / 100.0).ToString("0.00");
-                    }
+                        if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                        {
+                            Frequency_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 69, 1);
+                            // The register holds hundredths of a hertz. 4800 is shown as 48.00.
+                            Frequency_limit_under.Text = (Frequency_alarm_under_read[0] / 100.0).ToString("0.00");
+                        }
+                        else
+                        {
+                            Frequency_alarm_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 80, 1);
+                            Frequency_limit_under.Text = (Frequency_alarm_under_read[0] / 100.0).ToString("0.00");
+                        }
+                    });
                 }
                 else
                 {
@@ -478,7 +490,7 @@ namespace DalbeVio
                 // The entry is rejected when empty, above 66, or not strictly above the cached
                 // under-limit. That cached value is also in hundredths and is divided by 100.0
                 // before comparing.
-                if (Frequency_limit_over.Text.Length == 0 || double.Parse(Frequency_limit_over.Text) > 66 || double.Parse(Frequency_limit_over.Text) <= Frequency_alarm_under_read[0] / 100.0)
+                if (Frequency_limit_over.Text.Length == 0 || !double.TryParse(Frequency_limit_over.Text, out _) || double.Parse(Frequency_limit_over.Text) > 66 || double.Parse(Frequency_limit_over.Text) <= Frequency_alarm_under_read[0] / 100.0)
                 {
                     MessageBox.Show("Incorrect Over Frequency Alarm value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: 0 - 66Hz" + Environment.NewLine + Environment.NewLine +
@@ -488,16 +500,19 @@ namespace DalbeVio
 
                     // For the two listed device types the over-frequency limit is at address 68.
                     // Other types keep it at 79.
-                    if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                    Restore_rejected_entry(() =>
                     {
-                        Frequency_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 68, 1);
-                        Frequency_limit_over.Text = (Frequency_alarm_over_read[0] / 100.0).ToString("0.00");
-                    }
-                    else
-                    {
-                        Frequency_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 79, 1);
-                        Frequency_limit_over.Text = (Frequency_alarm_over_read[0] / 100.0).ToString("0.00");
-                    }
+                        if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                        {
+                            Frequency_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 68, 1);
+                            Frequency_limit_over.Text = (Frequency_alarm_over_read[0] / 100.0).ToString("0.00");
+                        }
+                        else
+                        {
+                            Frequency_alarm_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 79, 1);
+                            Frequency_limit_over.Text = (Frequency_alarm_over_read[0] / 100.0).ToString("0.00");
+                        }
+                    });
                 }
                 else
                 {

@@ -35,20 +35,22 @@ namespace DalbeVio
                                     , "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // On rejected input, the box is restored from the device so it never keeps an
-                    // unsent value. These reads sit outside the try, so connection errors here are
-                    // not handled by the catch blocks below.
-                    if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                    // unsent value. A connection error here closes the window like the write below.
+                    Restore_rejected_entry(() =>
                     {
-                        // RGx1P..N and RGx1A..N hold this limit in register 70; every other device
-                        // type uses register 81.
-                        Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 70, 1);
-                        Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
-                    }
-                    else
-                    {
-                        Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 81, 1);
-                        Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
-                    }
+                        if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
+                        {
+                            // RGx1P..N and RGx1A..N hold this limit in register 70; every other device
+                            // type uses register 81.
+                            Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 70, 1);
+                            Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
+                        }
+                        else
+                        {
+                            Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 81, 1);
+                            Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
+                        }
+                    });
                 }
                 else
                 {

@@ -44,6 +44,9 @@ namespace DalbeVio
                 Console.WriteLine("SlaveException: {0}", ioe);
                 System.Windows.MessageBox.Show("Cannot set alarm recovery mode on end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
+                ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
+                Device_connected_flag = 0;
+                StopDeviceWindowTimer();
                 // Closing the window raises Window_Closed, which stops bTimer, restarts the main
                 // window timer and shows the main window again, so the user is returned there.
                 this.Close();

@@ -400,5 +400,28 @@ namespace DalbeVio
             Timer_flag = 0;
         }   
 
+        /// <summary>
+        /// Runs the read that refills a box after a rejected entry. A bus failure there takes the
+        /// same path as a failed read in the constructor: both windows are marked disconnected,
+        /// the timer stops and this window closes.
+        /// </summary>
+        private void Restore_rejected_entry(Action read_back)
+        {
+            try
+            {
+                read_back();
+            }
+            catch (Exception ex) when (ex is SocketException || ex is IOException || ex is InvalidOperationException || ex is SlaveException)
+            {
+                Device_connected_flag = 0;
+                StopDeviceWindowTimer();
+                Console.WriteLine("SlaveException: {0}", ex);
+                MessageBox.Show("Cannot read data from the end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
+                Close();
+            }
+        }
+
     }
 }

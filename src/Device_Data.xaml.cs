@@ -122,13 +122,13 @@ namespace DalbeVio
                 try 
                 {
                    // Accepts 0 to 100. The digit-only key filter keeps a minus sign out when
-                   // typing.
-                   if (Control_level_setting.Text.Length > 0 &&
+                   // typing; text that is not a whole number within Int16 is rejected below.
+                   if (Control_level_setting.Text.Length > 0 && short.TryParse(Control_level_setting.Text, out _) &&
                        Convert.ToInt16(Control_level_setting.Text) <= 100)
                    {
-                      // Registers 140 and 130 are written before the slider is updated on line
-                      // 119.
-                      if (Control_level_slider_setting.Value == 100)
+                      // Registers 140 and 130 are written from the typed level before the slider
+                      // is updated below.
+                      if (Convert.ToInt16(Control_level_setting.Text) == 100)
                       {
                           ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)140, (ushort)(1 << (device_ID - 1)));
                       }
@@ -146,7 +146,7 @@ namespace DalbeVio
 
                       System.Diagnostics.Debug.WriteLine("Control level updated to " + Control_level_setting.Text + " %");
                    }
-                   else if (Control_level_setting.Text.Length == 0 ||
+                   else if (Control_level_setting.Text.Length == 0 || !short.TryParse(Control_level_setting.Text, out _) ||
                             Convert.ToInt16(Control_level_setting.Text) > 100)
                    {
                       MessageBox.Show("Incorrect Control input value." + System.Environment.NewLine + System.Environment.NewLine + 
@@ -244,7 +244,7 @@ namespace DalbeVio
                 {
                     // Valid values are 0, which turns compensation off, or 42 to 600 V. Entries
                     // from 1 to 41 and above 600 are rejected.
-                    if (Voltage_compensation_setting.Text.Length > 0 &&
+                    if (Voltage_compensation_setting.Text.Length > 0 && short.TryParse(Voltage_compensation_setting.Text, out _) &&
                         ((Convert.ToInt16(Voltage_compensation_setting.Text) >= 42 &&
                           Convert.ToInt16(Voltage_compensation_setting.Text) <= 600) ||
                          Convert.ToInt16(Voltage_compensation_setting.Text) == 0))
@@ -253,7 +253,7 @@ namespace DalbeVio
 
                         System.Diagnostics.Debug.WriteLine("Voltage compensation updated to " + Voltage_compensation_setting.Text + " V");
                     }
-                    else if ((Voltage_compensation_setting.Text.Length == 0 ||
+                    else if ((Voltage_compensation_setting.Text.Length == 0 || !short.TryParse(Voltage_compensation_setting.Text, out _) ||
                               (Convert.ToInt16(Voltage_compensation_setting.Text) > 0 && 
                                Convert.ToInt16(Voltage_compensation_setting.Text) < 42)) ||
                                Convert.ToInt16(Voltage_compensation_setting.Text) > 600)
@@ -398,9 +398,9 @@ namespace DalbeVio
                     TEACH_current_lower_limit = 0.5;
                 } 
 
-                // An empty entry or one above the device's current limit is rejected, and the
-                // field is refilled from register 61.
-                if (TEACH_Current_L1.Text.Length == 0 || double.Parse(TEACH_Current_L1.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) 
+                // An empty entry, one that is not a number or one above the device's current
+                // limit is rejected, and the field is refilled from register 61.
+                if (TEACH_Current_L1.Text.Length == 0 || !double.TryParse(TEACH_Current_L1.Text, out _) || double.Parse(TEACH_Current_L1.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) 
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + System.Environment.NewLine + System.Environment.NewLine + 
                                     "Acceptable values: " + TEACH_current_lower_limit.ToString() + " - " + 
@@ -409,8 +409,11 @@ namespace DalbeVio
 
                     // Refills the field with the stored current in amperes, since the GotFocus
                     // handler cleared it.
-                    TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
-                    TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
+                        TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
+                    });
                 }
                 else if (double.Parse(TEACH_Current_L1.Text) > 0 && double.Parse(TEACH_Current_L1.Text) < TEACH_current_lower_limit) 
                 {
@@ -418,8 +421,11 @@ namespace DalbeVio
                                     "Acceptable values: " + TEACH_current_lower_limit.ToString()  + " - " + ((double)((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A", 
                                     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
-                    TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
+                        TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
+                    });
                 }
                 else if (double.Parse(TEACH_Current_L1.Text) == 0 || 
                          double.Parse(TEACH_Current_L1.Text) <= ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) 

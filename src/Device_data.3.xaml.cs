@@ -16,21 +16,24 @@ namespace DalbeVio
         {
             if (e.Key == Key.Enter)
             {
-                // Rejects empty text, values above the device's rated current, and values at or
-                // above the L2 over-current limit last read from the device. The register holds
-                // hundredths of an amp, so a raw 1250 compares as 12.50 A.
-                if ((Current_limit_L2_under.Text.Length == 0) || (double.Parse(Current_limit_L2_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L2_under.Text) >= ((double)Current_alarm_L2_over_read[0] / 100)))
+                // Rejects empty text, text that is not a number, values above the device's rated
+                // current, and values at or above the L2 over-current limit last read from the
+                // device. The register holds hundredths of an amp, so a raw 1250 compares as
+                // 12.50 A.
+                if ((Current_limit_L2_under.Text.Length == 0) || !double.TryParse(Current_limit_L2_under.Text, out _) || (double.Parse(Current_limit_L2_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L2_under.Text) >= ((double)Current_alarm_L2_over_read[0] / 100)))
                 {
                     // text is exceeding limits
                     MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     //return value from end-device
-                    Current_alarm_L2_under_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 76, 1);
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L2_under_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 76, 1);
 
-                    // Puts the device's stored value back in the box so a rejected entry never
-                    // stays shown. This read is outside the try, so a bus failure here is not
-                    // caught.
-                    Current_limit_L2_under.Text = ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00");
+                        // Puts the device's stored value back in the box so a rejected entry never
+                        // stays shown. A bus failure here closes the window like the write below.
+                        Current_limit_L2_under.Text = ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00");
+                    });
 
                     // Nothing is written to the device after a rejected entry.
                     return;
@@ -166,16 +169,19 @@ namespace DalbeVio
             {
                 // The first check covers empty text and values above the rated current; the check
                 // against the under limit comes in the next branch.
-                if ((Current_limit_L2_over.Text.Length == 0) || (double.Parse(Current_limit_L2_over.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]))
+                if ((Current_limit_L2_over.Text.Length == 0) || !double.TryParse(Current_limit_L2_over.Text, out _) || (double.Parse(Current_limit_L2_over.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]))
                 {
                     // text is exceeding limits
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
-                    Current_alarm_L2_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 75, 1);
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L2_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 75, 1);
 
-                    // Restores the value stored in register 75, in amps with two decimals.
-                    Current_limit_L2_over.Text = ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00");
+                        // Restores the value stored in register 75, in amps with two decimals.
+                        Current_limit_L2_over.Text = ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00");
+                    });
 
                     // A rejected entry leaves the device register unchanged.
                     return;
@@ -186,11 +192,14 @@ namespace DalbeVio
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
-                    Current_alarm_L2_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 75, 1);
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L2_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 75, 1);
                     
-                    // The over limit must be strictly above the stored under limit, e.g. 5.00 is
-                    // refused while the under limit reads 5.00.
-                    Current_limit_L2_over.Text = ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00");
+                        // The over limit must be strictly above the stored under limit, e.g. 5.00 is
+                        // refused while the under limit reads 5.00.
+                        Current_limit_L2_over.Text = ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00");
+                    });
 
                     // Nothing is written after this rejection either.
                     return;
@@ -323,16 +332,19 @@ namespace DalbeVio
             {
                 // Same rules as L2 under, tested against the L3 over limit read earlier from
                 // register 77.
-                if ((Current_limit_L3_under.Text.Length == 0) || (double.Parse(Current_limit_L3_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L3_under.Text) >= ((double)Current_alarm_L3_over_read[0] / 100)))
+                if ((Current_limit_L3_under.Text.Length == 0) || !double.TryParse(Current_limit_L3_under.Text, out _) || (double.Parse(Current_limit_L3_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L3_under.Text) >= ((double)Current_alarm_L3_over_read[0] / 100)))
                 {
                     // text is exceeding limits
                     MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
-                    Current_alarm_L3_under_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 78, 1);
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L3_under_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 78, 1);
 
-                    // Shows the stored register 78 value again after a rejection.
-                    Current_limit_L3_under.Text = ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00");
+                        // Shows the stored register 78 value again after a rejection.
+                        Current_limit_L3_under.Text = ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00");
+                    });
 
                     // No write is made for an invalid entry.
                     return;
@@ -461,16 +473,19 @@ namespace DalbeVio
             if (e.Key == Key.Enter)
             {
                 // Empty text or values above the rated current are rejected first.
-                if ((Current_limit_L3_over.Text.Length == 0) || (double.Parse(Current_limit_L3_over.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]))
+                if ((Current_limit_L3_over.Text.Length == 0) || !double.TryParse(Current_limit_L3_over.Text, out _) || (double.Parse(Current_limit_L3_over.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]))
                 {
                     // text is exceeding limits
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
-                    Current_alarm_L3_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 77, 1);
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L3_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 77, 1);
 
-                    // Puts the stored register 77 value back into the box.
-                    Current_limit_L3_over.Text = ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00");
+                        // Puts the stored register 77 value back into the box.
+                        Current_limit_L3_over.Text = ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00");
+                    });
 
                     // The device keeps its previous limit.
                     return;
@@ -481,11 +496,14 @@ namespace DalbeVio
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     
                     // return value from end-device
-                    Current_alarm_L3_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 77, 1);
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L3_over_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 77, 1);
 
-                    // Entries not above the stored L3 under limit are refused, and the device
-                    // value is shown again.
-                    Current_limit_L3_over.Text = ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00");
+                        // Entries not above the stored L3 under limit are refused, and the device
+                        // value is shown again.
+                        Current_limit_L3_over.Text = ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00");
+                    });
 
                     // Nothing is written.
                     return;

@@ -445,8 +445,8 @@ namespace DalbeVio
                 for (int i = 0; i < Alarm_array.Length; i++) Alarm_count += Alarm_array[i];
 
                 int index1, index2, index3;
-                // Only counts from 0 to 3 have a case. Any larger count matches nothing, so the
-                // alarm panel keeps whatever it showed on the previous tick.
+                // Counts from 0 to 2 have their own case. Three or more set bits show the three
+                // lowest ones.
                 switch (Alarm_count)
                 {
                     case 0:
@@ -482,6 +482,7 @@ namespace DalbeVio
                         break;
 
                     case 3:
+                    default:
                         index1 = Alarm_array.ToList().IndexOf(1);
                         index2 = Alarm_array.ToList().IndexOf(1, index1 + 1);
                         index3 = Alarm_array.ToList().IndexOf(1, index2 + 1);

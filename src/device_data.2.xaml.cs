@@ -21,7 +21,7 @@ namespace DalbeVio
             if (e.Key == Key.Enter)
             {
                 // Catch when the string is empty
-                if (Current_limit_L1_under.Text.Length == 0 || (double.Parse(Current_limit_L1_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L1_under.Text) >= (Current_alarm_L1_over_read[0] / 100d)))
+                if (Current_limit_L1_under.Text.Length == 0 || !double.TryParse(Current_limit_L1_under.Text, out _) || (double.Parse(Current_limit_L1_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L1_under.Text) >= (Current_alarm_L1_over_read[0] / 100d)))
                 {
                     // The over-current limit in the message comes from the last value read from
                     // the device, not from the other text box. A typed but unsent over value
@@ -30,8 +30,11 @@ namespace DalbeVio
 
                     // Rejected input is replaced by what the device currently holds, so the box
                     // never keeps a value that was not written.
-                    Current_alarm_L1_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x4A, 1);
-                    Current_limit_L1_under.Text = ((Current_alarm_L1_under_read[0]) / 100d).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L1_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x4A, 1);
+                        Current_limit_L1_under.Text = ((Current_alarm_L1_under_read[0]) / 100d).ToString("0.00");
+                    });
                 }
                 else
                 {
@@ -157,20 +160,26 @@ namespace DalbeVio
                 // The upper bound is inclusive: a value equal to the device's rated current from
                 // device_current_limit is accepted. The index is device_ID - 1, so device IDs
                 // start at 1.
-                if (Current_limit_L1_over.Text.Length == 0 || (double.Parse(Current_limit_L1_over.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]))
+                if (Current_limit_L1_over.Text.Length == 0 || !double.TryParse(Current_limit_L1_over.Text, out _) || (double.Parse(Current_limit_L1_over.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]))
                 {
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + (((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID-1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((Current_alarm_L1_under_read[0]) / 100d).ToString("0.00") + " A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // The value held on the device is restored after rejected input.
-                    Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
-                    Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
+                        Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
+                    });
                 }
                 else if(double.Parse(Current_limit_L1_over.Text) <= (Current_alarm_L1_under_read[0] / 100d))
                 {
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + (((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((Current_alarm_L1_under_read[0]) / 100d).ToString("0.00") + " A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
-                    Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
+                        Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
+                    });
                 }
                 else
                 {
@@ -286,13 +295,16 @@ namespace DalbeVio
             if (e.Key == Key.Enter)
             {
                 // Catch when the string is empty
-                if (Current_limit_1P_under.Text.Length == 0 || (double.Parse(Current_limit_1P_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_1P_under.Text) >= (Current_alarm_1P_over_read[0] / 100d)))
+                if (Current_limit_1P_under.Text.Length == 0 || !double.TryParse(Current_limit_1P_under.Text, out _) || (double.Parse(Current_limit_1P_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_1P_under.Text) >= (Current_alarm_1P_over_read[0] / 100d)))
                 {
                     MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + (((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // The value held on the device is restored after the rejection.
-                    Current_alarm_1P_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x43, 1);
-                    Current_limit_1P_under.Text = ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_1P_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x43, 1);
+                        Current_limit_1P_under.Text = ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00");
+                    });
                 }
                 else
                 {
@@ -407,19 +419,25 @@ namespace DalbeVio
             {
                 // The rated current bound is inclusive, and device IDs start at 1 because the
                 // index is device_ID - 1.
-                if (Current_limit_1P_over.Text.Length == 0 || (double.Parse(Current_limit_1P_over.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]))
+                if (Current_limit_1P_over.Text.Length == 0 || !double.TryParse(Current_limit_1P_over.Text, out _) || (double.Parse(Current_limit_1P_over.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]))
                 {
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + (((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID-1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
-                    Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
+                        Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
+                    });
                 }
                 else if (double.Parse(Current_limit_1P_over.Text) <= (Current_alarm_1P_under_read[0] / 100d))
                 {
                     MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + (((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
-                    Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
+                    Restore_rejected_entry(() =>
+                    {
+                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
+                        Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
+                    });
                 }
                 else
                 {
