@@ -60,9 +60,8 @@ namespace DalbeVio
                             for(int i = 0; i < bits_Alarms_IXDALOR.Length; i++)
                                 IXDALOR_Alarm_count += bits_Alarms_IXDALOR[i];
 
-                            // Only zero to five active controller alarms are handled. With more
-                            // set bits, no case matches, and the alarm rows keep the text and
-                            // opacity from the previous tick.
+                            // Zero to four active controller alarms have their own case. Five
+                            // or more set bits show the five lowest ones.
                             switch(IXDALOR_Alarm_count)
                             {
                                 case 0:
@@ -136,6 +135,7 @@ namespace DalbeVio
                                     break;
 
                                 case 5: 
+                                default:
                                     int Alarm_count_5_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
                                     int Alarm_count_5_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_5_1 + 1);
                                     int Alarm_count_5_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_5_2 + 1);
@@ -189,9 +189,9 @@ namespace DalbeVio
                                     RMS_current_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 12, 1);
                                     RMS_current_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 13, 1);
                                     Real_power_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 17, 1);
-                                    myDevices_current_L2_textbox[i].Text = ((double)RMS_current_L1_value[0] / 100).ToString("0.00");
-                                    myDevices_current_L3_textbox[i].Text = ((double)RMS_current_L2_value[0] / 100).ToString("0.00");
-                                    myDevices_current_L1_textbox[i].Text = ((double)RMS_current_L3_value[0] / 100).ToString("0.00");
+                                    myDevices_current_L1_textbox[i].Text = ((double)RMS_current_L1_value[0] / 100).ToString("0.00");
+                                    myDevices_current_L2_textbox[i].Text = ((double)RMS_current_L2_value[0] / 100).ToString("0.00");
+                                    myDevices_current_L3_textbox[i].Text = ((double)RMS_current_L3_value[0] / 100).ToString("0.00");
                                     // On the three-phase types, the power register holds tens of
                                     // watts. For example, a raw value of 57 is shown as "570 W".
                                     myDevices_real_power_textbox[i].Text = ((double)Real_power_value[0] * 10).ToString("0") + " W";
@@ -202,9 +202,9 @@ namespace DalbeVio
                                     RMS_current_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 12, 1);
                                     RMS_current_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 13, 1);
                                     Real_power_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 17, 1);
-                                    myDevices_current_L2_textbox[i].Text = ((double)RMS_current_L1_value[0] / 100).ToString("0.00");
-                                    myDevices_current_L3_textbox[i].Text = ((double)RMS_current_L2_value[0] / 100).ToString("0.00");
-                                    myDevices_current_L1_textbox[i].Text = ((double)RMS_current_L3_value[0] / 100).ToString("0.00");
+                                    myDevices_current_L1_textbox[i].Text = ((double)RMS_current_L1_value[0] / 100).ToString("0.00");
+                                    myDevices_current_L2_textbox[i].Text = ((double)RMS_current_L2_value[0] / 100).ToString("0.00");
+                                    myDevices_current_L3_textbox[i].Text = ((double)RMS_current_L3_value[0] / 100).ToString("0.00");
                                     myDevices_real_power_textbox[i].Text = ((double)Real_power_value[0] * 10).ToString("0") + " W";
                                 }
 
@@ -224,9 +224,8 @@ namespace DalbeVio
                                 for (int j = 0; j < bits_Alarms_SSR.Length; j++)
                                     SSR_Alarm_count += bits_Alarms_SSR[j];
 
-                                // Only zero to three active alarm bits are handled. With more set
-                                // bits, no case matches, and this device's slots keep whatever the
-                                // previous tick wrote.
+                                // Zero to two active alarm bits have their own case. Three or more
+                                // set bits show the three lowest ones.
                                 switch (SSR_Alarm_count)
                                 {
                                     case 0:
@@ -258,6 +257,7 @@ namespace DalbeVio
                                         break;
 
                                     case 3:
+                                    default:
                                         int Alarm_value_3_1 = bits_Alarms_SSR.ToList().IndexOf(1);
                                         int Alarm_value_3_2 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_3_1 + 1);
                                         int Alarm_value_3_3 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_3_2 + 1);
@@ -338,13 +338,14 @@ namespace DalbeVio
         #region "Checkbox Checked"
         /// <summary>
         /// This runs on the worker thread started by CheckBox_Checked. The register write itself is
-        /// dispatched back to the UI thread, because both the Modbus master and the controls are
-        /// used there.
+        /// queued on the UI thread with BeginInvoke, because both the Modbus master and the
+        /// controls are used there; the worker does not wait for it, so it never blocks the UI
+        /// thread that is waiting in Join.
         /// </summary>
         public void Set_Auto_Addressing()
         {
             try{     
-                base.Dispatcher.Invoke((Action)(() =>
+                base.Dispatcher.BeginInvoke((Action)(() =>
                 {
                         try
                         {
@@ -392,8 +393,8 @@ namespace DalbeVio
 
         #region "Auto Addressing Checkbox Checked"
         /// <summary>
-        /// The auto-addressing write runs on a separate thread. The UI thread then waits at most
-        /// one second for it.
+        /// The auto-addressing write is queued from a separate thread. The UI thread waits at most
+        /// one second for that thread, and the write itself runs once this handler has returned.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {

@@ -331,8 +331,9 @@ namespace DalbeVio
                 try //try read and write to show connection alarm if failed
                 {
                     // Only values from 1 to 100 are written. The length test comes first so an
-                    // empty box never reaches Convert.ToInt16.
-                    if (myDevices_burst_timebase_textbox[deviceAddress - 1].Text.Length > 0 && Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) >= 1 && Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) <= 100)
+                    // empty box never reaches Convert.ToInt16, and short.TryParse keeps text that is
+                    // not a whole number within Int16 from it.
+                    if (myDevices_burst_timebase_textbox[deviceAddress - 1].Text.Length > 0 && short.TryParse(myDevices_burst_timebase_textbox[deviceAddress - 1].Text, out _) && Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) >= 1 && Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) <= 100)
                     {
                         // This repeats the same 1 to 100 bounds with int.Parse before the value
                         // goes to ushort.Parse.
@@ -345,10 +346,10 @@ namespace DalbeVio
                             Debug.WriteLine("Timebase setting changed to: " + ((Convert.ToDouble(myDevices_burst_timebase_textbox[deviceAddress - 1].Text)) / 10).ToString() + " seconds");
                         }
                     }
-                    else if (myDevices_burst_timebase_textbox[deviceAddress - 1].Text.Length == 0 || Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) == 0 || Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) > 100)
+                    else if (myDevices_burst_timebase_textbox[deviceAddress - 1].Text.Length == 0 || !short.TryParse(myDevices_burst_timebase_textbox[deviceAddress - 1].Text, out _) || Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) == 0 || Convert.ToInt16(myDevices_burst_timebase_textbox[deviceAddress - 1].Text) > 100)
                     {
-                        // An empty box, zero, or a value over 100 shows the accepted range and
-                        // clears the box.
+                        // An empty box, text that is not a number, zero, or a value over 100 shows
+                        // the accepted range and clears the box.
                         var WindowCloseDialog = MessageBox.Show
                         (
                             "Incorrect control input value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 1 - 100",
@@ -526,13 +527,14 @@ namespace DalbeVio
                 // one triggers the connection warning.
                 try //try read and write to show connection alarm if failed
                 {
-                    // The length test comes first so an empty box never reaches Convert.ToInt16.
-                    // The lower bound is 0, not 1, as it is for the timebase.
-                    if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length > 0 && Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) <= 100)
+                    // The length test comes first so an empty box never reaches Convert.ToInt16,
+                    // and short.TryParse keeps text that is not a whole number within Int16 from
+                    // it. The lower bound is 0, not 1, as it is for the timebase.
+                    if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length > 0 && short.TryParse(myDevices_control_level_textbox[deviceAddress - 1].Text, out _) && Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) <= 100)
                     {
-                        // Register 140 is set from the slider's current value, which is the level
-                        // before this entry is applied, not from the typed text.
-                        if (myDevices_control_level_slider[deviceAddress - 1].Value == 100)
+                        // Register 140 is set from the typed level, the one written to register
+                        // 130 below.
+                        if (Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) == 100)
                         {
                             ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister(deviceAddress, 140, (ushort)((byte)1 << (deviceAddress - 1)));
                         }
@@ -547,10 +549,10 @@ namespace DalbeVio
                         // The level is logged as a percentage.
                         Debug.WriteLine("Control level updated to " + myDevices_control_level_textbox[deviceAddress - 1].Text + " %");
                     }
-                    else if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length == 0 || Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) > 100)
+                    else if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length == 0 || !short.TryParse(myDevices_control_level_textbox[deviceAddress - 1].Text, out _) || Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) > 100)
                     {
-                        // An empty box or a value over 100 shows the accepted range and clears the
-                        // box.
+                        // An empty box, text that is not a number, or a value over 100 shows the
+                        // accepted range and clears the box.
                         var WindowCloseDialog = MessageBox.Show
                         (
                             "Incorrect control input value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 100",

@@ -222,9 +222,9 @@ namespace DalbeVio
                             // Each phase current is a register in hundredths of an ampere, for
                             // example 500 becomes "5.00". Unlike the single-phase value, no " A"
                             // suffix is added.
-                            myDevices_current_L2_textbox[j].Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00");
-                            myDevices_current_L3_textbox[j].Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00");
-                            myDevices_current_L1_textbox[j].Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L1_textbox[j].Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L2_textbox[j].Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L3_textbox[j].Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00");
                             // Multi-phase real power comes from input register 17 in units of 10
                             // W, so a raw value of 250 shows as "2500 W".
                             myDevices_real_power_textbox[j].Text = (Real_power_value[0] * 10.0).ToString("0") + " W";
@@ -254,9 +254,9 @@ namespace DalbeVio
                             RMS_current_L3_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 13, 1);
                             Real_power_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 17, 1);
 
-                            myDevices_current_L2_textbox[j].Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00");
-                            myDevices_current_L3_textbox[j].Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00");
-                            myDevices_current_L1_textbox[j].Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L1_textbox[j].Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L2_textbox[j].Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L3_textbox[j].Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00");
                             myDevices_real_power_textbox[j].Text = (Real_power_value[0] * 10.0).ToString("0") + " W";
                         }
 
@@ -292,6 +292,8 @@ namespace DalbeVio
                                 break;
                         }
                     }
+
+                    Auto_Config_Flag = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters(255, 1, 1);
                 }
                 catch (SocketException ex)
                 {
@@ -341,10 +343,8 @@ namespace DalbeVio
                 }
             }
 
-            // This read is outside the try block, so a connection failure here propagates out of
-            // the constructor. It is also reached when lists_complete_flag is not 1.
-            Auto_Config_Flag = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters(255, 1, 1);
-
+            // Auto_Config_Flag is read at the end of the try block above, so a connection failure
+            // there takes the same close path as the device reads.
             // Only the values 1 and 3 change the checkbox. Any other value leaves the state
             // defined in the layout.
             if (Auto_Config_Flag[0] == 1)
