@@ -674,11 +674,11 @@ namespace DalbeVio
             if(Address_Toggle.IsChecked == false)
             {
                 //MAC address
-                if (MAC_address_1.Text.Length != 0 && MAC_address_2.Text.Length != 0 && MAC_address_3.Text.Length != 0 && MAC_address_4.Text.Length != 0 && MAC_address_5.Text.Length != 0 && MAC_address_6.Text.Length != 0)
+                // The sixth field is parsed as base 16, so for example "FF" gives 255. Text that is
+                // not hex, or longer than the two digits of an octet, takes the format error below.
+                if (MAC_address_1.Text.Length != 0 && MAC_address_2.Text.Length != 0 && MAC_address_3.Text.Length != 0 && MAC_address_4.Text.Length != 0 && MAC_address_5.Text.Length != 0 && MAC_address_6.Text.Length != 0 &&
+                    MAC_address_6.Text.Length <= 2 && int.TryParse(MAC_address_6.Text, System.Globalization.NumberStyles.AllowHexSpecifier, null, out IP_address_end))
                 {
-                    // Parsed as base 16. The key filter keeps the text hex, so for example "FF"
-                    // gives 255.
-                    IP_address_end = Convert.ToInt32(MAC_address_6.Text, 16);
                     try
                     {
                         if (Connected_flag == 0)
@@ -688,12 +688,14 @@ namespace DalbeVio
 
                             result = new_client.BeginConnect("192.168.1." + IP_address_end.ToString(), 502, null, null);
                             // Blocks the UI thread for at most one second. A false result means
-                            // the connect attempt had not finished in time, so no master is built.
+                            // the connect attempt had not finished in time, so no master is built
+                            // and the pending client is closed.
                             var success = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1));
                             if (!success)
                             {
                                 //Connection fail
                                 MessageBox.Show("Connection cannot be established." + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. MAC address matches the address on the IXDALOR." + Environment.NewLine + "2. IXDALOR-MBTCP is connected/switched ON.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                                new_client.Close();
                                 return;
                             }
 
@@ -768,6 +770,7 @@ namespace DalbeVio
                         {
                             //Connection fail
                             MessageBox.Show("Connection cannot be established." + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. MAC address matches the address on the IXDALOR." + Environment.NewLine + "2. IXDALOR-MBTCP is connected/switched ON.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                            new_client.Close();
                             return;
                         }
 
@@ -998,6 +1001,10 @@ namespace DalbeVio
                 changing_dropdowns = true;
 
                 //Apply ordering
+                // After a bus scan device_order holds one entry per scanned unit, so it is padded
+                // to the 32 slots first, as Reset_BUS does.
+                while (device_order.Count < 32)
+                    device_order.Add(0);
                 for (int i = 0; i < 32; i++)
                     device_order[i] = 0;
                 // Planned order is always all RGx1 units first, then RGC2P, then RGC3P. Only the
@@ -1072,6 +1079,8 @@ namespace DalbeVio
                 changing_dropdowns = true;
 
                 //Apply ordering
+                while (device_order.Count < 32)
+                    device_order.Add(0);
                 for (int i = 0; i < 32; i++)
                     device_order[i] = 0;
                 int rgx1_count = 0;
@@ -1141,6 +1150,8 @@ namespace DalbeVio
             {
                 changing_dropdowns = true;
                 //Apply ordering
+                while (device_order.Count < 32)
+                    device_order.Add(0);
                 for (int i = 0; i < 32; i++)
                     device_order[i] = 0;
                 int rgx1_count = 0;
@@ -1327,8 +1338,7 @@ namespace DalbeVio
                     Alarm_count = Alarm_count + bytes[i];
                 }
 
-                // Three or more set bits match no case, so both alarm rows keep what they showed
-                // on the previous poll.
+                // Two or more set bits show the two lowest ones.
                 switch (Alarm_count)
                 {
                     case 0:
@@ -1351,6 +1361,7 @@ namespace DalbeVio
                         break;
 
                     case 2:
+                    default:
                         int index_2 = bytes.ToList().IndexOf((Byte)1);
                         // The second search starts just past the first hit, so the two rows show
                         // the two lowest set bits in ascending order.
@@ -1369,7 +1380,8 @@ namespace DalbeVio
             }
             catch (InvalidOperationException)
             {
-                //do nothing
+                // Handed on to the timer handler, which reports the lost connection.
+                throw;
             }
         }
 
@@ -1676,7 +1688,7 @@ namespace DalbeVio
         {
             DeviceData subWindow = new DeviceData(25, devices_type[24]);
             this.Opacity = 0.5;
-            // This button opens the dialog without stopping the main timer.
+            StopMainWindowTimer();
             subWindow.ShowDialog();
         }
         private void Device_26_Click(object sender, RoutedEventArgs e)
