@@ -17,7 +17,7 @@ public partial class BusOrderWindow : Window {
     private readonly int RGC3P_selected;
     private readonly int total_devices = 0;
 
-    private readonly MainWindow mainWindow = new(); // Instance of Main window
+    private readonly MainWindow mainWindow = (MainWindow)Application.Current.MainWindow; // Instance of Main window
 
     private bool changing_dropdowns = false;
     private string Combobox_selected_value = "";
@@ -140,7 +140,9 @@ public partial class BusOrderWindow : Window {
 
         RGx1_devices--;
 
-        if (RGx1_devices == 0) {
+        // The loop also runs when the old choice was another type, so that type's freed option
+        // comes back to the other dropdowns.
+        if (RGx1_devices == 0 || Combobox_selected_old == "RGC2P..N" || Combobox_selected_old == "RGC3P..N") {
             for (int x = 0; x < total_devices; x++) {
                 Combobox_selected_value = (string)myDevices_type[x].SelectedValue;
                 // Reset values which are available for selection
@@ -148,7 +150,7 @@ public partial class BusOrderWindow : Window {
                 myDevices_type[x].Items.Add("");
 
                 // Give appropriate selection
-                if (Combobox_selected_value == "RGx1A..N" || Combobox_selected_value == "RGx1P..N") {
+                if (RGx1_devices > 0 || Combobox_selected_value == "RGx1A..N" || Combobox_selected_value == "RGx1P..N") {
                     myDevices_type[x].Items.Add("RGx1A..N");
                     myDevices_type[x].Items.Add("RGx1P..N");
                 }
@@ -176,7 +178,7 @@ public partial class BusOrderWindow : Window {
 
         RGC2P_devices--;
 
-        if (RGC2P_devices == 0) {
+        if (RGC2P_devices == 0 || Combobox_selected_old == "RGx1A..N" || Combobox_selected_old == "RGx1P..N" || Combobox_selected_old == "RGC3P..N") {
             for (int x = 0; x < total_devices; x++) {
                 Combobox_selected_value = (string)myDevices_type[x].SelectedValue;
                 // Reset values which are available for selection
@@ -189,8 +191,8 @@ public partial class BusOrderWindow : Window {
                     myDevices_type[x].Items.Add("RGx1P..N");
                 }
 
-                // Give RGC2P selection if RGC2P devices is what is selected
-                if (Combobox_selected_value == "RGC2P..N")
+                // Give RGC2P selection if RGC2P devices remain or is what is selected
+                if (RGC2P_devices > 0 || Combobox_selected_value == "RGC2P..N")
                     myDevices_type[x].Items.Add("RGC2P..N");
 
                 // Set RGC3P devices
@@ -212,7 +214,7 @@ public partial class BusOrderWindow : Window {
 
         RGC3P_devices--;
 
-        if (RGC3P_devices == 0) {
+        if (RGC3P_devices == 0 || Combobox_selected_old == "RGx1A..N" || Combobox_selected_old == "RGx1P..N" || Combobox_selected_old == "RGC2P..N") {
             for (int x = 0; x < total_devices; x++) {
                 Combobox_selected_value = (string)myDevices_type[x].SelectedValue;
                 // Reset values which are available for selection
@@ -229,8 +231,8 @@ public partial class BusOrderWindow : Window {
                 if (RGC2P_devices > 0 || Combobox_selected_value == "RGC2P..N")
                     myDevices_type[x].Items.Add("RGC2P..N");
 
-                // Give RGC3P selection if RGC3P devices is what is selected
-                if (Combobox_selected_value == "RGC3P..N")
+                // Give RGC3P selection if RGC3P devices remain or is what is selected
+                if (RGC3P_devices > 0 || Combobox_selected_value == "RGC3P..N")
                     myDevices_type[x].Items.Add("RGC3P..N");
 
                 // Retain original value within the selection dropdown - This eliminates a glitch where the selection resets when choosing or the original
@@ -450,6 +452,9 @@ public partial class BusOrderWindow : Window {
     }
 
     private void Window_Activated(object sender, EventArgs e) {
+        // The stored order is put into the dropdowns on the first activation only, so coming
+        // back from a message box or another program keeps the user's unconfirmed choices.
+        Activated -= Window_Activated;
         Debug.WriteLine(RGx1_devices);
         // Got to set Device_XX_type
         for (int i = 0; i < total_devices; i++) {
