@@ -530,7 +530,7 @@ namespace DalbeVio
                     // The length test comes first so an empty box never reaches Convert.ToInt16,
                     // and short.TryParse keeps text that is not a whole number within Int16 from
                     // it. The lower bound is 0, not 1, as it is for the timebase.
-                    if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length > 0 && short.TryParse(myDevices_control_level_textbox[deviceAddress - 1].Text, out _) && Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) <= 100)
+                    if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length > 0 && short.TryParse(myDevices_control_level_textbox[deviceAddress - 1].Text, out _) && Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) >= 0 && Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) <= 100)
                     {
                         // Register 140 is set from the typed level, the one written to register
                         // 130 below.
@@ -549,10 +549,10 @@ namespace DalbeVio
                         // The level is logged as a percentage.
                         Debug.WriteLine("Control level updated to " + myDevices_control_level_textbox[deviceAddress - 1].Text + " %");
                     }
-                    else if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length == 0 || !short.TryParse(myDevices_control_level_textbox[deviceAddress - 1].Text, out _) || Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) > 100)
+                    else if (myDevices_control_level_textbox[deviceAddress - 1].Text.Length == 0 || !short.TryParse(myDevices_control_level_textbox[deviceAddress - 1].Text, out _) || Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) > 100 || Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) < 0)
                     {
-                        // An empty box, text that is not a number, or a value over 100 shows the
-                        // accepted range and clears the box.
+                        // An empty box, text that is not a number, or a value over 100 or below 0
+                        // shows the accepted range and clears the box.
                         var WindowCloseDialog = MessageBox.Show
                         (
                             "Incorrect control input value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 100",

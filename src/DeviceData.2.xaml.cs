@@ -21,7 +21,7 @@ namespace DalbeVio
             {
                 // The ramp time register holds tenths of a second, so 25.5 s is the largest value
                 // accepted here; 25.5 is stored as 255.
-                if (Softstart_time_setting.Text.Length == 0 || !double.TryParse(Softstart_time_setting.Text, out _) || (double.Parse(Softstart_time_setting.Text) > 25.5))
+                if (Softstart_time_setting.Text.Length == 0 || !double.TryParse(Softstart_time_setting.Text, out _) || (double.Parse(Softstart_time_setting.Text) > 25.5) || (double.Parse(Softstart_time_setting.Text) < 0))
                 {
                     System.Windows.MessageBox.Show("Incorrect Ramping Time value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 25.5s", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // On rejected input the field is restored from the device instead of being
@@ -149,7 +149,7 @@ namespace DalbeVio
             {
                 // The upper limit for this device is taken from the main window's per-device
                 // table, indexed by device_ID - 1, so device IDs start at 1.
-                if (Softstart_current_setting.Text.Length == 0 || !double.TryParse(Softstart_current_setting.Text, out _) || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1]))
+                if (Softstart_current_setting.Text.Length == 0 || !double.TryParse(Softstart_current_setting.Text, out _) || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1]) || (double.Parse(Softstart_current_setting.Text) < 0))
                 {
                     System.Windows.MessageBox.Show("Incorrect Current Limit value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - " + ((double)(((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1])).ToString("0") + "A", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Register 0x006D holds hundredths of an ampere, so a stored 1250 shows as
@@ -263,7 +263,7 @@ namespace DalbeVio
             {
                 // This field uses the same tenths-of-a-second encoding and the same 0 to 25.5 s
                 // range as the ramp time field.
-                if (Softstart_OFFtimeto_setting.Text.Length == 0 || !double.TryParse(Softstart_OFFtimeto_setting.Text, out _) || (double.Parse(Softstart_OFFtimeto_setting.Text) > 25.5))
+                if (Softstart_OFFtimeto_setting.Text.Length == 0 || !double.TryParse(Softstart_OFFtimeto_setting.Text, out _) || (double.Parse(Softstart_OFFtimeto_setting.Text) > 25.5) || (double.Parse(Softstart_OFFtimeto_setting.Text) < 0))
                 {
                     System.Windows.MessageBox.Show("Incorrect OFF-time to Soft Start value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 25.5s", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Register 0x006C holds this OFF-time, read back to replace the rejected

@@ -58,10 +58,11 @@ namespace DalbeVio
                     });
                 }
                 // TEACH parameter cannot be negative and < lowest accepted value for hardware
-                else if (double.Parse(TEACH_Current_L2.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L2.Text) > 0)
+                else if (double.Parse(TEACH_Current_L2.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L2.Text) != 0)
                 {
-                    // This branch only catches values strictly between 0 and the lower limit. Zero
-                    // passes through to the write branch, because the "> 0" test fails for it.
+                    // This branch catches values below the lower limit other than 0, so a pasted
+                    // negative value is rejected too. Zero passes through to the write branch,
+                    // because the "!= 0" test fails for it.
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -237,7 +238,7 @@ namespace DalbeVio
                     });
                 }
                 // TEACH parameter cannot be negative and < lowest accepted value for hardware
-                else if (double.Parse(TEACH_Current_L3.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L3.Text) > 0)
+                else if (double.Parse(TEACH_Current_L3.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L3.Text) != 0)
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
     "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
@@ -382,7 +383,7 @@ namespace DalbeVio
                     });
                 }
                 // TEACH parameter cannot be negative and < lowest accepted value for hardware
-                else if (double.Parse(TEACH_Current_1P.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_1P.Text) > 0)
+                else if (double.Parse(TEACH_Current_1P.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_1P.Text) != 0)
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
     "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
@@ -512,7 +513,7 @@ namespace DalbeVio
                     });
                 }
 
-                else if (double.Parse(TEACH_Voltage_L1.Text) > 0 && double.Parse(TEACH_Voltage_L1.Text) < 42)
+                else if (double.Parse(TEACH_Voltage_L1.Text) != 0 && double.Parse(TEACH_Voltage_L1.Text) < 42)
                 {
                     MessageBox.Show("Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 and 42- 660V",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -43,13 +43,14 @@ public partial class DeviceData : Window
                     TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
                 });
             }
-            else if (double.Parse(TEACH_Voltage_1P.Text) > 0 && double.Parse(TEACH_Voltage_1P.Text) < 42)
+            else if (double.Parse(TEACH_Voltage_1P.Text) != 0 && double.Parse(TEACH_Voltage_1P.Text) < 42)
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
                     "Acceptable values: 0 and 42 - 660V", "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                // The range from 0 to 42 excludes both ends. Zero itself falls through to the next
-                // branch, where it is written as the value that switches the function off.
+                // Every value below 42 other than 0 lands here, a pasted negative one too. Zero
+                // itself falls through to the next branch, where it is written as the value that
+                // switches the function off.
                 Restore_rejected_entry(() =>
                 {
                     TEACH_voltage_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters(
@@ -189,7 +190,7 @@ public partial class DeviceData : Window
                     TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
                 });
             }
-            else if (double.Parse(TEACH_Voltage_L2.Text) > 0 && double.Parse(TEACH_Voltage_L2.Text) < 42)
+            else if (double.Parse(TEACH_Voltage_L2.Text) != 0 && double.Parse(TEACH_Voltage_L2.Text) < 42)
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +
@@ -317,7 +318,7 @@ public partial class DeviceData : Window
                     TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
                 });
             }
-            else if (double.Parse(TEACH_Voltage_L3.Text) > 0 && double.Parse(TEACH_Voltage_L3.Text) < 42)
+            else if (double.Parse(TEACH_Voltage_L3.Text) != 0 && double.Parse(TEACH_Voltage_L3.Text) < 42)
             {
                 MessageBox.Show(
                     "Incorrect TEACH Voltage value." + Environment.NewLine + Environment.NewLine +

@@ -22,10 +22,11 @@ namespace DalbeVio
             {
                 // Enter reaches this tunnelling handler before the digit filter on KeyDown sees
                 // it, so the check runs even though that filter would drop Enter. The entry is
-                // rejected when empty, not a number, above 660, or not below the over-limit cached
-                // in Voltage_alarm_over_read. That cache must already hold one element read from
-                // the device.
-                if (Voltage_limit_under.Text.Length == 0 || !double.TryParse(Voltage_limit_under.Text, out _) || double.Parse(Voltage_limit_under.Text) > 660 || double.Parse(Voltage_limit_under.Text) >= Voltage_alarm_over_read[0])
+                // rejected when empty, not a whole number of 0 or more (Convert.ToUInt16 below
+                // takes the text as it is), above 660, or not below the over-limit cached in
+                // Voltage_alarm_over_read. That cache must already hold one element read from the
+                // device.
+                if (Voltage_limit_under.Text.Length == 0 || !ushort.TryParse(Voltage_limit_under.Text, out _) || double.Parse(Voltage_limit_under.Text) > 660 || double.Parse(Voltage_limit_under.Text) >= Voltage_alarm_over_read[0])
                 {
                     // The message quotes the cached over-limit, so the user sees the bound the
                     // check just used.
@@ -169,10 +170,10 @@ namespace DalbeVio
             // Detect when the ENTER key is pressed
             if (e.Key == Key.Enter)
             {
-                // The first branch checks for an empty entry and the 660 ceiling. The next branch
-                // separately checks the ordering against the cached under-limit. Both refill the
-                // box from the device.
-                if (Voltage_limit_over.Text.Length == 0 || !double.TryParse(Voltage_limit_over.Text, out _) || double.Parse(Voltage_limit_over.Text) > 660)
+                // The first branch checks for an empty entry, text that is not a whole number of 0
+                // or more, and the 660 ceiling. The next branch separately checks the ordering
+                // against the cached under-limit. Both refill the box from the device.
+                if (Voltage_limit_over.Text.Length == 0 || !ushort.TryParse(Voltage_limit_over.Text, out _) || double.Parse(Voltage_limit_over.Text) > 660)
                 {
                     MessageBox.Show("Incorrect Over Voltage Alarm value." + Environment.NewLine + Environment.NewLine +
                         "Acceptable values: 0 - 660V" + Environment.NewLine + Environment.NewLine +

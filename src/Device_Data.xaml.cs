@@ -122,9 +122,10 @@ namespace DalbeVio
                 try 
                 {
                    // Accepts 0 to 100. The digit-only key filter keeps a minus sign out when
-                   // typing; text that is not a whole number within Int16 is rejected below.
+                   // typing; text that is not a whole number within Int16, or a pasted negative
+                   // one, is rejected below.
                    if (Control_level_setting.Text.Length > 0 && short.TryParse(Control_level_setting.Text, out _) &&
-                       Convert.ToInt16(Control_level_setting.Text) <= 100)
+                       Convert.ToInt16(Control_level_setting.Text) >= 0 && Convert.ToInt16(Control_level_setting.Text) <= 100)
                    {
                       // Registers 140 and 130 are written from the typed level before the slider
                       // is updated below.
@@ -147,7 +148,7 @@ namespace DalbeVio
                       System.Diagnostics.Debug.WriteLine("Control level updated to " + Control_level_setting.Text + " %");
                    }
                    else if (Control_level_setting.Text.Length == 0 || !short.TryParse(Control_level_setting.Text, out _) ||
-                            Convert.ToInt16(Control_level_setting.Text) > 100)
+                            Convert.ToInt16(Control_level_setting.Text) > 100 || Convert.ToInt16(Control_level_setting.Text) < 0)
                    {
                       MessageBox.Show("Incorrect Control input value." + System.Environment.NewLine + System.Environment.NewLine + 
                                       "Acceptable values: 0 - 100%", 
@@ -415,7 +416,7 @@ namespace DalbeVio
                         TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
                     });
                 }
-                else if (double.Parse(TEACH_Current_L1.Text) > 0 && double.Parse(TEACH_Current_L1.Text) < TEACH_current_lower_limit) 
+                else if (double.Parse(TEACH_Current_L1.Text) != 0 && double.Parse(TEACH_Current_L1.Text) < TEACH_current_lower_limit) 
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + System.Environment.NewLine + System.Environment.NewLine + 
                                     "Acceptable values: " + TEACH_current_lower_limit.ToString()  + " - " + ((double)((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A", 

@@ -20,7 +20,7 @@ namespace DalbeVio
                 // current, and values at or above the L2 over-current limit last read from the
                 // device. The register holds hundredths of an amp, so a raw 1250 compares as
                 // 12.50 A.
-                if ((Current_limit_L2_under.Text.Length == 0) || !double.TryParse(Current_limit_L2_under.Text, out _) || (double.Parse(Current_limit_L2_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L2_under.Text) >= ((double)Current_alarm_L2_over_read[0] / 100)))
+                if ((Current_limit_L2_under.Text.Length == 0) || !double.TryParse(Current_limit_L2_under.Text, out _) || (double.Parse(Current_limit_L2_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L2_under.Text) >= ((double)Current_alarm_L2_over_read[0] / 100)) || (double.Parse(Current_limit_L2_under.Text) < 0))
                 {
                     // text is exceeding limits
                     MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -332,7 +332,7 @@ namespace DalbeVio
             {
                 // Same rules as L2 under, tested against the L3 over limit read earlier from
                 // register 77.
-                if ((Current_limit_L3_under.Text.Length == 0) || !double.TryParse(Current_limit_L3_under.Text, out _) || (double.Parse(Current_limit_L3_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L3_under.Text) >= ((double)Current_alarm_L3_over_read[0] / 100)))
+                if ((Current_limit_L3_under.Text.Length == 0) || !double.TryParse(Current_limit_L3_under.Text, out _) || (double.Parse(Current_limit_L3_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L3_under.Text) >= ((double)Current_alarm_L3_over_read[0] / 100)) || (double.Parse(Current_limit_L3_under.Text) < 0))
                 {
                     // text is exceeding limits
                     MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -21,7 +21,7 @@ namespace DalbeVio
             if (e.Key == Key.Enter)
             {
                 // Catch when the string is empty
-                if (Current_limit_L1_under.Text.Length == 0 || !double.TryParse(Current_limit_L1_under.Text, out _) || (double.Parse(Current_limit_L1_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L1_under.Text) >= (Current_alarm_L1_over_read[0] / 100d)))
+                if (Current_limit_L1_under.Text.Length == 0 || !double.TryParse(Current_limit_L1_under.Text, out _) || (double.Parse(Current_limit_L1_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L1_under.Text) >= (Current_alarm_L1_over_read[0] / 100d)) || (double.Parse(Current_limit_L1_under.Text) < 0))
                 {
                     // The over-current limit in the message comes from the last value read from
                     // the device, not from the other text box. A typed but unsent over value
@@ -295,7 +295,7 @@ namespace DalbeVio
             if (e.Key == Key.Enter)
             {
                 // Catch when the string is empty
-                if (Current_limit_1P_under.Text.Length == 0 || !double.TryParse(Current_limit_1P_under.Text, out _) || (double.Parse(Current_limit_1P_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_1P_under.Text) >= (Current_alarm_1P_over_read[0] / 100d)))
+                if (Current_limit_1P_under.Text.Length == 0 || !double.TryParse(Current_limit_1P_under.Text, out _) || (double.Parse(Current_limit_1P_under.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_1P_under.Text) >= (Current_alarm_1P_over_read[0] / 100d)) || (double.Parse(Current_limit_1P_under.Text) < 0))
                 {
                     MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + (((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
