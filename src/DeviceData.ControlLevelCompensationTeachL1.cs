@@ -1,10 +1,6 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using System.Diagnostics;
-using NModbus;
-using System.Windows.Threading;
 
 namespace DalbeVio
 {

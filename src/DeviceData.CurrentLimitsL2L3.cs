@@ -1,4 +1,3 @@
-using NModbus;
 using System;
 using System.Net.Sockets;
 using System.Windows;

@@ -1,11 +1,5 @@
 using System;
 using System.Windows;
-using System.Net.Sockets;
-using NModbus;
-using System.Threading;
-using System.Windows.Controls;
-using System.Net.NetworkInformation;
-using System.Collections.Concurrent;
 
 namespace DalbeVio
 {

@@ -1,13 +1,10 @@
-using IpUserControls;
 using NModbus;
 using System;
 using System.IO;
-using System.Linq;
 using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static IpUserControls.IpUserControl;
 
 namespace DalbeVio
 {

@@ -1,12 +1,6 @@
-using System.Buffers.Binary;
-using System.Net.Http.Headers;
-using System.Runtime.CompilerServices;
-using System.Security.Policy;
-using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using NModbus;
 
 
 namespace DalbeVio

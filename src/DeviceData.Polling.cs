@@ -1,17 +1,8 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
-using System.Net.Sockets;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Microsoft.Win32;
-using System.IO;
-
-using NModbus;
 
 // Diagnostics:
 using System.Diagnostics;

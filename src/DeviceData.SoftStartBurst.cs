@@ -1,12 +1,8 @@
 using System;
-using System.CodeDom;
 using System.Diagnostics;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Interop;
-using System.Windows.Threading;
 
 namespace DalbeVio
 {

@@ -1,11 +1,8 @@
-using IpUserControls;
 using NModbus;
 using System;
 using System.Net.Sockets;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Threading;
 
 
 namespace DalbeVio

@@ -1,9 +1,7 @@
 using System.Diagnostics;
 using System.Net.Sockets;
-using System.Timers;
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows;
 using Timer = System.Timers.Timer;
 using System.Windows.Media.Imaging;
