@@ -28,18 +28,18 @@ namespace DalbeVio
                 // device_ID of at least 1, and stays within 16 bits only for IDs up to 16.
                 if (Control_level_slider_setting.Value == 100)
                 {
-                    ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)140, (ushort)(1 << (device_ID - 1)));
+                    ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 140, (ushort)(1 << (device_ID - 1)));
                 }
                 else
                 {
-                    ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)140, (ushort)(0));
+                    ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 140, 0);
                 }
 
-                ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte) device_ID, (ushort) 130, (ushort) (Control_level_slider_setting.Value));
+                ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte) device_ID, 130, (ushort) (Control_level_slider_setting.Value));
 
                 // The read-back is what the controls finally show, so the device value always wins
                 // over what the operator asked for.
-                Control_level_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)130, 1);
+                Control_level_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 130, 1);
                 Control_level_setting.Text = Control_level_read[0].ToString();
                 Control_level_slider_setting.Value = Control_level_read[0];
             }
@@ -127,14 +127,14 @@ namespace DalbeVio
                       // is updated below.
                       if (Convert.ToInt16(Control_level_setting.Text) == 100)
                       {
-                          ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)140, (ushort)(1 << (device_ID - 1)));
+                          ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 140, (ushort)(1 << (device_ID - 1)));
                       }
                       else
                       {
-                          ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)140, (ushort)(0));
+                          ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 140, 0);
                       }
 
-                      ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)130, (ushort)ushort.Parse(Control_level_setting.Text));
+                      ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 130, ushort.Parse(Control_level_setting.Text));
 
                       // Moving the slider here raises Control_level_slider_setting_ValueChanged
                       // whenever the value differs, which writes registers 140 and 130 again and
@@ -155,7 +155,7 @@ namespace DalbeVio
 
                     // Runs after both the accepted and the rejected branch, so a cleared or
                     // invalid entry is replaced by the level the device currently holds.
-                    Control_level_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)130, 1);
+                    Control_level_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 130, 1);
                     Control_level_setting.Text = Control_level_read[0].ToString();
                     Control_level_slider_setting.Value = Control_level_read[0];
                 }
@@ -246,7 +246,7 @@ namespace DalbeVio
                           Convert.ToInt16(Voltage_compensation_setting.Text) <= 600) ||
                          Convert.ToInt16(Voltage_compensation_setting.Text) == 0))
                     {
-                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)114, (ushort)ushort.Parse(Voltage_compensation_setting.Text));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 114, ushort.Parse(Voltage_compensation_setting.Text));
 
                         System.Diagnostics.Debug.WriteLine("Voltage compensation updated to " + Voltage_compensation_setting.Text + " V");
                     }
@@ -265,7 +265,7 @@ namespace DalbeVio
 
                     // Read back after both branches so the field always ends up showing register
                     // 114.
-                    Voltage_compensation_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)114, 1);
+                    Voltage_compensation_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 114, 1);
                     Voltage_compensation_setting.Text = Voltage_compensation_read[0].ToString();
                 }
                 catch (System.IO.IOException IOex)
@@ -408,7 +408,7 @@ namespace DalbeVio
                     // handler cleared it.
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
+                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
                     });
                 }
@@ -420,7 +420,7 @@ namespace DalbeVio
 
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
+                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
                     });
                 }
@@ -436,10 +436,10 @@ namespace DalbeVio
                     // the nearest integer.
                     try 
                     {
-                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, (ushort)61, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_L1.Text) * 100));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 61, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_L1.Text) * 100));
 
                         // Shows the device's stored value rather than the typed one.
-                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, (ushort)61, 1);
+                        TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
                     }
                     catch (System.IO.IOException IOex)

@@ -28,12 +28,12 @@ namespace DalbeVio
                 if (device_type == "RGx1P..N" || device_type == "RGx1A..N")
                 {
                     //If single-phase unit
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 63, (ushort)0);
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 63, 0);
                 }
                 else
                 {
                     //If three-phase unit
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 70, (ushort)0);
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 70, 0);
                 }
             }
             catch (System.IO.IOException ioe)
@@ -463,7 +463,7 @@ namespace DalbeVio
             // Voltage_compensation_read show the unit's value.
             try
             {
-                ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 114, (ushort)0);
+                ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 114, 0);
                 Voltage_compensation_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 114, 1);
                 // The value is shown without scaling, the same as in
                 // Voltage_compensation_setting_LostFocus.

@@ -71,7 +71,7 @@ namespace DalbeVio
                                         TEACH_voltage_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 60, 1);
                                         TEACH_load_deviation_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 62, 1);
 
-                                        TEACH_Current_1P.Text = ((double)TEACH_current_1P_value[0] / 100.0).ToString("0.00");
+                                        TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
                                         TEACH_Voltage_1P.Text = ((double)TEACH_voltage_1P_value[0]).ToString("0");
                                         TEACH_load_deviation.Text = ((double)TEACH_load_deviation_1P_value[0]).ToString("0");
                                     }
@@ -88,9 +88,9 @@ namespace DalbeVio
                                         TEACH_voltage_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 64, 1);
                                         TEACH_load_deviation_3P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 66, 1);
 
-                                        TEACH_Current_L1.Text = ((double)TEACH_current_L1_value[0] / 100.0).ToString("0.00");
-                                        TEACH_Current_L2.Text = ((double)TEACH_current_L2_value[0] / 100.0).ToString("0.00");
-                                        TEACH_Current_L3.Text = ((double)TEACH_current_L3_value[0] / 100.0).ToString("0.00");
+                                        TEACH_Current_L1.Text = (TEACH_current_L1_value[0] / 100.0).ToString("0.00");
+                                        TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
+                                        TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
                                         TEACH_Voltage_L1.Text = ((double)TEACH_voltage_L1_value[0]).ToString("0");
                                         TEACH_Voltage_L2.Text = ((double)TEACH_voltage_L2_value[0]).ToString("0");
                                         TEACH_Voltage_L3.Text = ((double)TEACH_voltage_L3_value[0]).ToString("0");
@@ -151,12 +151,12 @@ namespace DalbeVio
 
                                 // Currents arrive in hundredths of an ampere, so a raw 1234 shows
                                 // as 12.34 A. Voltages are whole volts.
-                                RMS_Current_1P.Text = ((double)RMS_current_1P_value[0] / 100.0).ToString("0.00") + " A";
-                                Hold_Current_1P.Text = ((double)Hold_current_1P_value[0] / 100.0).ToString("0.00") + " A";
+                                RMS_Current_1P.Text = (RMS_current_1P_value[0] / 100.0).ToString("0.00") + " A";
+                                Hold_Current_1P.Text = (Hold_current_1P_value[0] / 100.0).ToString("0.00") + " A";
                                 Voltage_1P.Text = ((double)Voltage_1P_value[0]).ToString("0") + " V";
                                 // Frequency is in hundredths of a hertz, so a raw 5000 shows as
                                 // 50.00 Hz.
-                                Frequency.Text = ((double)Frequency_1P_value[0] / 100.0).ToString("0.00") + " Hz";
+                                Frequency.Text = (Frequency_1P_value[0] / 100.0).ToString("0.00") + " Hz";
                                 Real_Power.Text = ((double)Real_power_1P_value[0]).ToString("0") + " W";
                                 Apparent_Power.Text = ((double)Apparent_power_1P_value[0]).ToString("0") + " VA";
                                 SSR_Running_Hours.Text = ((double)SSR_running_hours_1P_value[0]).ToString("0") + " hrs";
@@ -190,21 +190,21 @@ namespace DalbeVio
                                 SSR_running_hours_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)device_ID, 30, 1);
                                 Load_running_hours_value = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)device_ID, 31, 1);
 
-                                RMS_Current_L1.Text = ((double)RMS_current_L1_value[0] / 100.0).ToString("0.00") + " A";
-                                RMS_Current_L2.Text = ((double)RMS_current_L2_value[0] / 100.0).ToString("0.00") + " A";
-                                RMS_Current_L3.Text = ((double)RMS_current_L3_value[0] / 100.0).ToString("0.00") + " A";
-                                Hold_Current_L1.Text = ((double)Hold_current_L1_value[0] / 100.0).ToString("0.00") + " A";
-                                Hold_Current_L2.Text = ((double)Hold_current_L2_value[0] / 100.0).ToString("0.00") + " A";
-                                Hold_Current_L3.Text = ((double)Hold_current_L3_value[0] / 100.0).ToString("0.00") + " A";
+                                RMS_Current_L1.Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00") + " A";
+                                RMS_Current_L2.Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00") + " A";
+                                RMS_Current_L3.Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00") + " A";
+                                Hold_Current_L1.Text = (Hold_current_L1_value[0] / 100.0).ToString("0.00") + " A";
+                                Hold_Current_L2.Text = (Hold_current_L2_value[0] / 100.0).ToString("0.00") + " A";
+                                Hold_Current_L3.Text = (Hold_current_L3_value[0] / 100.0).ToString("0.00") + " A";
                                 Voltage_L1.Text = ((double)Voltage_L1_value[0]).ToString("0") + " V";
                                 Voltage_L2.Text = ((double)Voltage_L2_value[0]).ToString("0") + " V";
                                 Voltage_L3.Text = ((double)Voltage_L3_value[0]).ToString("0") + " V";
-                                Frequency.Text = ((double)Frequency_value[0] / 100.0).ToString("0.00") + " Hz";
+                                Frequency.Text = (Frequency_value[0] / 100.0).ToString("0.00") + " Hz";
                                 // Three-phase power registers hold tens of watts, so a raw 123
                                 // shows as 1230 W. The single-phase power registers are shown
                                 // unscaled.
-                                Real_Power.Text = ((double)Real_power_value[0] * 10.0).ToString("0") + " W";
-                                Apparent_Power.Text = ((double)Apparent_power_value[0] * 10.0).ToString("0") + " VA";
+                                Real_Power.Text = (Real_power_value[0] * 10.0).ToString("0") + " W";
+                                Apparent_Power.Text = (Apparent_power_value[0] * 10.0).ToString("0") + " VA";
                                 SSR_Running_Hours.Text = ((double)SSR_running_hours_value[0]).ToString("0") + " hrs";
                                 Load_Running_Hours.Text = ((double)Load_running_hours_value[0]).ToString("0") + " hrs";
                                 // Same high/low word combination as the single-phase energy value,
@@ -334,7 +334,7 @@ namespace DalbeVio
 
                 // Same scaling as the polling code: current in hundredths of an ampere, voltage
                 // and deviation as whole numbers.
-                TEACH_Current_1P.Text = ((double)TEACH_current_1P_value[0] / 100.0).ToString("0.00");
+                TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
                 TEACH_Voltage_1P.Text = ((double)TEACH_voltage_1P_value[0]).ToString("0");
                 TEACH_load_deviation.Text = ((double)TEACH_load_deviation_1P_value[0]).ToString("0");
 
@@ -390,9 +390,9 @@ namespace DalbeVio
                 TEACH_Voltage_L3_label.Visibility = Visibility.Visible;
                 TEACH_Voltage_L3_options.Visibility = Visibility.Visible;
 
-                TEACH_Current_L1.Text = ((double)TEACH_current_L1_value[0] / 100.0).ToString("0.00");
-                TEACH_Current_L2.Text = ((double)TEACH_current_L2_value[0] / 100.0).ToString("0.00");
-                TEACH_Current_L3.Text = ((double)TEACH_current_L3_value[0] / 100.0).ToString("0.00");
+                TEACH_Current_L1.Text = (TEACH_current_L1_value[0] / 100.0).ToString("0.00");
+                TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
+                TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
                 TEACH_Voltage_L1.Text = ((double)TEACH_voltage_L1_value[0]).ToString("0");
                 TEACH_Voltage_L2.Text = ((double)TEACH_voltage_L2_value[0]).ToString("0");
                 TEACH_Voltage_L3.Text = ((double)TEACH_voltage_L3_value[0]).ToString("0");

@@ -24,7 +24,7 @@ namespace DalbeVio
                     // left with the bad text.
                     Restore_rejected_entry(() =>
                     {
-                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006B, (ushort)(0x0001));
+                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006B, 0x0001);
                         Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
                     });
 
@@ -41,10 +41,10 @@ namespace DalbeVio
                     // window's timer and closes the window.
                     try
                     {
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, (ushort)0x006B, Convert.ToUInt16(Convert.ToDouble(Softstart_time_setting.Text) * 10));
+                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x006B, Convert.ToUInt16(Convert.ToDouble(Softstart_time_setting.Text) * 10));
                         // The value is read back right after writing so the field shows what the
                         // device actually stored, not what was typed.
-                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006B, (ushort)(0x0001));
+                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006B, 0x0001);
                         Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
                     }
                     catch (System.IO.IOException iox)
@@ -152,7 +152,7 @@ namespace DalbeVio
                     // 12.50.
                     Restore_rejected_entry(() =>
                     {
-                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006D, (ushort)(0x0001));
+                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006D, 0x0001);
                         Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
                     });
 
@@ -163,8 +163,8 @@ namespace DalbeVio
 
                     try
                     {
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, (ushort)0x006D, Convert.ToUInt16(Convert.ToDouble(Softstart_current_setting.Text) * 100));
-                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006D, (ushort)(0x0001));
+                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x006D, Convert.ToUInt16(Convert.ToDouble(Softstart_current_setting.Text) * 100));
+                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006D, 0x0001);
                         Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
                     }
                     catch (System.IO.IOException iox)
@@ -266,7 +266,7 @@ namespace DalbeVio
                     // input.
                     Restore_rejected_entry(() =>
                     {
-                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006C, (ushort)(0x0001));
+                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006C, 0x0001);
                         Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
                     });
 
@@ -277,8 +277,8 @@ namespace DalbeVio
 
                     try
                     {
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, (ushort)0x006C, Convert.ToUInt16(Convert.ToDouble(Softstart_OFFtimeto_setting.Text) * 10));
-                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x006C, (ushort)(0x0001));
+                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x006C, Convert.ToUInt16(Convert.ToDouble(Softstart_OFFtimeto_setting.Text) * 10));
+                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006C, 0x0001);
                         Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
                     }
                     catch (System.IO.IOException iox)
@@ -381,9 +381,9 @@ namespace DalbeVio
                 if (Burst_timebase_slider_setting is not null && Burst_timebase_setting is not null)
                 {
                     Burst_timebase_setting.Text = (Convert.ToString(Burst_timebase_slider_setting.Value));
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, (ushort)0x0071, (ushort)Burst_timebase_slider_setting.Value);
+                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x0071, (ushort)Burst_timebase_slider_setting.Value);
                     Debug.WriteLine("Timebase setting changed to: " + (Convert.ToDouble(Burst_timebase_setting.Text) / 10).ToString() + " seconds");
-                    Timebase_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x0071, (ushort)(0x0001));
+                    Timebase_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x0071, 0x0001);
                     Burst_timebase_setting.Text = Timebase_setting_read[0].ToString();
                     // Setting the slider from the device value keeps the slider, the text box and
                     // the device in agreement after the write.
@@ -450,7 +450,7 @@ namespace DalbeVio
                         // happens for 1 to 100.
                         if (int.Parse(Burst_timebase_setting.Text) >= 1 && int.Parse(Burst_timebase_setting.Text) <= 100)
                         {
-                            ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, (ushort)0x0071, (ushort)ushort.Parse(Burst_timebase_setting.Text));
+                            ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x0071, ushort.Parse(Burst_timebase_setting.Text));
                             Burst_timebase_slider_setting.Value = Convert.ToInt16(Burst_timebase_setting.Text);
                             // The timebase register holds tenths of a second, so 25 is logged as
                             // 2.5 seconds.
@@ -465,7 +465,7 @@ namespace DalbeVio
                     }
                     // The read-back runs after both a successful write and a rejected input, so
                     // the box always ends up showing what the device holds.
-                    Timebase_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, (ushort)0x0071, (ushort)(0x0001));
+                    Timebase_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x0071, 0x0001);
                     Burst_timebase_setting.Text = Timebase_setting_read[0].ToString();
                     Burst_timebase_slider_setting.Value = Timebase_setting_read[0];
                 }

@@ -23,12 +23,12 @@ namespace DalbeVio
                 // The high byte of this device's type entry picks the minimum TEACH current.
                 // Entries are indexed by 2 * (device_ID - 1), so device 3 reads entry 4. A high
                 // byte of 0x02 or lower gives 0.3 A, and 0x03 or higher gives 0.5 A.
-                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & (ushort)0xff00) <= 0x200)
+                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) <= 0x200)
                 {
                     // Version 1.4.2 & older (RS485)
                     TEACH_current_lower_limit = 0.3;
                 }
-                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & (ushort)0xff00) >= 0x300)
+                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) >= 0x300)
                 {
                     // If the masked value falls strictly between 0x200 and 0x300, neither branch
                     // runs and the limit keeps its previous value.
@@ -213,12 +213,12 @@ namespace DalbeVio
             {
                 // Same firmware check as for L2: the high byte of the type entry at 2 * (device_ID
                 // - 1) picks a lower limit of 0.3 A or 0.5 A.
-                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & (ushort)0xff00) <= 0x200)
+                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) <= 0x200)
                 {
                     // Version 1.4.2 & older (RS485)
                     TEACH_current_lower_limit = 0.3;
                 }
-                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & (ushort)0xff00) >= 0x300)
+                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) >= 0x300)
                 {
                     TEACH_current_lower_limit = 0.5;    // Version 3.0.0 & newer RS485
                 }
@@ -359,12 +359,12 @@ namespace DalbeVio
             {
                 // The lower limit is 0.3 A or 0.5 A depending on the high byte of this device's
                 // type entry.
-                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & (ushort)0xff00) <= 0x200)
+                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) <= 0x200)
                 {
                     // Version 1.4.2 & older (RS485)
                     TEACH_current_lower_limit = 0.3;
                 }
-                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & (ushort)0xff00) >= 0x300)
+                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) >= 0x300)
                 {
                     TEACH_current_lower_limit = 0.5;    // Version 3.0.0 & newer RS485
                 }
