@@ -401,7 +401,7 @@ namespace DalbeVio
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + System.Environment.NewLine + System.Environment.NewLine + 
                                     "Acceptable values: " + TEACH_current_lower_limit.ToString() + " - " + 
-                                    ((double)((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A", 
+                                    ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A", 
                                     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // Refills the field with the stored current in amperes, since the GotFocus
@@ -415,7 +415,7 @@ namespace DalbeVio
                 else if (double.Parse(TEACH_Current_L1.Text) != 0 && double.Parse(TEACH_Current_L1.Text) < TEACH_current_lower_limit) 
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + System.Environment.NewLine + System.Environment.NewLine + 
-                                    "Acceptable values: " + TEACH_current_lower_limit.ToString()  + " - " + ((double)((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A", 
+                                    "Acceptable values: " + TEACH_current_lower_limit.ToString()  + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A", 
                                     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     Restore_rejected_entry(() =>

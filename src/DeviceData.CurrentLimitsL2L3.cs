@@ -22,7 +22,7 @@ namespace DalbeVio
                 if ((Current_limit_L2_under.Text.Length == 0) || !double.TryParse(Current_limit_L2_under.Text, out _) || (double.Parse(Current_limit_L2_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L2_under.Text) >= ((double)Current_alarm_L2_over_read[0] / 100)) || (double.Parse(Current_limit_L2_under.Text) < 0))
                 {
                     // text is exceeding limits
-                    MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     //return value from end-device
                     Restore_rejected_entry(() =>
@@ -171,7 +171,7 @@ namespace DalbeVio
                 if ((Current_limit_L2_over.Text.Length == 0) || !double.TryParse(Current_limit_L2_over.Text, out _) || (double.Parse(Current_limit_L2_over.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]))
                 {
                     // text is exceeding limits
-                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
                     Restore_rejected_entry(() =>
@@ -188,7 +188,7 @@ namespace DalbeVio
                 else if (double.Parse(Current_limit_L2_over.Text) <= ((double)Current_alarm_L2_under_read[0] / 100))
                 {
                     // text is exceeding limits
-                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
                     Restore_rejected_entry(() =>
@@ -334,7 +334,7 @@ namespace DalbeVio
                 if ((Current_limit_L3_under.Text.Length == 0) || !double.TryParse(Current_limit_L3_under.Text, out _) || (double.Parse(Current_limit_L3_under.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Current_limit_L3_under.Text) >= ((double)Current_alarm_L3_over_read[0] / 100)) || (double.Parse(Current_limit_L3_under.Text) < 0))
                 {
                     // text is exceeding limits
-                    MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("Incorrect Under Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Under Current Limit alarm must be smaller" + Environment.NewLine + "          than the Over Current Limit alarm (" + ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
                     Restore_rejected_entry(() =>
@@ -475,7 +475,7 @@ namespace DalbeVio
                 if ((Current_limit_L3_over.Text.Length == 0) || !double.TryParse(Current_limit_L3_over.Text, out _) || (double.Parse(Current_limit_L3_over.Text) > ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]))
                 {
                     // text is exceeding limits
-                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     // return value from end-device
                     Restore_rejected_entry(() =>
@@ -492,7 +492,7 @@ namespace DalbeVio
                 else if (double.Parse(Current_limit_L3_over.Text) <= ((double)Current_alarm_L3_under_read[0] / 100))
                 {
                     // text is exceeding limits
-                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((double)((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1]).ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("Incorrect Over Current Alarm value." + Environment.NewLine + Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)System.Windows.Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A" + Environment.NewLine + Environment.NewLine + "Note: The Over Current Limit alarm must be greater" + Environment.NewLine + "          than the Under Current Limit alarm (" + ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00") + "A)", "Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     
                     // return value from end-device
                     Restore_rejected_entry(() =>

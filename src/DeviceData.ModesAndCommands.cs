@@ -40,12 +40,12 @@ namespace DalbeVio
                             // RGx1P..N and RGx1A..N hold this limit in register 70; every other device
                             // type uses register 81.
                             Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 70, 1);
-                            Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
+                            Over_temp_pre_warn.Text = Over_temp_pre_warning_alarm_read[0].ToString("0");
                         }
                         else
                         {
                             Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 81, 1);
-                            Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
+                            Over_temp_pre_warn.Text = Over_temp_pre_warning_alarm_read[0].ToString("0");
                         }
                     });
                 }
@@ -65,13 +65,13 @@ namespace DalbeVio
                             // Reading back right after the write shows the value the device
                             // actually holds rather than what was typed.
                             Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 70, 1);
-                            Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
+                            Over_temp_pre_warn.Text = Over_temp_pre_warning_alarm_read[0].ToString("0");
                         }
                         else
                         {
                             ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 81, Convert.ToUInt16(over_temp_value));
                             Over_temp_pre_warning_alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 81, 1);
-                            Over_temp_pre_warn.Text = ((double)Over_temp_pre_warning_alarm_read[0]).ToString("0");
+                            Over_temp_pre_warn.Text = Over_temp_pre_warning_alarm_read[0].ToString("0");
                         }
                     }
                     catch (IOException exception)

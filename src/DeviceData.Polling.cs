@@ -72,8 +72,8 @@ namespace DalbeVio
                                         TEACH_load_deviation_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 62, 1);
 
                                         TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
-                                        TEACH_Voltage_1P.Text = ((double)TEACH_voltage_1P_value[0]).ToString("0");
-                                        TEACH_load_deviation.Text = ((double)TEACH_load_deviation_1P_value[0]).ToString("0");
+                                        TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
+                                        TEACH_load_deviation.Text = TEACH_load_deviation_1P_value[0].ToString("0");
                                     }
                                     else if (device_type == "RGC2P..N" || device_type == "RGC3P..N")
                                     {
@@ -91,10 +91,10 @@ namespace DalbeVio
                                         TEACH_Current_L1.Text = (TEACH_current_L1_value[0] / 100.0).ToString("0.00");
                                         TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
                                         TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
-                                        TEACH_Voltage_L1.Text = ((double)TEACH_voltage_L1_value[0]).ToString("0");
-                                        TEACH_Voltage_L2.Text = ((double)TEACH_voltage_L2_value[0]).ToString("0");
-                                        TEACH_Voltage_L3.Text = ((double)TEACH_voltage_L3_value[0]).ToString("0");
-                                        TEACH_load_deviation.Text = ((double)TEACH_load_deviation_3P_value[0]).ToString("0");
+                                        TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
+                                        TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
+                                        TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
+                                        TEACH_load_deviation.Text = TEACH_load_deviation_3P_value[0].ToString("0");
                                     }
 
                                     // The flag is cleared before the success check. Any failure
@@ -153,14 +153,14 @@ namespace DalbeVio
                                 // as 12.34 A. Voltages are whole volts.
                                 RMS_Current_1P.Text = (RMS_current_1P_value[0] / 100.0).ToString("0.00") + " A";
                                 Hold_Current_1P.Text = (Hold_current_1P_value[0] / 100.0).ToString("0.00") + " A";
-                                Voltage_1P.Text = ((double)Voltage_1P_value[0]).ToString("0") + " V";
+                                Voltage_1P.Text = Voltage_1P_value[0].ToString("0") + " V";
                                 // Frequency is in hundredths of a hertz, so a raw 5000 shows as
                                 // 50.00 Hz.
                                 Frequency.Text = (Frequency_1P_value[0] / 100.0).ToString("0.00") + " Hz";
-                                Real_Power.Text = ((double)Real_power_1P_value[0]).ToString("0") + " W";
-                                Apparent_Power.Text = ((double)Apparent_power_1P_value[0]).ToString("0") + " VA";
-                                SSR_Running_Hours.Text = ((double)SSR_running_hours_1P_value[0]).ToString("0") + " hrs";
-                                Load_Running_Hours.Text = ((double)Load_running_hours_1P_value[0]).ToString("0") + " hrs";
+                                Real_Power.Text = Real_power_1P_value[0].ToString("0") + " W";
+                                Apparent_Power.Text = Apparent_power_1P_value[0].ToString("0") + " VA";
+                                SSR_Running_Hours.Text = SSR_running_hours_1P_value[0].ToString("0") + " hrs";
+                                Load_Running_Hours.Text = Load_running_hours_1P_value[0].ToString("0") + " hrs";
                                 // The 32-bit energy count is split over two 16-bit registers, high
                                 // word above low word. For example, high 0x0001 and low 0x0010
                                 // give 65536 + 16 = 65552 kWh.
@@ -196,17 +196,17 @@ namespace DalbeVio
                                 Hold_Current_L1.Text = (Hold_current_L1_value[0] / 100.0).ToString("0.00") + " A";
                                 Hold_Current_L2.Text = (Hold_current_L2_value[0] / 100.0).ToString("0.00") + " A";
                                 Hold_Current_L3.Text = (Hold_current_L3_value[0] / 100.0).ToString("0.00") + " A";
-                                Voltage_L1.Text = ((double)Voltage_L1_value[0]).ToString("0") + " V";
-                                Voltage_L2.Text = ((double)Voltage_L2_value[0]).ToString("0") + " V";
-                                Voltage_L3.Text = ((double)Voltage_L3_value[0]).ToString("0") + " V";
+                                Voltage_L1.Text = Voltage_L1_value[0].ToString("0") + " V";
+                                Voltage_L2.Text = Voltage_L2_value[0].ToString("0") + " V";
+                                Voltage_L3.Text = Voltage_L3_value[0].ToString("0") + " V";
                                 Frequency.Text = (Frequency_value[0] / 100.0).ToString("0.00") + " Hz";
                                 // Three-phase power registers hold tens of watts, so a raw 123
                                 // shows as 1230 W. The single-phase power registers are shown
                                 // unscaled.
                                 Real_Power.Text = (Real_power_value[0] * 10.0).ToString("0") + " W";
                                 Apparent_Power.Text = (Apparent_power_value[0] * 10.0).ToString("0") + " VA";
-                                SSR_Running_Hours.Text = ((double)SSR_running_hours_value[0]).ToString("0") + " hrs";
-                                Load_Running_Hours.Text = ((double)Load_running_hours_value[0]).ToString("0") + " hrs";
+                                SSR_Running_Hours.Text = SSR_running_hours_value[0].ToString("0") + " hrs";
+                                Load_Running_Hours.Text = Load_running_hours_value[0].ToString("0") + " hrs";
                                 // Same high/low word combination as the single-phase energy value,
                                 // but read from registers 29 (high) and 28 (low).
                                 Energy.Text = Convert.ToString((Energy_high_value[0] << 16) | Energy_low_value[0]) + " kWh";
@@ -335,8 +335,8 @@ namespace DalbeVio
                 // Same scaling as the polling code: current in hundredths of an ampere, voltage
                 // and deviation as whole numbers.
                 TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
-                TEACH_Voltage_1P.Text = ((double)TEACH_voltage_1P_value[0]).ToString("0");
-                TEACH_load_deviation.Text = ((double)TEACH_load_deviation_1P_value[0]).ToString("0");
+                TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
+                TEACH_load_deviation.Text = TEACH_load_deviation_1P_value[0].ToString("0");
 
                 Current_limit_1P_label.Visibility = Visibility.Visible;
                 Current_limit_1P_over_options.Visibility = Visibility.Visible;
@@ -393,10 +393,10 @@ namespace DalbeVio
                 TEACH_Current_L1.Text = (TEACH_current_L1_value[0] / 100.0).ToString("0.00");
                 TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
                 TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
-                TEACH_Voltage_L1.Text = ((double)TEACH_voltage_L1_value[0]).ToString("0");
-                TEACH_Voltage_L2.Text = ((double)TEACH_voltage_L2_value[0]).ToString("0");
-                TEACH_Voltage_L3.Text = ((double)TEACH_voltage_L3_value[0]).ToString("0");
-                TEACH_load_deviation.Text = ((double)TEACH_load_deviation_3P_value[0]).ToString("0");
+                TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
+                TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
+                TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
+                TEACH_load_deviation.Text = TEACH_load_deviation_3P_value[0].ToString("0");
 
                 Current_limit_1P_label.Visibility = Visibility.Collapsed;
                 Current_limit_1P_over_options.Visibility = Visibility.Collapsed;

@@ -147,7 +147,7 @@ namespace DalbeVio
                 // table, indexed by device_ID - 1, so device IDs start at 1.
                 if (Softstart_current_setting.Text.Length == 0 || !double.TryParse(Softstart_current_setting.Text, out _) || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1]) || (double.Parse(Softstart_current_setting.Text) < 0))
                 {
-                    System.Windows.MessageBox.Show("Incorrect Current Limit value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - " + ((double)(((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1])).ToString("0") + "A", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    System.Windows.MessageBox.Show("Incorrect Current Limit value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Register 0x006D holds hundredths of an ampere, so a stored 1250 shows as
                     // 12.50.
                     Restore_rejected_entry(() =>
