@@ -8,7 +8,7 @@ namespace DalbeVio
     {
         /// <summary>
         /// Handles Enter in the L1 under-current box. It validates the typed amps, writes them to
-        /// holding register 0x4A on the device and shows the value read back. PreviewKeyDown runs
+        /// holding register 74 on the device and shows the value read back. PreviewKeyDown runs
         /// before the KeyDown filters, so Enter reaches this handler even though the digit filter
         /// does not list it.
         /// </summary>
@@ -30,7 +30,7 @@ namespace DalbeVio
                     // never keeps a value that was not written.
                     Restore_rejected_entry(() =>
                     {
-                        Current_alarm_L1_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x4A, 1);
+                        Current_alarm_L1_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 74, 1);
                         Current_limit_L1_under.Text = ((Current_alarm_L1_under_read[0]) / 100d).ToString("0.00");
                     });
                 }
@@ -43,10 +43,10 @@ namespace DalbeVio
                     // Convert.ToUInt16 throws an OverflowException.
                     try
                     {
-                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 0x4A, Convert.ToUInt16(Convert.ToDouble(Current_limit_L1_under.Text) * 100));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 74, Convert.ToUInt16(Convert.ToDouble(Current_limit_L1_under.Text) * 100));
 
                         // Read back the new value
-                        Current_alarm_L1_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x4A, 1);
+                        Current_alarm_L1_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 74, 1);
                         // Refreshing the cached read matters beyond the display. The L1
                         // over-current check compares against this array, so it must hold the
                         // device's value after every write.
@@ -147,7 +147,7 @@ namespace DalbeVio
             }
         }
         /// <summary>
-        /// Enter handler for the L1 over-current box. It writes holding register 0x49 and mirrors
+        /// Enter handler for the L1 over-current box. It writes holding register 73 and mirrors
         /// the under-current handler, except that the two range checks are split into separate
         /// branches.
         /// </summary>
@@ -165,7 +165,7 @@ namespace DalbeVio
                     // The value held on the device is restored after rejected input.
                     Restore_rejected_entry(() =>
                     {
-                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
+                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 73, 1);
                         Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
                     });
                 }
@@ -175,7 +175,7 @@ namespace DalbeVio
 
                     Restore_rejected_entry(() =>
                     {
-                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
+                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 73, 1);
                         Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
                     });
                 }
@@ -189,10 +189,10 @@ namespace DalbeVio
                     // compares against.
                     try
                     {   
-                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 0x49, Convert.ToUInt16(Convert.ToDouble(Current_limit_L1_over.Text) * 100));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 73, Convert.ToUInt16(Convert.ToDouble(Current_limit_L1_over.Text) * 100));
 
                         // Read back the new value
-                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x49, 1);
+                        Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 73, 1);
                         Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
                     }
                     catch (System.IO.IOException er)
@@ -284,9 +284,9 @@ namespace DalbeVio
         }
 
         /// <summary>
-        /// Enter handler for the 1P under-current box, which uses holding register 0x43. Its range
+        /// Enter handler for the 1P under-current box, which uses holding register 67. Its range
         /// and ordering rules are the same as for L1, checked against the cached 1P over value from
-        /// 0x42.
+        /// 66.
         /// </summary>
         private void Current_limit_1P_under_PreviewKeyDown(object sender, KeyEventArgs e)
         {
@@ -300,7 +300,7 @@ namespace DalbeVio
                     // The value held on the device is restored after the rejection.
                     Restore_rejected_entry(() =>
                     {
-                        Current_alarm_1P_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x43, 1);
+                        Current_alarm_1P_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 67, 1);
                         Current_limit_1P_under.Text = ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00");
                     });
                 }
@@ -312,10 +312,10 @@ namespace DalbeVio
 
                     try
                     {
-                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 0x43, Convert.ToUInt16(Convert.ToDouble(Current_limit_1P_under.Text) * 100));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 67, Convert.ToUInt16(Convert.ToDouble(Current_limit_1P_under.Text) * 100));
 
                         // Read back the new value
-                        Current_alarm_1P_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x43, 1);
+                        Current_alarm_1P_under_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 67, 1);
                         // The read-back keeps the cached 1P under array current for the 1P
                         // over-current check.
                         Current_limit_1P_under.Text = ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00");
@@ -407,7 +407,7 @@ namespace DalbeVio
         }
 
         /// <summary>
-        /// Enter handler for the 1P over-current box, which uses holding register 0x42. A value
+        /// Enter handler for the 1P over-current box, which uses holding register 66. A value
         /// above the rated current and a value not above the cached 1P under value are rejected in
         /// separate branches, with the same message.
         /// </summary>
@@ -423,7 +423,7 @@ namespace DalbeVio
 
                     Restore_rejected_entry(() =>
                     {
-                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
+                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 66, 1);
                         Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
                     });
                 }
@@ -433,7 +433,7 @@ namespace DalbeVio
 
                     Restore_rejected_entry(() =>
                     {
-                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
+                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 66, 1);
                         Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
                     });
                 }
@@ -445,10 +445,10 @@ namespace DalbeVio
 
                     try
                     {
-                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 0x42, Convert.ToUInt16(Convert.ToDouble(Current_limit_1P_over.Text) * 100));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 66, Convert.ToUInt16(Convert.ToDouble(Current_limit_1P_over.Text) * 100));
 
                         // Read back the new value
-                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 0x42, 1);
+                        Current_alarm_1P_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 66, 1);
                         // The read-back refreshes the cache used by the 1P under-current check.
                         Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
                     }

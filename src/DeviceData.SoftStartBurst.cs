@@ -24,7 +24,7 @@ namespace DalbeVio
                     // left with the bad text.
                     Restore_rejected_entry(() =>
                     {
-                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006B, 0x0001);
+                        Softstart_time_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 107, 1);
                         Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
                     });
 
@@ -41,18 +41,18 @@ namespace DalbeVio
                     // window's timer and closes the window.
                     try
                     {
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x006B, Convert.ToUInt16(Convert.ToDouble(Softstart_time_setting.Text) * 10));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 107, Convert.ToUInt16(Convert.ToDouble(Softstart_time_setting.Text) * 10));
                         // The value is read back right after writing so the field shows what the
                         // device actually stored, not what was typed.
-                        Softstart_time_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006B, 0x0001);
+                        Softstart_time_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 107, 1);
                         Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
                     }
                     catch (System.IO.IOException iox)
                     {
                         Console.WriteLine("SlaveException: {0}", iox);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Ramping Time data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -61,8 +61,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", sox);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Time Ramping data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -71,8 +71,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", nx);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Time Ramping data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -81,8 +81,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", ivox);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Time Ramping data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -145,14 +145,14 @@ namespace DalbeVio
             {
                 // The upper limit for this device is taken from the main window's per-device
                 // table, indexed by device_ID - 1, so device IDs start at 1.
-                if (Softstart_current_setting.Text.Length == 0 || !double.TryParse(Softstart_current_setting.Text, out _) || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)(System.Windows.Application.Current.MainWindow)).device_current_limit[device_ID - 1]) || (double.Parse(Softstart_current_setting.Text) < 0))
+                if (Softstart_current_setting.Text.Length == 0 || !double.TryParse(Softstart_current_setting.Text, out _) || (double.Parse(Softstart_current_setting.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1]) || (double.Parse(Softstart_current_setting.Text) < 0))
                 {
                     System.Windows.MessageBox.Show("Incorrect Current Limit value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    // Register 0x006D holds hundredths of an ampere, so a stored 1250 shows as
+                    // Register 109 holds hundredths of an ampere, so a stored 1250 shows as
                     // 12.50.
                     Restore_rejected_entry(() =>
                     {
-                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006D, 0x0001);
+                        Softstart_current_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 109, 1);
                         Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
                     });
 
@@ -163,16 +163,16 @@ namespace DalbeVio
 
                     try
                     {
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x006D, Convert.ToUInt16(Convert.ToDouble(Softstart_current_setting.Text) * 100));
-                        Softstart_current_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006D, 0x0001);
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 109, Convert.ToUInt16(Convert.ToDouble(Softstart_current_setting.Text) * 100));
+                        Softstart_current_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 109, 1);
                         Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
                     }
                     catch (System.IO.IOException iox)
                     {
                         Console.WriteLine("SlaveException: {0}", iox);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -181,8 +181,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", sox);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -191,8 +191,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", nx);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -201,8 +201,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", ivox);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -262,11 +262,11 @@ namespace DalbeVio
                 if (Softstart_OFFtimeto_setting.Text.Length == 0 || !double.TryParse(Softstart_OFFtimeto_setting.Text, out _) || (double.Parse(Softstart_OFFtimeto_setting.Text) > 25.5) || (double.Parse(Softstart_OFFtimeto_setting.Text) < 0))
                 {
                     System.Windows.MessageBox.Show("Incorrect OFF-time to Soft Start value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 25.5s", "Soft Start - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    // Register 0x006C holds this OFF-time, read back to replace the rejected
+                    // Register 108 holds this OFF-time, read back to replace the rejected
                     // input.
                     Restore_rejected_entry(() =>
                     {
-                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006C, 0x0001);
+                        Softstart_OFFtimeto_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 108, 1);
                         Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
                     });
 
@@ -277,16 +277,16 @@ namespace DalbeVio
 
                     try
                     {
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x006C, Convert.ToUInt16(Convert.ToDouble(Softstart_OFFtimeto_setting.Text) * 10));
-                        Softstart_OFFtimeto_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x006C, 0x0001);
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 108, Convert.ToUInt16(Convert.ToDouble(Softstart_OFFtimeto_setting.Text) * 10));
+                        Softstart_OFFtimeto_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 108, 1);
                         Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
                     }
                     catch (System.IO.IOException iox)
                     {
                         Console.WriteLine("SlaveException: {0}", iox);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -295,8 +295,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", sox);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -305,8 +305,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", nx);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -315,8 +315,8 @@ namespace DalbeVio
                     {
                         Console.WriteLine("SlaveException: {0}", ivox);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         Close();
@@ -368,7 +368,7 @@ namespace DalbeVio
         }
 
         /// <summary>
-        /// Changing the slider writes register 0x0071 immediately and reads it back; the read-back
+        /// Changing the slider writes register 113 immediately and reads it back; the read-back
         /// then assigns the slider value again, which can raise this handler once more when the
         /// device returns a different number.
         /// </summary>
@@ -381,9 +381,9 @@ namespace DalbeVio
                 if (Burst_timebase_slider_setting is not null && Burst_timebase_setting is not null)
                 {
                     Burst_timebase_setting.Text = (Convert.ToString(Burst_timebase_slider_setting.Value));
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x0071, (ushort)Burst_timebase_slider_setting.Value);
+                    ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 113, (ushort)Burst_timebase_slider_setting.Value);
                     Debug.WriteLine("Timebase setting changed to: " + (Convert.ToDouble(Burst_timebase_setting.Text) / 10).ToString() + " seconds");
-                    Timebase_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x0071, 0x0001);
+                    Timebase_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 113, 1);
                     Burst_timebase_setting.Text = Timebase_setting_read[0].ToString();
                     // Setting the slider from the device value keeps the slider, the text box and
                     // the device in agreement after the write.
@@ -394,8 +394,8 @@ namespace DalbeVio
             {
                 Console.WriteLine("SlaveException: {0}", iox);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                 Device_connected_flag = 0;
                 StopDeviceWindowTimer();
                 Close();
@@ -404,8 +404,8 @@ namespace DalbeVio
             {
                 Console.WriteLine("SlaveException: {0}", sox);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                 Device_connected_flag = 0;
                 StopDeviceWindowTimer();
                 Close();
@@ -414,8 +414,8 @@ namespace DalbeVio
             {
                 Console.WriteLine("SlaveException: {0}", ivox);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                 Device_connected_flag = 0;
                 StopDeviceWindowTimer();
                 Close();
@@ -424,8 +424,8 @@ namespace DalbeVio
             {
                 Console.WriteLine("SlaveException: {0}", nx);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                 Device_connected_flag = 0;
                 StopDeviceWindowTimer();
                 Close();
@@ -450,7 +450,7 @@ namespace DalbeVio
                         // happens for 1 to 100.
                         if (int.Parse(Burst_timebase_setting.Text) >= 1 && int.Parse(Burst_timebase_setting.Text) <= 100)
                         {
-                            ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.WriteSingleRegister((byte)device_ID, 0x0071, ushort.Parse(Burst_timebase_setting.Text));
+                            ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 113, ushort.Parse(Burst_timebase_setting.Text));
                             Burst_timebase_slider_setting.Value = Convert.ToInt16(Burst_timebase_setting.Text);
                             // The timebase register holds tenths of a second, so 25 is logged as
                             // 2.5 seconds.
@@ -465,7 +465,7 @@ namespace DalbeVio
                     }
                     // The read-back runs after both a successful write and a rejected input, so
                     // the box always ends up showing what the device holds.
-                    Timebase_setting_read = ((MainWindow)(System.Windows.Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)device_ID, 0x0071, 0x0001);
+                    Timebase_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 113, 1);
                     Burst_timebase_setting.Text = Timebase_setting_read[0].ToString();
                     Burst_timebase_slider_setting.Value = Timebase_setting_read[0];
                 }
@@ -473,8 +473,8 @@ namespace DalbeVio
                 {
                     Console.WriteLine("SlaveException: {0}", iox);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                    ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                     Device_connected_flag = 0;
                     StopDeviceWindowTimer();
                     Close();
@@ -483,8 +483,8 @@ namespace DalbeVio
                 {
                     Console.WriteLine("SlaveException: {0}", sox);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                    ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                     Device_connected_flag = 0;
                     StopDeviceWindowTimer();
                     Close();
@@ -493,8 +493,8 @@ namespace DalbeVio
                 {
                     Console.WriteLine("SlaveException: {0}", ivox);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                    ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                     Device_connected_flag = 0;
                     StopDeviceWindowTimer();
                     Close();
@@ -503,8 +503,8 @@ namespace DalbeVio
                 {
                     Console.WriteLine("SlaveException: {0}", nx);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Device_connected_flag = 0;
-                    ((MainWindow)(System.Windows.Application.Current.MainWindow)).Change_connection_options(true);
+                    ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                     Device_connected_flag = 0;
                     StopDeviceWindowTimer();
                     Close();

@@ -23,12 +23,12 @@ namespace DalbeVio
                 // The high byte of this device's type entry picks the minimum TEACH current.
                 // Entries are indexed by 2 * (device_ID - 1), so device 3 reads entry 4. A high
                 // byte of 0x02 or lower gives 0.3 A, and 0x03 or higher gives 0.5 A.
-                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) <= 0x200)
+                if ((((MainWindow)Application.Current.MainWindow).Device_types[2 * (device_ID - 1)] & 0xff00) <= 0x200)
                 {
                     // Version 1.4.2 & older (RS485)
                     TEACH_current_lower_limit = 0.3;
                 }
-                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) >= 0x300)
+                else if ((((MainWindow)Application.Current.MainWindow).Device_types[2 * (device_ID - 1)] & 0xff00) >= 0x300)
                 {
                     // If the masked value falls strictly between 0x200 and 0x300, neither branch
                     // runs and the limit keeps its previous value.
@@ -39,19 +39,19 @@ namespace DalbeVio
                 // value, and this test comes first. That means double.Parse is only called on text
                 // that parses. Because GotFocus clears the field, pressing Enter right after
                 // focusing lands here.
-                if (TEACH_Current_L2.Text.Length == 0 || !double.TryParse(TEACH_Current_L2.Text, out _) || double.Parse(TEACH_Current_L2.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                if (TEACH_Current_L2.Text.Length == 0 || !double.TryParse(TEACH_Current_L2.Text, out _) || double.Parse(TEACH_Current_L2.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1])
                 {
                     // The message shows the lower bound as a double and the device limit with no
                     // decimals, for example "0.5 - 63A".
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
-                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
+                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // After a rejected entry, the field is restored from register 63 so it shows
                     // the value the device really holds. A bus error here closes the window like
                     // the write below.
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
+                        TEACH_current_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 63, 1);
                         // The register holds hundredths of an ampere, so a raw value of 125 is shown
                         // as "1.25".
                         TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
@@ -64,18 +64,18 @@ namespace DalbeVio
                     // negative value is rejected too. Zero passes through to the write branch,
                     // because the "!= 0" test fails for it.
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
-                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
+                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Same restore as the over-limit branch: register 63 is re-read so the field
                     // matches the device.
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
+                        TEACH_current_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 63, 1);
                         TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
                     });
                 }
                 // Valid input
-                else if (double.Parse(TEACH_Current_L2.Text) == 0 || double.Parse(TEACH_Current_L2.Text) <= ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                else if (double.Parse(TEACH_Current_L2.Text) == 0 || double.Parse(TEACH_Current_L2.Text) <= ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1])
                 {
                     // Save setting to end-device and re-read the register
                     TEACH_Current_L2.Text = String.Format("{0:#,##0.00}", double.Parse(TEACH_Current_L2.Text));
@@ -84,11 +84,11 @@ namespace DalbeVio
                     // device accepted, not what was typed.
                     try
                     {
-                        ((MainWindow)(Application.Current.MainWindow)).master.WriteSingleRegister((byte)this.device_ID, 63, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_L2.Text) * 100));
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 63, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_L2.Text) * 100));
                         // Reading back right after the write is what confirms the device stored
                         // the value. Any bus error during the write or the read is handled by the
                         // catch blocks below.
-                        TEACH_current_L2_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 63, 1);
+                        TEACH_current_L2_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 63, 1);
                         // The same formatting as the restore path, so a saved value and a rejected
                         // value look alike in the field.
                         TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
@@ -104,8 +104,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         // This window keeps its own connected flag alongside the main window's, so
                         // both must be cleared.
                         this.Device_connected_flag = 0;
@@ -127,8 +127,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -142,8 +142,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -157,8 +157,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -213,27 +213,27 @@ namespace DalbeVio
             {
                 // Same firmware check as for L2: the high byte of the type entry at 2 * (device_ID
                 // - 1) picks a lower limit of 0.3 A or 0.5 A.
-                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) <= 0x200)
+                if ((((MainWindow)Application.Current.MainWindow).Device_types[2 * (device_ID - 1)] & 0xff00) <= 0x200)
                 {
                     // Version 1.4.2 & older (RS485)
                     TEACH_current_lower_limit = 0.3;
                 }
-                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) >= 0x300)
+                else if ((((MainWindow)Application.Current.MainWindow).Device_types[2 * (device_ID - 1)] & 0xff00) >= 0x300)
                 {
                     TEACH_current_lower_limit = 0.5;    // Version 3.0.0 & newer RS485
                 }
 
                 // An empty field or a value above the device current limit is rejected, and the
                 // field is restored from register 65.
-                if (TEACH_Current_L3.Text.Length == 0 || !double.TryParse(TEACH_Current_L3.Text, out _) || double.Parse(TEACH_Current_L3.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                if (TEACH_Current_L3.Text.Length == 0 || !double.TryParse(TEACH_Current_L3.Text, out _) || double.Parse(TEACH_Current_L3.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1])
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
-                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
+                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // A bus error in this restore read closes the window like the write below.
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
+                        TEACH_current_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 65, 1);
                         TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
                     });
                 }
@@ -241,16 +241,16 @@ namespace DalbeVio
                 else if (double.Parse(TEACH_Current_L3.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_L3.Text) != 0)
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
-    "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
+    "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A",
     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
+                        TEACH_current_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 65, 1);
                         TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
                     });
                 }
                 // Valid input
-                else if (double.Parse(TEACH_Current_L3.Text) == 0 || double.Parse(TEACH_Current_L3.Text) <= ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                else if (double.Parse(TEACH_Current_L3.Text) == 0 || double.Parse(TEACH_Current_L3.Text) <= ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1])
                 {
                     // Save setting to end-device and re-read the register
                     TEACH_Current_L3.Text = String.Format("{0:#,##0.00}", double.Parse(TEACH_Current_L3.Text));
@@ -258,8 +258,8 @@ namespace DalbeVio
                     // shown as "2.50".
                     try
                     {
-                        ((MainWindow)(Application.Current.MainWindow)).master.WriteSingleRegister((byte)this.device_ID, 65, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_L3.Text) * 100));
-                        TEACH_current_L3_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 65, 1);
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 65, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_L3.Text) * 100));
+                        TEACH_current_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 65, 1);
                         TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
                     }
                     catch (IOException error)
@@ -270,8 +270,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -283,8 +283,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -296,8 +296,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -309,8 +309,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -359,26 +359,26 @@ namespace DalbeVio
             {
                 // The lower limit is 0.3 A or 0.5 A depending on the high byte of this device's
                 // type entry.
-                if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) <= 0x200)
+                if ((((MainWindow)Application.Current.MainWindow).Device_types[2 * (device_ID - 1)] & 0xff00) <= 0x200)
                 {
                     // Version 1.4.2 & older (RS485)
                     TEACH_current_lower_limit = 0.3;
                 }
-                else if ((((MainWindow)(Application.Current.MainWindow)).Device_types[2 * (this.device_ID - 1)] & 0xff00) >= 0x300)
+                else if ((((MainWindow)Application.Current.MainWindow).Device_types[2 * (device_ID - 1)] & 0xff00) >= 0x300)
                 {
                     TEACH_current_lower_limit = 0.5;    // Version 3.0.0 & newer RS485
                 }
 
                 // An empty field or a value over the device limit restores the field from register
                 // 61.
-                if (TEACH_Current_1P.Text.Length == 0 || !double.TryParse(TEACH_Current_1P.Text, out _) || double.Parse(TEACH_Current_1P.Text) > ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                if (TEACH_Current_1P.Text.Length == 0 || !double.TryParse(TEACH_Current_1P.Text, out _) || double.Parse(TEACH_Current_1P.Text) > ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1])
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
-                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
+                        "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A",
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
+                        TEACH_current_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
                     });
                 }
@@ -386,16 +386,16 @@ namespace DalbeVio
                 else if (double.Parse(TEACH_Current_1P.Text) < TEACH_current_lower_limit && double.Parse(TEACH_Current_1P.Text) != 0)
                 {
                     MessageBox.Show("Incorrect TEACH Current value." + Environment.NewLine + Environment.NewLine +
-    "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1].ToString("0") + "A",
+    "Acceptable values: " + TEACH_current_lower_limit + " - " + ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1].ToString("0") + "A",
     "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
+                        TEACH_current_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
                     });
                 }
                 // Valid input
-                else if (double.Parse(TEACH_Current_1P.Text) == 0 || double.Parse(TEACH_Current_1P.Text) <= ((MainWindow)(Application.Current.MainWindow)).device_current_limit[this.device_ID - 1])
+                else if (double.Parse(TEACH_Current_1P.Text) == 0 || double.Parse(TEACH_Current_1P.Text) <= ((MainWindow)Application.Current.MainWindow).device_current_limit[device_ID - 1])
                 {
                     // Save setting to end-device and re-read the register
                     TEACH_Current_1P.Text = String.Format("{0:#,##0.00}", double.Parse(TEACH_Current_1P.Text));
@@ -403,8 +403,8 @@ namespace DalbeVio
                     // becomes 1000, and it is read back afterwards.
                     try
                     {
-                        ((MainWindow)(Application.Current.MainWindow)).master.WriteSingleRegister((byte)this.device_ID, 61, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_1P.Text) * 100));
-                        TEACH_current_1P_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 61, 1);
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 61, Convert.ToUInt16(Convert.ToDouble(TEACH_Current_1P.Text) * 100));
+                        TEACH_current_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
                     }
                     catch (IOException error)
@@ -415,8 +415,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -428,8 +428,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -441,8 +441,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -454,8 +454,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -508,7 +508,7 @@ namespace DalbeVio
                     // it is.
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
+                        TEACH_voltage_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 60, 1);
                         TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
                     });
                 }
@@ -519,7 +519,7 @@ namespace DalbeVio
                         "TEACH - Input error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     Restore_rejected_entry(() =>
                     {
-                        TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
+                        TEACH_voltage_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 60, 1);
                         TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
                     });
                 }
@@ -533,8 +533,8 @@ namespace DalbeVio
                     // is read back for display.
                     try
                     {
-                        ((MainWindow)(Application.Current.MainWindow)).master.WriteSingleRegister((byte)this.device_ID, 60, UInt16.Parse(TEACH_Voltage_L1.Text));
-                        TEACH_voltage_L1_value = ((MainWindow)(Application.Current.MainWindow)).master.ReadHoldingRegisters((byte)this.device_ID, 60, 1);
+                        ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 60, UInt16.Parse(TEACH_Voltage_L1.Text));
+                        TEACH_voltage_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 60, 1);
                         TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
                     }
                     catch (IOException error)
@@ -545,8 +545,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -558,8 +558,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -571,8 +571,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
@@ -584,8 +584,8 @@ namespace DalbeVio
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)(Application.Current.MainWindow)).Device_connected_flag = 0;
-                        ((MainWindow)(Application.Current.MainWindow)).Change_connection_options(true);
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
+                        ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         this.Device_connected_flag = 0;
                         StopDeviceWindowTimer();
                         this.Close();
