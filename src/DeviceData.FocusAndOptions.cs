@@ -13,7 +13,7 @@ namespace DalbeVio
         /// are updated before the bus write, so they stay changed even if the write fails and the
         /// window closes.
         /// </summary>
-        private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
+        private void Alarm_Recovery_Toggle_Unchecked(object sender, RoutedEventArgs e)
         {
             // Any of the four exception types ends the device session. The window shows a warning,
             // marks the unit as disconnected and closes.

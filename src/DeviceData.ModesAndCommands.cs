@@ -688,7 +688,7 @@ namespace DalbeVio
         /// The text and the Reset Alarm button are updated before the write. If the write throws,
         /// the window closes anyway, so the changed UI state is not left on screen.
         /// </summary>
-        private void CheckBox_Checked(object sender, RoutedEventArgs e)
+        private void Alarm_Recovery_Toggle_Checked(object sender, RoutedEventArgs e)
         {
             try
             {

@@ -143,12 +143,9 @@ namespace DalbeVio
             Alarm_icon_3 = (Image)FindName(nameof(Alarm_icon_3));
             Alarm_description_3 = (TextBox)FindName(nameof(Alarm_description_3));
 
-            // The handler names here are the generic CheckBox_Checked and CheckBox_Unchecked, not
-            // names tied to this control. Attaching them to another checkbox would route its
-            // changes into the alarm recovery logic.
             Alarm_Recovery_Toggle = (CheckBox)FindName(nameof(Alarm_Recovery_Toggle));
-            Alarm_Recovery_Toggle.Unchecked += CheckBox_Unchecked;
-            Alarm_Recovery_Toggle.Checked += CheckBox_Checked;
+            Alarm_Recovery_Toggle.Unchecked += Alarm_Recovery_Toggle_Unchecked;
+            Alarm_Recovery_Toggle.Checked += Alarm_Recovery_Toggle_Checked;
             Alarm_Recovery_Mode = (TextBlock)FindName(nameof(Alarm_Recovery_Mode));
             Reset_Alarm = (Button)FindName(nameof(Reset_Alarm));
             Reset_Alarm.Click += Reset_Alarm_Click;
