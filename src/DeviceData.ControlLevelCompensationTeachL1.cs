@@ -224,10 +224,10 @@ namespace DalbeVio
         /// </summary>
         private void Control_level_setting_KeyDown(object sender, KeyEventArgs e)
         {
-            bool b = (e.Key < Key.D0 || e.Key > Key.D9) &&
+            bool rejected_key = (e.Key < Key.D0 || e.Key > Key.D9) &&
                      (e.Key < Key.NumPad0 || e.Key > Key.NumPad9);
 
-            if (b)
+            if (rejected_key)
             {
                 e.Handled = true;
             }
@@ -329,10 +329,10 @@ namespace DalbeVio
 
         private void Voltage_compensation_setting_KeyDown(object sender, KeyEventArgs e)
         {
-            bool b = (e.Key < Key.D0 || e.Key > Key.D9) &&
+            bool rejected_key = (e.Key < Key.D0 || e.Key > Key.D9) &&
                      (e.Key < Key.NumPad0 || e.Key > Key.NumPad9);
 
-            if (b)
+            if (rejected_key)
             {
                 e.Handled = true;
             }
@@ -355,11 +355,11 @@ namespace DalbeVio
         /// </summary>
         private void TEACH_Current_L1_KeyDown(object sender, KeyEventArgs e)
         {
-            bool b = (e.Key < Key.D0 || e.Key > Key.D9 ) &&
+            bool rejected_key = (e.Key < Key.D0 || e.Key > Key.D9 ) &&
                      (e.Key != Key.OemPeriod && e.Key != Key.Decimal) &&   
                      (e.Key < Key.NumPad0 || e.Key > Key.NumPad9);
 
-            if (b)
+            if (rejected_key)
             {
                 e.Handled = true;
             }
@@ -521,11 +521,11 @@ namespace DalbeVio
         /// </summary>
         private void TEACH_Current_L2_KeyDown(object sender, KeyEventArgs e)
         {
-            bool b = (e.Key < Key.D0 || e.Key > Key.D9) &&
+            bool rejected_key = (e.Key < Key.D0 || e.Key > Key.D9) &&
                      (e.Key != Key.OemPeriod && e.Key != Key.Decimal) &&   
                      (e.Key < Key.NumPad0 || e.Key > Key.NumPad9);
 
-            if (b)
+            if (rejected_key)
             {
                 e.Handled = true;
             }
