@@ -43,11 +43,11 @@ namespace DalbeVio
                 Control_level_setting.Text = Control_level_read[0].ToString();
                 Control_level_slider_setting.Value = Control_level_read[0];
             }
-            catch (System.IO.IOException IOex)
+            catch (System.IO.IOException io_ex)
             {
                 // Each catch below handles a different bus failure the same way: warn the user,
                 // mark the device disconnected and close the window.
-                Console.WriteLine("SlaveException: {0}", IOex);
+                Console.WriteLine("SlaveException: {0}", io_ex);
 
                 MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                 "Please check that the BUS connection is still intact and reconnect.",
@@ -63,9 +63,9 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 Close();    
             }
-            catch (System.Net.Sockets.SocketException SEex)
+            catch (System.Net.Sockets.SocketException socket_ex)
             {
-                Console.WriteLine("SlaveException: {0}", SEex);
+                Console.WriteLine("SlaveException: {0}", socket_ex);
 
                 MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                 "Please check that the BUS connection is still intact and reconnect.",
@@ -77,9 +77,9 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (InvalidOperationException IOEex)
+            catch (InvalidOperationException invalid_ex)
             {
-                Console.WriteLine("SlaveException: {0}", IOEex);
+                Console.WriteLine("SlaveException: {0}", invalid_ex);
 
                 MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                 "Please check that the BUS connection is still intact and reconnect.",
@@ -91,9 +91,9 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (NModbus.SlaveException Sex)
+            catch (NModbus.SlaveException slave_ex)
             {
-                Console.WriteLine("SlaveException: {0}", Sex);
+                Console.WriteLine("SlaveException: {0}", slave_ex);
 
                 MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                 "Please check that the BUS connection is still intact and reconnect.",
@@ -159,9 +159,9 @@ namespace DalbeVio
                     Control_level_setting.Text = Control_level_read[0].ToString();
                     Control_level_slider_setting.Value = Control_level_read[0];
                 }
-                catch (System.IO.IOException IOex)
+                catch (System.IO.IOException io_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", IOex);
+                    Console.WriteLine("SlaveException: {0}", io_ex);
 
                     MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -173,9 +173,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();    
                 }
-                catch (System.Net.Sockets.SocketException SEex)
+                catch (System.Net.Sockets.SocketException socket_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", SEex);
+                    Console.WriteLine("SlaveException: {0}", socket_ex);
 
                     MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -187,9 +187,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (InvalidOperationException IOEex)
+                catch (InvalidOperationException invalid_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", IOEex);
+                    Console.WriteLine("SlaveException: {0}", invalid_ex);
 
                     MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -201,9 +201,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (NModbus.SlaveException Sex)
+                catch (NModbus.SlaveException slave_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", Sex);
+                    Console.WriteLine("SlaveException: {0}", slave_ex);
 
                     MessageBox.Show("Cannot write Control data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -268,9 +268,9 @@ namespace DalbeVio
                     Voltage_compensation_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 114, 1);
                     Voltage_compensation_setting.Text = Voltage_compensation_read[0].ToString();
                 }
-                catch (System.IO.IOException IOex)
+                catch (System.IO.IOException io_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", IOex);
+                    Console.WriteLine("SlaveException: {0}", io_ex);
 
                     MessageBox.Show("Cannot write Voltage Compensation data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -282,9 +282,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (System.Net.Sockets.SocketException SEex)
+                catch (System.Net.Sockets.SocketException socket_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", SEex);
+                    Console.WriteLine("SlaveException: {0}", socket_ex);
 
                     MessageBox.Show("Cannot write Voltage Compensation data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -296,9 +296,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (InvalidOperationException IOEex)
+                catch (InvalidOperationException invalid_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", IOEex);
+                    Console.WriteLine("SlaveException: {0}", invalid_ex);
 
                     MessageBox.Show("Cannot write Voltage Compensation data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -310,9 +310,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (NModbus.SlaveException Sex)
+                catch (NModbus.SlaveException slave_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", Sex);
+                    Console.WriteLine("SlaveException: {0}", slave_ex);
 
                     MessageBox.Show("Cannot write Voltage Compensation data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                     "Please check that the BUS connection is still intact and reconnect.",
@@ -442,9 +442,9 @@ namespace DalbeVio
                         TEACH_current_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_L1.Text = (TEACH_current_L1_value[0]/100.0).ToString("0.00");
                     }
-                    catch (System.IO.IOException IOex)
+                    catch (System.IO.IOException io_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", IOex);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
 
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                         "Please check that the BUS connection is still intact and reconnect.",
@@ -459,9 +459,9 @@ namespace DalbeVio
                         // closed.
                         return;
                     }
-                    catch (System.Net.Sockets.SocketException SEex)
+                    catch (System.Net.Sockets.SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", SEex);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
 
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                         "Please check that the BUS connection is still intact and reconnect.",
@@ -474,9 +474,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (NModbus.SlaveException Sex)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", Sex);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
 
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                         "Please check that the BUS connection is still intact and reconnect.",
@@ -489,9 +489,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (InvalidOperationException IOEex)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", IOEex);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
 
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + System.Environment.NewLine + System.Environment.NewLine +
                                         "Please check that the BUS connection is still intact and reconnect.",

@@ -52,11 +52,11 @@ namespace DalbeVio
                         // device's value after every write.
                         Current_limit_L1_under.Text = ((Current_alarm_L1_under_read[0]) / 100d).ToString("0.00");
                     }
-                    catch (System.IO.IOException er)
+                    catch (System.IO.IOException io_ex)
                     {
                         // All four catch blocks below run the same disconnect sequence. Each one
                         // treats any bus, socket, slave or state error as a lost connection.
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         // The user is told before the window state changes, so the message appears
                         // while this window is still open.
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -76,9 +76,9 @@ namespace DalbeVio
                         // which were not refreshed.
                         return;
                     }
-                    catch (System.Net.Sockets.SocketException er)
+                    catch (System.Net.Sockets.SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -90,9 +90,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (NModbus.SlaveException er)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -104,9 +104,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (InvalidOperationException er)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -195,12 +195,12 @@ namespace DalbeVio
                         Current_alarm_L1_over_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 73, 1);
                         Current_limit_L1_over.Text = ((Current_alarm_L1_over_read[0]) / 100d).ToString("0.00");
                     }
-                    catch (System.IO.IOException er)
+                    catch (System.IO.IOException io_ex)
                     {
                         // The same disconnect sequence applies to every caught exception type:
                         // report, clear both connection flags, update the main window options,
                         // stop the timer and close.
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -214,9 +214,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (System.Net.Sockets.SocketException er)
+                    catch (System.Net.Sockets.SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -228,9 +228,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (NModbus.SlaveException er)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -242,9 +242,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (InvalidOperationException er)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -320,11 +320,11 @@ namespace DalbeVio
                         // over-current check.
                         Current_limit_1P_under.Text = ((Current_alarm_1P_under_read[0]) / 100d).ToString("0.00");
                     }
-                    catch (System.IO.IOException er)
+                    catch (System.IO.IOException io_ex)
                     {
                         // A bus, socket, slave or state failure is treated as a disconnect, the
                         // same as in the L1 handlers.
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -338,9 +338,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (System.Net.Sockets.SocketException er)
+                    catch (System.Net.Sockets.SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -352,9 +352,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (NModbus.SlaveException er)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -366,9 +366,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (InvalidOperationException er)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -452,11 +452,11 @@ namespace DalbeVio
                         // The read-back refreshes the cache used by the 1P under-current check.
                         Current_limit_1P_over.Text = ((Current_alarm_1P_over_read[0]) / 100d).ToString("0.00");
                     }
-                    catch (System.IO.IOException er)
+                    catch (System.IO.IOException io_ex)
                     {
                         // Any of the four caught failures closes the window and marks the device
                         // disconnected in the main window.
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -470,9 +470,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (System.Net.Sockets.SocketException er)
+                    catch (System.Net.Sockets.SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -484,9 +484,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (NModbus.SlaveException er)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices
@@ -498,9 +498,9 @@ namespace DalbeVio
                         Close();
                         return;
                     }
-                    catch (InvalidOperationException er)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", er);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)App.Current.MainWindow).Device_connected_flag = 0;
                         // With this part, we can toggle the options from MainWindow based on the connection state for the end-devices

@@ -54,11 +54,11 @@ namespace DalbeVio
 						// Raw register value divided by 100, e.g. 1234 shows as 12.34.
 						Current_limit_L2_under.Text = ((double)Current_alarm_L2_under_read[0] / 100).ToString("0.00");
 					}
-					catch (System.IO.IOException e4)
+					catch (System.IO.IOException io_ex)
 					{
 						// Every bus failure is logged with the same label, whatever the exception
 						// type.
-						Console.WriteLine("SlaveException: {0}", e4);
+						Console.WriteLine("SlaveException: {0}", io_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -73,9 +73,9 @@ namespace DalbeVio
 						// Returns at once, since the window is already closed.
 						return;
 					}
-					catch (SocketException e5)
+					catch (SocketException socket_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e5);
+						Console.WriteLine("SlaveException: {0}", socket_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -85,9 +85,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (NModbus.SlaveException e6)
+					catch (NModbus.SlaveException slave_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e6);
+						Console.WriteLine("SlaveException: {0}", slave_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -97,9 +97,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (System.InvalidOperationException e7)
+					catch (System.InvalidOperationException invalid_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e7);
+						Console.WriteLine("SlaveException: {0}", invalid_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -221,11 +221,11 @@ namespace DalbeVio
 						Current_limit_L2_over.Text = ((double)Current_alarm_L2_over_read[0] / 100).ToString("0.00");
 
 					}
-					catch (System.IO.IOException e8)
+					catch (System.IO.IOException io_ex)
 					{
 						// Handles an I/O failure on the bus like every other connection error:
 						// show the message, disconnect, close.
-						Console.WriteLine("SlaveException: {0}", e8);
+						Console.WriteLine("SlaveException: {0}", io_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -240,9 +240,9 @@ namespace DalbeVio
 						// Stops here once the window is closed.
 						return;
 					}
-					catch (SocketException e9)
+					catch (SocketException socket_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e9);
+						Console.WriteLine("SlaveException: {0}", socket_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -252,9 +252,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (NModbus.SlaveException e10)
+					catch (NModbus.SlaveException slave_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e10);
+						Console.WriteLine("SlaveException: {0}", slave_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -264,9 +264,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (System.InvalidOperationException e11)
+					catch (System.InvalidOperationException invalid_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e11);
+						Console.WriteLine("SlaveException: {0}", invalid_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -364,11 +364,11 @@ namespace DalbeVio
                         // Box shows the read-back value, raw register / 100.
                         Current_limit_L3_under.Text = ((double)Current_alarm_L3_under_read[0] / 100).ToString("0.00");
 					}
-					catch (System.IO.IOException e12)
+					catch (System.IO.IOException io_ex)
 					{
 						// Any of the four caught exceptions leads to the same disconnect and
 						// close.
-						Console.WriteLine("SlaveException: {0}", e12);
+						Console.WriteLine("SlaveException: {0}", io_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -381,9 +381,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (SocketException e13)
+					catch (SocketException socket_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e13);
+						Console.WriteLine("SlaveException: {0}", socket_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -393,9 +393,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (NModbus.SlaveException e14)
+					catch (NModbus.SlaveException slave_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e14);
+						Console.WriteLine("SlaveException: {0}", slave_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -405,9 +405,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (System.InvalidOperationException e15)
+					catch (System.InvalidOperationException invalid_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e15);
+						Console.WriteLine("SlaveException: {0}", invalid_ex);
 						MessageBox.Show("Cannot write Under Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -523,10 +523,10 @@ namespace DalbeVio
                         // Displays the value the device actually holds.
                         Current_limit_L3_over.Text = ((double)Current_alarm_L3_over_read[0] / 100).ToString("0.00");
 					}
-					catch (System.IO.IOException e16)
+					catch (System.IO.IOException io_ex)
 					{
 						// A bus error drops the connection and closes the window.
-						Console.WriteLine("SlaveException: {0}", e16);
+						Console.WriteLine("SlaveException: {0}", io_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -538,9 +538,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (SocketException e17)
+					catch (SocketException socket_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e17);
+						Console.WriteLine("SlaveException: {0}", socket_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -550,9 +550,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (NModbus.SlaveException e18)
+					catch (NModbus.SlaveException slave_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e18);
+						Console.WriteLine("SlaveException: {0}", slave_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
@@ -562,9 +562,9 @@ namespace DalbeVio
 						this.Close();
 						return;
 					}
-					catch (System.InvalidOperationException e19)
+					catch (System.InvalidOperationException invalid_ex)
 					{
-						Console.WriteLine("SlaveException: {0}", e19);
+						Console.WriteLine("SlaveException: {0}", invalid_ex);
 						MessageBox.Show("Cannot write Over Current Alarm data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
 						((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;

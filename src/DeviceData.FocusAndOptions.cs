@@ -36,10 +36,10 @@ namespace DalbeVio
                     ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister((byte)device_ID, 70, 0);
                 }
             }
-            catch (System.IO.IOException ioe)
+            catch (System.IO.IOException io_ex)
             {
                 //We catch an IO Exception and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", ioe);
+                Console.WriteLine("SlaveException: {0}", io_ex);
                 System.Windows.MessageBox.Show("Cannot set alarm recovery mode on end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -49,10 +49,10 @@ namespace DalbeVio
                 // window timer and shows the main window again, so the user is returned there.
                 this.Close();
             }
-            catch (System.Net.Sockets.SocketException sae)
+            catch (System.Net.Sockets.SocketException socket_ex)
             {
                 //We catch an SocketException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", sae);
+                Console.WriteLine("SlaveException: {0}", socket_ex);
                 System.Windows.MessageBox.Show("Cannot set alarm recovery mode on end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -64,10 +64,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (NModbus.SlaveException se)
+            catch (NModbus.SlaveException slave_ex)
             {
                 //We catch an SlaveException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", se);
+                Console.WriteLine("SlaveException: {0}", slave_ex);
                 System.Windows.MessageBox.Show("Cannot set alarm recovery mode on end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -75,10 +75,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (System.InvalidOperationException ioe)
+            catch (System.InvalidOperationException invalid_ex)
             {
                 //We catch an InvalidOperationException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", ioe);
+                Console.WriteLine("SlaveException: {0}", invalid_ex);
                 System.Windows.MessageBox.Show("Cannot set alarm recovery mode on end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -393,10 +393,10 @@ namespace DalbeVio
                 double val2 = Softstart_current_setting_read[0];
                 Softstart_current_setting.Text = (val2 / 100).ToString("0.00");
             }
-            catch (System.IO.IOException ioe)
+            catch (System.IO.IOException io_ex)
             {
                 //We catch an IO Exception and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", ioe);
+                Console.WriteLine("SlaveException: {0}", io_ex);
                 // A failure at any step, including a read after the writes succeeded, ends the
                 // session. Some registers may already hold their defaults by then.
                 System.Windows.MessageBox.Show("Cannot write Soft Start Time data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -406,10 +406,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (System.Net.Sockets.SocketException sae)
+            catch (System.Net.Sockets.SocketException socket_ex)
             {
                 //We catch an SocketException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", sae);
+                Console.WriteLine("SlaveException: {0}", socket_ex);
                 System.Windows.MessageBox.Show("Cannot write Soft Start Time data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -417,10 +417,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (NModbus.SlaveException se)
+            catch (NModbus.SlaveException slave_ex)
             {
                 //We catch an SlaveException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", se);
+                Console.WriteLine("SlaveException: {0}", slave_ex);
                 System.Windows.MessageBox.Show("Cannot write Soft Start Time data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -428,10 +428,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (System.InvalidOperationException ioe)
+            catch (System.InvalidOperationException invalid_ex)
             {
                 //We catch an InvalidOperationException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", ioe);
+                Console.WriteLine("SlaveException: {0}", invalid_ex);
                 System.Windows.MessageBox.Show("Cannot write Soft Start Time data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -469,10 +469,10 @@ namespace DalbeVio
                 // Voltage_compensation_setting_LostFocus.
                 Voltage_compensation_setting.Text = Voltage_compensation_read[0].ToString();
             }
-            catch (System.IO.IOException ioe)
+            catch (System.IO.IOException io_ex)
             {
                 //We catch an IO Exception and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", ioe);
+                Console.WriteLine("SlaveException: {0}", io_ex);
                 System.Windows.MessageBox.Show("Cannot write voltage compensation data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -482,10 +482,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (System.Net.Sockets.SocketException sae)
+            catch (System.Net.Sockets.SocketException socket_ex)
             {
                 //We catch an SocketException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", sae);
+                Console.WriteLine("SlaveException: {0}", socket_ex);
                 System.Windows.MessageBox.Show("Cannot write voltage compensation data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -493,10 +493,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (System.InvalidOperationException ioe)
+            catch (System.InvalidOperationException invalid_ex)
             {
                 //We catch an InvalidOperationException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", ioe);
+                Console.WriteLine("SlaveException: {0}", invalid_ex);
                 System.Windows.MessageBox.Show("Cannot write voltage compensation data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
@@ -504,10 +504,10 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 this.Close();
             }
-            catch (NModbus.SlaveException se)
+            catch (NModbus.SlaveException slave_ex)
             {
                 //We catch an SlaveException and go back to main windows notifying the user that the connection no longer exists
-                Console.WriteLine("SlaveException: {0}", se);
+                Console.WriteLine("SlaveException: {0}", slave_ex);
                 System.Windows.MessageBox.Show("Cannot write voltage compensation data to end-device." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);

@@ -47,9 +47,9 @@ namespace DalbeVio
                         Softstart_time_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 107, 1);
                         Softstart_time_setting.Text = (((double)Softstart_time_setting_read[0]) / 10).ToString("0.0");
                     }
-                    catch (System.IO.IOException iox)
+                    catch (System.IO.IOException io_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", iox);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Ramping Time data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -57,9 +57,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (SocketException sox)
+                    catch (SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", sox);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Time Ramping data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -67,9 +67,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (NModbus.SlaveException nx)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", nx);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Time Ramping data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -77,9 +77,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (InvalidOperationException ivox)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", ivox);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Time Ramping data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -167,9 +167,9 @@ namespace DalbeVio
                         Softstart_current_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 109, 1);
                         Softstart_current_setting.Text = (((double)Softstart_current_setting_read[0]) / 100).ToString("0.00");
                     }
-                    catch (System.IO.IOException iox)
+                    catch (System.IO.IOException io_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", iox);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -177,9 +177,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (SocketException sox)
+                    catch (SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", sox);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -187,9 +187,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (NModbus.SlaveException nx)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", nx);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -197,9 +197,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (InvalidOperationException ivox)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", ivox);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         System.Windows.MessageBox.Show("Cannot write Soft Start Current Limit data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -281,9 +281,9 @@ namespace DalbeVio
                         Softstart_OFFtimeto_setting_read = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 108, 1);
                         Softstart_OFFtimeto_setting.Text = (((double)Softstart_OFFtimeto_setting_read[0]) / 10).ToString("0.0");
                     }
-                    catch (System.IO.IOException iox)
+                    catch (System.IO.IOException io_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", iox);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -291,9 +291,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (SocketException sox)
+                    catch (SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", sox);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -301,9 +301,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (NModbus.SlaveException nx)
+                    catch (NModbus.SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", nx);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -311,9 +311,9 @@ namespace DalbeVio
                         StopDeviceWindowTimer();
                         Close();
                     }
-                    catch (InvalidOperationException ivox)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", ivox);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         System.Windows.MessageBox.Show("Cannot write OFF time to Soft Start data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -390,9 +390,9 @@ namespace DalbeVio
                     Burst_timebase_slider_setting.Value = Timebase_setting_read[0];
                 }
             }
-            catch (System.IO.IOException iox)
+            catch (System.IO.IOException io_ex)
             {
-                Console.WriteLine("SlaveException: {0}", iox);
+                Console.WriteLine("SlaveException: {0}", io_ex);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -400,9 +400,9 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (SocketException sox)
+            catch (SocketException socket_ex)
             {
-                Console.WriteLine("SlaveException: {0}", sox);
+                Console.WriteLine("SlaveException: {0}", socket_ex);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -410,9 +410,9 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (InvalidOperationException ivox)
+            catch (InvalidOperationException invalid_ex)
             {
-                Console.WriteLine("SlaveException: {0}", ivox);
+                Console.WriteLine("SlaveException: {0}", invalid_ex);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -420,9 +420,9 @@ namespace DalbeVio
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (NModbus.SlaveException nx)
+            catch (NModbus.SlaveException slave_ex)
             {
-                Console.WriteLine("SlaveException: {0}", nx);
+                Console.WriteLine("SlaveException: {0}", slave_ex);
                 System.Windows.MessageBox.Show("Cannot read burst data from the end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                 ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                 ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -469,9 +469,9 @@ namespace DalbeVio
                     Burst_timebase_setting.Text = Timebase_setting_read[0].ToString();
                     Burst_timebase_slider_setting.Value = Timebase_setting_read[0];
                 }
-                catch (System.IO.IOException iox)
+                catch (System.IO.IOException io_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", iox);
+                    Console.WriteLine("SlaveException: {0}", io_ex);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                     ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -479,9 +479,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SocketException sox)
+                catch (SocketException socket_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", sox);
+                    Console.WriteLine("SlaveException: {0}", socket_ex);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                     ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -489,9 +489,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (InvalidOperationException ivox)
+                catch (InvalidOperationException invalid_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", ivox);
+                    Console.WriteLine("SlaveException: {0}", invalid_ex);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                     ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -499,9 +499,9 @@ namespace DalbeVio
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (NModbus.SlaveException nx)
+                catch (NModbus.SlaveException slave_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", nx);
+                    Console.WriteLine("SlaveException: {0}", slave_ex);
                     System.Windows.MessageBox.Show("Cannot write Burst data to end-device." + System.Environment.NewLine + System.Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                     ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);

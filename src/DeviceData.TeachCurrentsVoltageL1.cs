@@ -93,14 +93,14 @@ namespace DalbeVio
                         // value look alike in the field.
                         TEACH_Current_L2.Text = (TEACH_current_L2_value[0] / 100.0).ToString("0.00");
                     }
-                    catch (IOException error)
+                    catch (IOException io_ex)
                     {
                         // Every catch block below runs the same teardown: clear the connected flag
                         // on both the main window and this window, re-enable the connection
                         // options, stop the refresh timer, then close. The timer is stopped before
                         // Close so it does not poll a dropped connection while the window is
                         // closing.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -119,11 +119,11 @@ namespace DalbeVio
                         // controls.
                         return;
                     }
-                    catch (SocketException error)
+                    catch (SocketException socket_ex)
                     {
                         // A socket-level failure gets the same disconnect teardown as an
                         // IOException.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -134,11 +134,11 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SlaveException error)
+                    catch (SlaveException slave_ex)
                     {
                         // A Modbus exception reply from the device is treated as a lost connection
                         // too, not as an input error.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -149,11 +149,11 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (InvalidOperationException error)
+                    catch (InvalidOperationException invalid_ex)
                     {
                         // An InvalidOperationException from the master is handled like a link
                         // failure, with the same teardown.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -262,11 +262,11 @@ namespace DalbeVio
                         TEACH_current_L3_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 65, 1);
                         TEACH_Current_L3.Text = (TEACH_current_L3_value[0] / 100.0).ToString("0.00");
                     }
-                    catch (IOException error)
+                    catch (IOException io_ex)
                     {
                         // This is the same disconnect teardown as in the L2 handler: clear both
                         // flags, re-enable connection options, stop the timer, close, and return.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -277,9 +277,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SocketException error)
+                    catch (SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -290,9 +290,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SlaveException error)
+                    catch (SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -303,9 +303,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (InvalidOperationException error)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -407,11 +407,11 @@ namespace DalbeVio
                         TEACH_current_1P_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 61, 1);
                         TEACH_Current_1P.Text = (TEACH_current_1P_value[0] / 100.0).ToString("0.00");
                     }
-                    catch (IOException error)
+                    catch (IOException io_ex)
                     {
                         // Any bus failure here drops the connection and closes the window, the
                         // same as in the other current fields.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -422,9 +422,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SocketException error)
+                    catch (SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -435,9 +435,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SlaveException error)
+                    catch (SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -448,9 +448,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (InvalidOperationException error)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write TEACH Current data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -537,11 +537,11 @@ namespace DalbeVio
                         TEACH_voltage_L1_value = ((MainWindow)Application.Current.MainWindow).master.ReadHoldingRegisters((byte)device_ID, 60, 1);
                         TEACH_Voltage_L1.Text = TEACH_voltage_L1_value[0].ToString("0");
                     }
-                    catch (IOException error)
+                    catch (IOException io_ex)
                     {
                         // A write or read-back failure drops the connection and closes the window,
                         // the same as in the current fields.
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -552,9 +552,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SocketException error)
+                    catch (SocketException socket_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -565,9 +565,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (SlaveException error)
+                    catch (SlaveException slave_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -578,9 +578,9 @@ namespace DalbeVio
                         this.Close();
                         return;
                     }
-                    catch (InvalidOperationException error)
+                    catch (InvalidOperationException invalid_ex)
                     {
-                        Console.WriteLine("SlaveException: {0}", error);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                             "Please check that the BUS connection is still intact and reconnect.",
                             "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);

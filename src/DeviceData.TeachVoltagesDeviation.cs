@@ -73,11 +73,11 @@ public partial class DeviceData : Window
                         60, 1);
                     TEACH_Voltage_1P.Text = TEACH_voltage_1P_value[0].ToString("0");
                 }
-                catch (IOException i)
+                catch (IOException io_ex)
                 {
                     // Each of the four exception types is treated as a lost bus connection and
                     // handled the same way.
-                    Console.WriteLine("SlaveException: {0}", i);
+                    Console.WriteLine("SlaveException: {0}", io_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -92,9 +92,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SocketException s)
+                catch (SocketException socket_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", s);
+                    Console.WriteLine("SlaveException: {0}", socket_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -105,9 +105,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SlaveException m)
+                catch (SlaveException slave_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", m);
+                    Console.WriteLine("SlaveException: {0}", slave_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -118,9 +118,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (InvalidOperationException j)
+                catch (InvalidOperationException invalid_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", j);
+                    Console.WriteLine("SlaveException: {0}", invalid_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -215,9 +215,9 @@ public partial class DeviceData : Window
                         62, 1);
                     TEACH_Voltage_L2.Text = TEACH_voltage_L2_value[0].ToString("0");
                 }
-                catch (IOException i)
+                catch (IOException io_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", i);
+                    Console.WriteLine("SlaveException: {0}", io_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -230,9 +230,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SocketException s)
+                catch (SocketException socket_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", s);
+                    Console.WriteLine("SlaveException: {0}", socket_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -243,9 +243,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SlaveException m)
+                catch (SlaveException slave_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", m);
+                    Console.WriteLine("SlaveException: {0}", slave_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -256,9 +256,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (InvalidOperationException j)
+                catch (InvalidOperationException invalid_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", j);
+                    Console.WriteLine("SlaveException: {0}", invalid_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -343,9 +343,9 @@ public partial class DeviceData : Window
                         64, 1);
                     TEACH_Voltage_L3.Text = TEACH_voltage_L3_value[0].ToString("0");
                 }
-                catch (IOException i)
+                catch (IOException io_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", i);
+                    Console.WriteLine("SlaveException: {0}", io_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -358,9 +358,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SocketException s)
+                catch (SocketException socket_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", s);
+                    Console.WriteLine("SlaveException: {0}", socket_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -371,9 +371,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (SlaveException m)
+                catch (SlaveException slave_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", m);
+                    Console.WriteLine("SlaveException: {0}", slave_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -384,9 +384,9 @@ public partial class DeviceData : Window
                     StopDeviceWindowTimer();
                     Close();
                 }
-                catch (InvalidOperationException j)
+                catch (InvalidOperationException invalid_ex)
                 {
-                    Console.WriteLine("SlaveException: {0}", j);
+                    Console.WriteLine("SlaveException: {0}", invalid_ex);
                     MessageBox.Show(
                         "Cannot write TEACH Voltage data to end-device." + Environment.NewLine + Environment.NewLine +
                         "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -489,10 +489,10 @@ public partial class DeviceData : Window
                     }
                 }
             }
-            catch (IOException i)
+            catch (IOException io_ex)
             {
                 // Any of these four exception types is treated as a lost bus connection.
-                Console.WriteLine("SlaveException: {0}", i);
+                Console.WriteLine("SlaveException: {0}", io_ex);
                 MessageBox.Show(
                     "Cannot write load deviation data to end-device." + Environment.NewLine + Environment.NewLine +
                     "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -505,9 +505,9 @@ public partial class DeviceData : Window
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (SocketException s)
+            catch (SocketException socket_ex)
             {
-                Console.WriteLine("SlaveException: {0}", s);
+                Console.WriteLine("SlaveException: {0}", socket_ex);
                 MessageBox.Show(
                     "Cannot write load deviation data to end-device." + Environment.NewLine + Environment.NewLine +
                     "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -518,9 +518,9 @@ public partial class DeviceData : Window
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (SlaveException m)
+            catch (SlaveException slave_ex)
             {
-                Console.WriteLine("SlaveException: {0}", m);
+                Console.WriteLine("SlaveException: {0}", slave_ex);
                 MessageBox.Show(
                     "Cannot write load deviation data to end-device." + Environment.NewLine + Environment.NewLine +
                     "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
@@ -531,9 +531,9 @@ public partial class DeviceData : Window
                 StopDeviceWindowTimer();
                 Close();
             }
-            catch (InvalidOperationException j)
+            catch (InvalidOperationException invalid_ex)
             {
-                Console.WriteLine("SlaveException: {0}", j);
+                Console.WriteLine("SlaveException: {0}", invalid_ex);
                 MessageBox.Show(
                     "Cannot write load deviation data to end-device." + Environment.NewLine + Environment.NewLine +
                     "Please check that the BUS connection is still intact and reconnect.", "Connection Error",
