@@ -16,7 +16,7 @@ namespace DalbeVio
     /// </summary>
     public partial class DeviceData : Window
     {
-        #region ProcessCommand function
+        #region Device settings
 
         private void Over_temp_pre_warn_PreviewKeyDown(object sender, KeyEventArgs e)
         {
