@@ -72,7 +72,7 @@ namespace DalbeVio
         /// <summary>
         /// Lets Change_connection_options re-post itself to the UI thread with its bool argument.
         /// </summary>
-        private delegate void ParametrizedMethodInvoker5(bool mode);
+        private delegate void ParametrizedMethodInvoker(bool mode);
 
         public MainWindow()
         {
@@ -217,10 +217,10 @@ namespace DalbeVio
                     {
                         Set_Alarm_Data();
                     }
-                    catch (System.IO.IOException ArgEx)
+                    catch (System.IO.IOException io_ex)
                     {
                         {
-                            Console.WriteLine("ArgumentNullException: {0}", ArgEx);
+                            Console.WriteLine("ArgumentNullException: {0}", io_ex);
                             MessageBox.Show("Connection has been lost!" + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. IXDALOR-MBTCP is still switched ON." + Environment.NewLine + "2. The connection to the IXDALOR is still intact.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                             StopMainWindowTimer();
                             Change_connection_options(true);
@@ -235,10 +235,10 @@ namespace DalbeVio
                             Change_connection_options(true);
                         }
                     }
-                    catch (InvalidOperationException SExc)
+                    catch (InvalidOperationException invalid_ex)
                     {
                         {
-                            Console.WriteLine("SlaveException: {0}", SExc);
+                            Console.WriteLine("SlaveException: {0}", invalid_ex);
                             MessageBox.Show("Connection has been lost!" + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. IXDALOR-MBTCP is still switched ON." + Environment.NewLine + "2. The connection to the IXDALOR is still intact.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                             StopMainWindowTimer();
                             Change_connection_options(true);
@@ -271,7 +271,7 @@ namespace DalbeVio
                 // If not it means you're on a worker thread.
                 // If so you need to use the main dispatcher to invoke the update on the UI thread,
                 // where the collection was created.
-                Dispatcher.Invoke(new ParametrizedMethodInvoker5(Change_connection_options), mode);
+                Dispatcher.Invoke(new ParametrizedMethodInvoker(Change_connection_options), mode);
 
             }
             else
@@ -733,9 +733,9 @@ namespace DalbeVio
                         MessageBox.Show("Connection cannot be established." + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. MAC address matches the address on the IXDALOR." + Environment.NewLine + "2. IXDALOR-MBTCP is connected/switched ON.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     }
-                    catch (NullReferenceException ArgEx)
+                    catch (NullReferenceException null_ex)
                     {
-                        Console.WriteLine("ArgumentNullException: {0}", ArgEx);
+                        Console.WriteLine("ArgumentNullException: {0}", null_ex);
                         MessageBox.Show("Connection cannot be established." + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. MAC address matches the address on the IXDALOR." + Environment.NewLine + "2. IXDALOR-MBTCP is connected/switched ON.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     }
@@ -796,9 +796,9 @@ namespace DalbeVio
                     MessageBox.Show("Connection cannot be established." + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. MAC address matches the address on the IXDALOR." + Environment.NewLine + "2. IXDALOR-MBTCP is connected/switched ON.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                 }
-                catch (NullReferenceException ArgEx)
+                catch (NullReferenceException null_ex)
                 {
-                    Console.WriteLine("ArgumentNullException: {0}", ArgEx);
+                    Console.WriteLine("ArgumentNullException: {0}", null_ex);
                     MessageBox.Show("Connection cannot be established." + Environment.NewLine + Environment.NewLine + "Please check if:" + Environment.NewLine + Environment.NewLine + "1. MAC address matches the address on the IXDALOR." + Environment.NewLine + "2. IXDALOR-MBTCP is connected/switched ON.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                 }
@@ -974,7 +974,7 @@ namespace DalbeVio
         }
         #endregion
 
-        #region device N+X combobox stuff
+        #region BUS planning comboboxes
         /// <summary>
         /// Re-entrancy guard shared by the three planning combos.
         /// </summary>
@@ -1351,7 +1351,7 @@ namespace DalbeVio
 
                     case 1:
                         // The lowest set bit is the single active alarm.
-                        int index_1 = bytes.ToList().IndexOf((Byte)1);
+                        int index_1 = bytes.ToList().IndexOf(1);
 
                         Alarm_icon_1.Opacity = 1;
                         Alarm_description_1.Opacity = 1;
@@ -1362,10 +1362,10 @@ namespace DalbeVio
 
                     case 2:
                     default:
-                        int index_2 = bytes.ToList().IndexOf((Byte)1);
+                        int index_2 = bytes.ToList().IndexOf(1);
                         // The second search starts just past the first hit, so the two rows show
                         // the two lowest set bits in ascending order.
-                        int index_3 = bytes.ToList().IndexOf((Byte)1, index_2 + 1);
+                        int index_3 = bytes.ToList().IndexOf(1, index_2 + 1);
 
                         Alarm_icon_1.Opacity = 1;
                         Alarm_description_1.Opacity = 1;

@@ -1,5 +1,3 @@
-using System;
-
 namespace IpUserControls
 {
     public partial class IpUserControl : System.Windows.Controls.UserControl
