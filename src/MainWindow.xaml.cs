@@ -16,8 +16,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Collections.Generic;
 
-#pragma warning disable CS0472
-
 namespace DalbeVio
 {
     /// <summary>
@@ -1819,4 +1817,3 @@ namespace DalbeVio
         #endregion
     }
 }
-#pragma warning restore CS0472
