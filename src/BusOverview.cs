@@ -1,866 +1,446 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
-using System.Net.Sockets;
-using NModbus;
-using System.Net.NetworkInformation;
-using System.Web;
-
+using System.Windows.Documents;
+using System.Windows.Media.Imaging;
+using System.Timers;
 
 namespace DalbeVio
 {
+    /// <summary>
+    /// Interaction logic for BusOverview.xaml
+    /// </summary>
     public partial class BusOverview : Window
     {
+        private int Timer_flag = 0;
+        private readonly List<string> myDevices_type = new();
+        private readonly List<WrapPanel> myDevices_wrappanel = new();
+        private readonly List<Image> myDevices_image = new();
+        private readonly List<TextBox> myDevices_alarm_descriptions_textbox = new();
+        private readonly List<WrapPanel> myDevices_alarms_wrappanel = new();
+        private readonly List<TextBox> myDevices_type_textbox = new();
+        private readonly List<WrapPanel> myDevices_load_config_wrappanel = new();
+        private readonly List<WrapPanel> myDevices_current_labels_wrappanel = new();
+        private readonly List<TextBox> myDevices_current_L1_textbox = new();
+        private readonly List<TextBox> myDevices_current_L2_textbox = new();
+        private readonly List<TextBox> myDevices_current_L3_textbox = new();
+        private readonly List<TextBox> myDevices_current_1P_textbox = new();
+        private readonly List<TextBox> myDevices_real_power_textbox = new();
+
+
         /// <summary>
-        /// Fills the per-field control lists so every device's controls can be reached by index
-        /// instead of by name. Each list gets one entry per device, in device order, so Device_N
-        /// lands at index N - 1. The two alarm lists are the exception: they get three entries per
-        /// device. Code that indexes these lists relies on that order, so a control added out of
-        /// sequence shows the wrong device's data without any error. The lists are appended to and
-        /// never cleared here, so they must be empty on entry for index 0 to be Device 1.
+        /// Each entry matches an alarm bit position, so the order must not change. The empty
+        /// strings keep positions for bits with no description.
         /// </summary>
-        private void Add_BusOverview_Object_Lists()
+        readonly string[] NRG_Alarm_descriptions = { "IXDALOR Reset", "", "Internal Error", "", "BUS Error", "Device Limit Error", "Device Conflict Error", "Termination Error", "Device Position Error", "Supply out of range Error", "Device Unconfigured Error", "Device Incompatible Error" };
+        readonly string[] SSR_Alarm_descriptions = { "Mains Loss", "Load Loss / SSR Open Circuit", "RG..N Short Circuit", "Voltage out of range", "Current out of range", "Frequency out of range", "Over-Tempeature pre-warning", "Tempeature out of range", "Load Deviation", "Soft Start current limit reached", "Voltage compensation not possible" };
+
+
+        /// <summary>
+        /// Fills the window from live Modbus reads on the main window's master. The constructor
+        /// blocks the UI thread until every read completes or one fails.
+        /// </summary>
+        public BusOverview(ushort[] Total_devices, ushort[] Device_types, string[] devices_type, List<int> device_order)
         {
-            // Device_1 goes in first so that its panel is at index 0. Each of the 32 entries keeps
-            // the device number minus one as its index in every per-device list below.
-            myDevices_wrappanel.Add(Device_1_wrappanel);
-            myDevices_wrappanel.Add(Device_2_wrappanel);
-            myDevices_wrappanel.Add(Device_3_wrappanel);
-            myDevices_wrappanel.Add(Device_4_wrappanel);
-            myDevices_wrappanel.Add(Device_5_wrappanel);
-            myDevices_wrappanel.Add(Device_6_wrappanel);
-            myDevices_wrappanel.Add(Device_7_wrappanel);
-            myDevices_wrappanel.Add(Device_8_wrappanel);
-            myDevices_wrappanel.Add(Device_9_wrappanel);
-            myDevices_wrappanel.Add(Device_10_wrappanel);
-            myDevices_wrappanel.Add(Device_11_wrappanel);
-            myDevices_wrappanel.Add(Device_12_wrappanel);
-            myDevices_wrappanel.Add(Device_13_wrappanel);
-            myDevices_wrappanel.Add(Device_14_wrappanel);
-            myDevices_wrappanel.Add(Device_15_wrappanel);
-            myDevices_wrappanel.Add(Device_16_wrappanel);
-            myDevices_wrappanel.Add(Device_17_wrappanel);
-            myDevices_wrappanel.Add(Device_18_wrappanel);
-            myDevices_wrappanel.Add(Device_19_wrappanel);
-            myDevices_wrappanel.Add(Device_20_wrappanel);
-            myDevices_wrappanel.Add(Device_21_wrappanel);
-            myDevices_wrappanel.Add(Device_22_wrappanel);
-            myDevices_wrappanel.Add(Device_23_wrappanel);
-            myDevices_wrappanel.Add(Device_24_wrappanel);
-            myDevices_wrappanel.Add(Device_25_wrappanel);
-            myDevices_wrappanel.Add(Device_26_wrappanel);
-            myDevices_wrappanel.Add(Device_27_wrappanel);
-            myDevices_wrappanel.Add(Device_28_wrappanel);
-            myDevices_wrappanel.Add(Device_29_wrappanel);
-            myDevices_wrappanel.Add(Device_30_wrappanel);
-            myDevices_wrappanel.Add(Device_31_wrappanel);
-            myDevices_wrappanel.Add(Device_32_wrappanel);
+            InitializeComponent();
+            // The load-type choices of each device. Index positions follow LoadType_List's
+            // declared order.
+            Device_1_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_2_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_3_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_4_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_5_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_6_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_7_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_8_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_9_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_10_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_11_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_12_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_13_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_14_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_15_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_16_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_17_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_18_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_19_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_20_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_21_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_22_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_23_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_24_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_25_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_26_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_27_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_28_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_29_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_30_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_31_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
+            Device_32_Load_config_combobox.ItemsSource = Enum.GetValues(typeof(LoadType_List));
 
-            // Same index as the panel list: Device_N image is at N - 1.
-            myDevices_image.Add(Device_1_image);
-            myDevices_image.Add(Device_2_image);
-            myDevices_image.Add(Device_3_image);
-            myDevices_image.Add(Device_4_image);
-            myDevices_image.Add(Device_5_image);
-            myDevices_image.Add(Device_6_image);
-            myDevices_image.Add(Device_7_image);
-            myDevices_image.Add(Device_8_image);
-            myDevices_image.Add(Device_9_image);
-            myDevices_image.Add(Device_10_image);
-            myDevices_image.Add(Device_11_image);
-            myDevices_image.Add(Device_12_image);
-            myDevices_image.Add(Device_13_image);
-            myDevices_image.Add(Device_14_image);
-            myDevices_image.Add(Device_15_image);
-            myDevices_image.Add(Device_16_image);
-            myDevices_image.Add(Device_17_image);
-            myDevices_image.Add(Device_18_image);
-            myDevices_image.Add(Device_19_image);
-            myDevices_image.Add(Device_20_image);
-            myDevices_image.Add(Device_21_image);
-            myDevices_image.Add(Device_22_image);
-            myDevices_image.Add(Device_23_image);
-            myDevices_image.Add(Device_24_image);
-            myDevices_image.Add(Device_25_image);
-            myDevices_image.Add(Device_26_image);
-            myDevices_image.Add(Device_27_image);
-            myDevices_image.Add(Device_28_image);
-            myDevices_image.Add(Device_29_image);
-            myDevices_image.Add(Device_30_image);
-            myDevices_image.Add(Device_31_image);
-            myDevices_image.Add(Device_32_image);
+            SetBUSWindowTimer();
+            // The per-device control lists must be filled, with lists_complete_flag set to 1,
+            // before any device is read. Otherwise the whole read block is skipped.
+            Add_BusOverview_Object_Lists();
 
-            // Three entries per device, alarm 1 to 3 in turn, so Device_N alarm k sits at index (N
-            // - 1) * 3 + (k - 1). For example, Device 5 alarm 2 is at 4 * 3 + 1 = 13, and Device
-            // 32 alarm 3 is at 95, the last of 96 entries. The description list must keep the same
-            // order as the alarm panel list below, so that one index reaches both the text and the
-            // panel of the same alarm.
-            myDevices_alarm_descriptions_textbox.Add(Device_1_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_1_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_1_Alarm_Description_3);
-            // Device 2 starts at index 3 because Device 1 takes indices 0 to 2.
-            myDevices_alarm_descriptions_textbox.Add(Device_2_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_2_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_2_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_3_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_3_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_3_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_4_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_4_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_4_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_5_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_5_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_5_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_6_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_6_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_6_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_7_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_7_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_7_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_8_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_8_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_8_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_9_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_9_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_9_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_10_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_10_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_10_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_11_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_11_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_11_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_12_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_12_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_12_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_13_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_13_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_13_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_14_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_14_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_14_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_15_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_15_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_15_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_16_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_16_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_16_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_17_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_17_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_17_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_18_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_18_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_18_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_19_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_19_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_19_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_20_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_20_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_20_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_21_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_21_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_21_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_22_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_22_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_22_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_23_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_23_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_23_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_24_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_24_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_24_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_25_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_25_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_25_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_26_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_26_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_26_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_27_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_27_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_27_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_28_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_28_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_28_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_29_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_29_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_29_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_30_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_30_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_30_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_31_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_31_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_31_Alarm_Description_3);
-            myDevices_alarm_descriptions_textbox.Add(Device_32_Alarm_Description_1);
-            myDevices_alarm_descriptions_textbox.Add(Device_32_Alarm_Description_2);
-            myDevices_alarm_descriptions_textbox.Add(Device_32_Alarm_Description_3);
+            if (lists_complete_flag == 1)
+            {
+                try
+                {
+                    // Reads six input registers from unit 255 starting at 256. Indexes 2 to 5 feed
+                    // the four summary counters, and index 2 also bounds the device loop below.
+                    // Indexes 0 and 1 are read but not shown.
+                    IXDALOR_ip_registers_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters(255, 256, 6);
 
-            // Same layout as the description list above, three per device in alarm order: Device_N
-            // alarm k is at (N - 1) * 3 + (k - 1). Adding or removing an alarm per device changes
-            // the stride for both lists at once. Every later entry would shift, so both lists and
-            // all code that computes the index must change together.
-            myDevices_alarms_wrappanel.Add(Device_1_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_1_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_1_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_2_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_2_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_2_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_3_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_3_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_3_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_4_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_4_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_4_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_5_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_5_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_5_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_6_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_6_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_6_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_7_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_7_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_7_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_8_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_8_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_8_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_9_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_9_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_9_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_10_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_10_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_10_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_11_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_11_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_11_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_12_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_12_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_12_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_13_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_13_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_13_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_14_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_14_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_14_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_15_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_15_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_15_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_16_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_16_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_16_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_17_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_17_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_17_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_18_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_18_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_18_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_19_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_19_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_19_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_20_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_20_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_20_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_21_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_21_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_21_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_22_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_22_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_22_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_23_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_23_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_23_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_24_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_24_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_24_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_25_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_25_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_25_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_26_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_26_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_26_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_27_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_27_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_27_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_28_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_28_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_28_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_29_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_29_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_29_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_30_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_30_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_30_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_31_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_31_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_31_Alarm_3);
-            myDevices_alarms_wrappanel.Add(Device_32_Alarm_1);
-            myDevices_alarms_wrappanel.Add(Device_32_Alarm_2);
-            myDevices_alarms_wrappanel.Add(Device_32_Alarm_3);
+                    Num_Connected_Devices.Text = Convert.ToString(IXDALOR_ip_registers_read[2]);
+                    Correctly_Config_Devices.Text = Convert.ToString(IXDALOR_ip_registers_read[3]);
+                    Incorrectly_Config_Devices.Text = Convert.ToString(IXDALOR_ip_registers_read[4]);
+                    Unconfigured_Devices.Text = Convert.ToString(IXDALOR_ip_registers_read[5]);
 
-            // One type box per device, at index N - 1, the same position as the device's panel and
-            // image.
-            myDevices_type_textbox.Add(Device_1_type_textbox);
-            myDevices_type_textbox.Add(Device_2_type_textbox);
-            myDevices_type_textbox.Add(Device_3_type_textbox);
-            myDevices_type_textbox.Add(Device_4_type_textbox);
-            myDevices_type_textbox.Add(Device_5_type_textbox);
-            myDevices_type_textbox.Add(Device_6_type_textbox);
-            myDevices_type_textbox.Add(Device_7_type_textbox);
-            myDevices_type_textbox.Add(Device_8_type_textbox);
-            myDevices_type_textbox.Add(Device_9_type_textbox);
-            myDevices_type_textbox.Add(Device_10_type_textbox);
-            myDevices_type_textbox.Add(Device_11_type_textbox);
-            myDevices_type_textbox.Add(Device_12_type_textbox);
-            myDevices_type_textbox.Add(Device_13_type_textbox);
-            myDevices_type_textbox.Add(Device_14_type_textbox);
-            myDevices_type_textbox.Add(Device_15_type_textbox);
-            myDevices_type_textbox.Add(Device_16_type_textbox);
-            myDevices_type_textbox.Add(Device_17_type_textbox);
-            myDevices_type_textbox.Add(Device_18_type_textbox);
-            myDevices_type_textbox.Add(Device_19_type_textbox);
-            myDevices_type_textbox.Add(Device_20_type_textbox);
-            myDevices_type_textbox.Add(Device_21_type_textbox);
-            myDevices_type_textbox.Add(Device_22_type_textbox);
-            myDevices_type_textbox.Add(Device_23_type_textbox);
-            myDevices_type_textbox.Add(Device_24_type_textbox);
-            myDevices_type_textbox.Add(Device_25_type_textbox);
-            myDevices_type_textbox.Add(Device_26_type_textbox);
-            myDevices_type_textbox.Add(Device_27_type_textbox);
-            myDevices_type_textbox.Add(Device_28_type_textbox);
-            myDevices_type_textbox.Add(Device_29_type_textbox);
-            myDevices_type_textbox.Add(Device_30_type_textbox);
-            myDevices_type_textbox.Add(Device_31_type_textbox);
-            myDevices_type_textbox.Add(Device_32_type_textbox);
+                    // Device j is addressed as Modbus unit j + 1, so the first device is unit 1.
+                    // The byte cast wraps above 255, so the count must stay below 256.
+                    // devices_type and every per-device control list must hold at least
+                    // IXDALOR_ip_registers_read[2] entries, or indexing throws
+                    // ArgumentOutOfRangeException, which none of the catch blocks handle.
+                    for (int j = 0; j < IXDALOR_ip_registers_read[2]; j++)
+                    {
+                        myDevices_type.Add(devices_type[j]);
+                        myDevices_type_textbox[j].Text = devices_type[j];
 
-            // Index N - 1 holds Device_N's switching mode box. Reading the selection for device N
-            // from any other position would send or show another device's mode.
-            myDevices_switching_mode_combobox.Add(Device_1_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_2_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_3_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_4_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_5_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_6_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_7_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_8_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_9_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_10_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_11_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_12_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_13_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_14_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_15_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_16_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_17_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_18_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_19_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_20_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_21_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_22_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_23_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_24_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_25_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_26_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_27_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_28_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_29_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_30_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_31_Switching_mode_combobox);
-            myDevices_switching_mode_combobox.Add(Device_32_Switching_mode_combobox);
+                        if(devices_type[j] == "RGx1A..N")
+                        {
+                            // Switching mode is read here in both branches because the switch
+                            // after the type-specific block needs Switching_mode_read set for this
+                            // device. Moving the read into the type branches would leave the
+                            // switch using the previous device's value.
+                            Switching_mode_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 112, 1);
+                            Control_level_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 130, 1);
+                            System.Diagnostics.Debug.WriteLine(Control_level_read[0]);
+                            myDevices_control_level_textbox[j].Text = Convert.ToString(Control_level_read[0]);
+                            // Convert.ToInt16 throws OverflowException for register values above
+                            // 32767, and that exception is not caught here.
+                            myDevices_control_level_slider[j].Value = Convert.ToInt16(Control_level_read[0]);
+                            Timebase_setting_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 113, 1);
+                            myDevices_burst_timebase_textbox[j].Text = Convert.ToString(Timebase_setting_read[0]);
+                            myDevices_burst_timebase_slider[j].Value = Convert.ToInt16(Timebase_setting_read[0]);
+                        } else
+                        {
+                            Switching_mode_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 112, 1);
+                            Control_level_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 130, 1);
+                            System.Diagnostics.Debug.WriteLine(Control_level_read[0]);
+                            myDevices_control_level_textbox[j].Text = Convert.ToString(Control_level_read[0]);
+                            myDevices_control_level_slider[j].Value = Convert.ToInt16(Control_level_read[0]);
+                            Timebase_setting_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 113, 1);
+                            myDevices_burst_timebase_textbox[j].Text = Convert.ToString(Timebase_setting_read[0]);
+                            myDevices_burst_timebase_slider[j].Value = Convert.ToInt16(Timebase_setting_read[0]);
+                        }
 
-            // The load config panel and the load config combo box are two lists with the same
-            // index for each device. Index N - 1 in both belongs to Device_N, so the panel that
-            // holds a box and the box itself are found by the same number.
-            myDevices_load_config_wrappanel.Add(Device_1_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_2_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_3_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_4_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_5_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_6_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_7_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_8_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_9_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_10_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_11_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_12_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_13_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_14_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_15_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_16_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_17_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_18_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_19_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_20_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_21_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_22_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_23_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_24_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_25_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_26_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_27_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_28_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_29_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_30_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_31_Load_config_wrappanel);
-            myDevices_load_config_wrappanel.Add(Device_32_Load_config_wrappanel);
 
-            // Matches the load config panel list entry for entry. Both must grow and shrink
-            // together or their indices drift apart.
-            myDevices_load_config_combobox.Add(Device_1_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_2_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_3_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_4_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_5_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_6_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_7_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_8_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_9_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_10_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_11_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_12_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_13_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_14_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_15_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_16_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_17_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_18_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_19_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_20_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_21_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_22_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_23_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_24_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_25_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_26_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_27_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_28_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_29_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_30_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_31_Load_config_combobox);
-            myDevices_load_config_combobox.Add(Device_32_Load_config_combobox);
+                        if (devices_type[j] == "RGx1A..N")
+                        {
+                            myDevices_switching_mode_combobox[j].Items.Clear();
+                            myDevices_switching_mode_combobox[j].Items.Add("External control");
+                            myDevices_switching_mode_combobox[j].Items.Add("ON / OFF");
+                            myDevices_switching_mode_combobox[j].Items.Add("Burst");
+                            myDevices_switching_mode_combobox[j].Items.Add("Advanced Full Cycle");
+                            myDevices_switching_mode_combobox[j].Items.Add("Distributed Full Cycle");
 
-            // The burst timebase comes as three parallel lists: panel, slider and text box. All
-            // three use index N - 1 for Device_N, so a slider and the text box beside it share one
-            // index.
-            myDevices_burst_timebase_wrappanel.Add(Device_1_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_2_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_3_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_4_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_5_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_6_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_7_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_8_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_9_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_10_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_11_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_12_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_13_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_14_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_15_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_16_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_17_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_18_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_19_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_20_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_21_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_22_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_23_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_24_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_25_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_26_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_27_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_28_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_29_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_30_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_31_Burst_timebase_wrappanel);
-            myDevices_burst_timebase_wrappanel.Add(Device_32_Burst_timebase_wrappanel);
+                            myDevices_current_labels_wrappanel[j].Opacity = 0;
+                            myDevices_current_L1_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
+                            myDevices_current_L2_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
+                            myDevices_current_L3_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
+                            myDevices_current_1P_textbox[j].Visibility = System.Windows.Visibility.Visible;
 
-            // Same index as the burst timebase panel and text box lists. A slider added out of
-            // order would pair with another device's text box.
-            myDevices_burst_timebase_slider.Add(Device_1_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_2_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_3_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_4_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_5_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_6_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_7_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_8_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_9_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_10_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_11_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_12_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_13_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_14_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_15_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_16_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_17_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_18_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_19_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_20_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_21_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_22_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_23_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_24_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_25_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_26_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_27_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_28_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_29_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_30_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_31_Burst_timebase_slider);
-            myDevices_burst_timebase_slider.Add(Device_32_Burst_timebase_slider);
+                            RMS_current_1P_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 11, 1);
+                            Real_power_1P_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 13, 1);
 
-            // Third of the burst timebase trio. Device_N's text box is at N - 1, matching its
-            // slider.
-            myDevices_burst_timebase_textbox.Add(Device_1_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_2_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_3_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_4_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_5_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_6_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_7_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_8_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_9_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_10_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_11_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_12_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_13_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_14_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_15_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_16_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_17_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_18_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_19_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_20_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_21_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_22_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_23_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_24_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_25_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_26_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_27_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_28_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_29_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_30_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_31_Burst_timebase_textbox);
-            myDevices_burst_timebase_textbox.Add(Device_32_Burst_timebase_textbox);
+                            // The register holds hundredths of an ampere, so a raw value of 1234
+                            // shows as "12.34 A".
+                            myDevices_current_1P_textbox[j].Text = (RMS_current_1P_value[0] / 100.0).ToString("0.00") + " A";
+                            // Single-phase power is shown as the raw register value in watts, with
+                            // no scaling.
+                            myDevices_real_power_textbox[j].Text = Real_power_1P_value[0].ToString("0") + " W";
+                        }
+                        else if (devices_type[j] == "RGx1P..N")
+                        {
+                            myDevices_switching_mode_combobox[j].Items.Clear();
+                            myDevices_switching_mode_combobox[j].Items.Add("ON / OFF");
+                            myDevices_switching_mode_combobox[j].Items.Add("Burst");
+                            myDevices_switching_mode_combobox[j].Items.Add("Advanced Full Cycle");
+                            myDevices_switching_mode_combobox[j].Items.Add("Distributed Full Cycle");
+                            myDevices_switching_mode_combobox[j].Items.Add("Phase Angle");
 
-            // The control level comes as three parallel lists like the burst timebase above:
-            // panel, slider and text box, each at index N - 1 for Device_N.
-            myDevices_control_level_wrappanel.Add(Device_1_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_2_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_3_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_4_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_5_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_6_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_7_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_8_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_9_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_10_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_11_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_12_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_13_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_14_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_15_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_16_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_17_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_18_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_19_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_20_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_21_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_22_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_23_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_24_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_25_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_26_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_27_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_28_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_29_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_30_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_31_Control_level_wrappanel);
-            myDevices_control_level_wrappanel.Add(Device_32_Control_level_wrappanel);
+                            myDevices_current_labels_wrappanel[j].Opacity = 0;
+                            myDevices_current_L1_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
+                            myDevices_current_L2_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
+                            myDevices_current_L3_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
+                            myDevices_current_1P_textbox[j].Visibility = System.Windows.Visibility.Visible;
 
-            // Same index as the control level panel and text box lists. Device_32's slider is the
-            // last entry, at 31.
-            myDevices_control_level_slider.Add(Device_1_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_2_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_3_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_4_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_5_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_6_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_7_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_8_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_9_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_10_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_11_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_12_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_13_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_14_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_15_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_16_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_17_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_18_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_19_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_20_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_21_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_22_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_23_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_24_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_25_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_26_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_27_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_28_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_29_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_30_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_31_Control_level_slider);
-            myDevices_control_level_slider.Add(Device_32_Control_level_slider);
+                            RMS_current_1P_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 11, 1);
+                            Real_power_1P_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 13, 1);
 
-            // Third of the control level trio. It must keep step with the slider list so that one
-            // index finds both controls of a device.
-            myDevices_control_level_textbox.Add(Device_1_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_2_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_3_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_4_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_5_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_6_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_7_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_8_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_9_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_10_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_11_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_12_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_13_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_14_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_15_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_16_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_17_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_18_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_19_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_20_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_21_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_22_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_23_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_24_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_25_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_26_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_27_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_28_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_29_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_30_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_31_Control_level_textbox);
-            myDevices_control_level_textbox.Add(Device_32_Control_level_textbox);
+                            myDevices_current_1P_textbox[j].Text = (RMS_current_1P_value[0] / 100.0).ToString("0.00") + " A";
+                            myDevices_real_power_textbox[j].Text = Real_power_1P_value[0].ToString("0") + " W";
+                        }
+                        else if (devices_type[j] == "RGC2P..N")
+                        {
+                            // Load configuration at holding register 106 is read only for the
+                            // RGC2P..N and RGC3P..N types. Its raw value becomes the combo box
+                            // index, so it must be smaller than the number of items in that box. A
+                            // larger value leaves nothing selected.
+                            Load_configuration_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 106, 1);
+                            myDevices_load_config_wrappanel[j].Visibility = System.Windows.Visibility.Visible;
+                            // The selected index is set before the switching mode items are
+                            // rebuilt. The two combo boxes are independent, so this order does not
+                            // matter.
+                            myDevices_load_config_combobox[j].SelectedIndex = Load_configuration_read[0]; ;
+                            myDevices_switching_mode_combobox[j].Items.Clear();
+                            myDevices_switching_mode_combobox[j].Items.Add("External control");
+                            myDevices_switching_mode_combobox[j].Items.Add("ON / OFF");
+                            myDevices_switching_mode_combobox[j].Items.Add("Burst");
+                            myDevices_switching_mode_combobox[j].Items.Add("Advanced Full Cycle");
+                            myDevices_switching_mode_combobox[j].Items.Add("Distributed Full Cycle");
 
-            // These are the panels holding the L1, L2 and L3 labels, one per device at N - 1. The
-            // names use L1_L2_L3_labels rather than the wrappanel suffix used by the other panel
-            // lists, so a search for wrappanel names misses them.
-            myDevices_current_labels_wrappanel.Add(Device_1_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_2_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_3_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_4_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_5_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_6_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_7_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_8_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_9_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_10_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_11_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_12_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_13_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_14_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_15_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_16_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_17_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_18_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_19_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_20_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_21_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_22_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_23_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_24_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_25_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_26_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_27_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_28_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_29_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_30_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_31_L1_L2_L3_labels);
-            myDevices_current_labels_wrappanel.Add(Device_32_L1_L2_L3_labels);
+                            // Opacity 1 shows the L1/L2/L3 labels for multi-phase types. The
+                            // single-phase branches use opacity 0, which hides the labels but
+                            // keeps their layout space.
+                            myDevices_current_labels_wrappanel[j].Opacity = 1;
+                            myDevices_current_L1_textbox[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_current_L2_textbox[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_current_L3_textbox[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_current_1P_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
 
-            // The phase current boxes come as three parallel lists, L1, L2 and L3, each with
-            // Device_N at N - 1. A device's three phase readings therefore share one index across
-            // the three lists.
-            myDevices_current_L1_textbox.Add(Device_1_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_2_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_3_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_4_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_5_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_6_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_7_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_8_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_9_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_10_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_11_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_12_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_13_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_14_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_15_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_16_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_17_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_18_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_19_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_20_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_21_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_22_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_23_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_24_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_25_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_26_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_27_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_28_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_29_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_30_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_31_RMS_Current_L1);
-            myDevices_current_L1_textbox.Add(Device_32_RMS_Current_L1);
+                            RMS_current_L1_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 11, 1);
+                            RMS_current_L2_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 12, 1);
+                            RMS_current_L3_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 13, 1);
+                            Real_power_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 17, 1);
 
-            // L2 boxes, at the same index as the L1 and L3 boxes of the same device.
-            myDevices_current_L2_textbox.Add(Device_1_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_2_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_3_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_4_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_5_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_6_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_7_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_8_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_9_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_10_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_11_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_12_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_13_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_14_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_15_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_16_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_17_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_18_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_19_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_20_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_21_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_22_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_23_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_24_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_25_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_26_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_27_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_28_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_29_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_30_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_31_RMS_Current_L2);
-            myDevices_current_L2_textbox.Add(Device_32_RMS_Current_L2);
+                            // Each phase current is a register in hundredths of an ampere, for
+                            // example 500 becomes "5.00". Unlike the single-phase value, no " A"
+                            // suffix is added.
+                            myDevices_current_L1_textbox[j].Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L2_textbox[j].Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L3_textbox[j].Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00");
+                            // Multi-phase real power comes from input register 17 in units of 10
+                            // W, so a raw value of 250 shows as "2500 W".
+                            myDevices_real_power_textbox[j].Text = (Real_power_value[0] * 10.0).ToString("0") + " W";
 
-            // L3 boxes, the last of the three phase lists. Device_32 is at index 31, as in L1 and
-            // L2.
-            myDevices_current_L3_textbox.Add(Device_1_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_2_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_3_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_4_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_5_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_6_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_7_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_8_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_9_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_10_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_11_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_12_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_13_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_14_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_15_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_16_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_17_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_18_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_19_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_20_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_21_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_22_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_23_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_24_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_25_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_26_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_27_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_28_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_29_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_30_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_31_RMS_Current_L3);
-            myDevices_current_L3_textbox.Add(Device_32_RMS_Current_L3);
+                        }
+                        else if (devices_type[j] == "RGC3P..N")
+                        {
+                            Load_configuration_read = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters((byte)(j + 1), 106, 1);
+                            myDevices_load_config_wrappanel[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_load_config_combobox[j].SelectedIndex = Load_configuration_read[0]; ;
+                            myDevices_switching_mode_combobox[j].Items.Clear();
+                            myDevices_switching_mode_combobox[j].Items.Add("External control");
+                            myDevices_switching_mode_combobox[j].Items.Add("ON / OFF");
+                            myDevices_switching_mode_combobox[j].Items.Add("Burst");
+                            myDevices_switching_mode_combobox[j].Items.Add("Advanced Full Cycle");
+                            myDevices_switching_mode_combobox[j].Items.Add("Distributed Full Cycle");
+                            myDevices_switching_mode_combobox[j].Items.Add("Phase Angle");
 
-            // A separate list of 1P current boxes, one per device at N - 1, kept apart from the
-            // three phase lists. It follows the same device order, so index N - 1 here and in the
-            // L1 to L3 lists belongs to the same device.
-            myDevices_current_1P_textbox.Add(Device_1_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_2_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_3_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_4_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_5_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_6_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_7_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_8_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_9_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_10_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_11_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_12_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_13_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_14_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_15_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_16_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_17_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_18_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_19_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_20_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_21_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_22_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_23_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_24_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_25_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_26_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_27_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_28_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_29_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_30_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_31_RMS_Current_1P);
-            myDevices_current_1P_textbox.Add(Device_32_RMS_Current_1P);
+                            myDevices_current_labels_wrappanel[j].Opacity = 1;
+                            myDevices_current_L1_textbox[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_current_L2_textbox[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_current_L3_textbox[j].Visibility = System.Windows.Visibility.Visible;
+                            myDevices_current_1P_textbox[j].Visibility = System.Windows.Visibility.Collapsed;
 
-            // Real power boxes, one per device at N - 1. This is the last per-device list filled
-            // before the completion flag is set.
-            myDevices_real_power_textbox.Add(Device_1_Real_Power);
-            myDevices_real_power_textbox.Add(Device_2_Real_Power);
-            myDevices_real_power_textbox.Add(Device_3_Real_Power);
-            myDevices_real_power_textbox.Add(Device_4_Real_Power);
-            myDevices_real_power_textbox.Add(Device_5_Real_Power);
-            myDevices_real_power_textbox.Add(Device_6_Real_Power);
-            myDevices_real_power_textbox.Add(Device_7_Real_Power);
-            myDevices_real_power_textbox.Add(Device_8_Real_Power);
-            myDevices_real_power_textbox.Add(Device_9_Real_Power);
-            myDevices_real_power_textbox.Add(Device_10_Real_Power);
-            myDevices_real_power_textbox.Add(Device_11_Real_Power);
-            myDevices_real_power_textbox.Add(Device_12_Real_Power);
-            myDevices_real_power_textbox.Add(Device_13_Real_Power);
-            myDevices_real_power_textbox.Add(Device_14_Real_Power);
-            myDevices_real_power_textbox.Add(Device_15_Real_Power);
-            myDevices_real_power_textbox.Add(Device_16_Real_Power);
-            myDevices_real_power_textbox.Add(Device_17_Real_Power);
-            myDevices_real_power_textbox.Add(Device_18_Real_Power);
-            myDevices_real_power_textbox.Add(Device_19_Real_Power);
-            myDevices_real_power_textbox.Add(Device_20_Real_Power);
-            myDevices_real_power_textbox.Add(Device_21_Real_Power);
-            myDevices_real_power_textbox.Add(Device_22_Real_Power);
-            myDevices_real_power_textbox.Add(Device_23_Real_Power);
-            myDevices_real_power_textbox.Add(Device_24_Real_Power);
-            myDevices_real_power_textbox.Add(Device_25_Real_Power);
-            myDevices_real_power_textbox.Add(Device_26_Real_Power);
-            myDevices_real_power_textbox.Add(Device_27_Real_Power);
-            myDevices_real_power_textbox.Add(Device_28_Real_Power);
-            myDevices_real_power_textbox.Add(Device_29_Real_Power);
-            myDevices_real_power_textbox.Add(Device_30_Real_Power);
-            myDevices_real_power_textbox.Add(Device_31_Real_Power);
-            myDevices_real_power_textbox.Add(Device_32_Real_Power);
-    
-            // Set only after all twenty-one lists are filled, so a reader that waits for the flag
-            // sees 32 entries in each per-device list and 96 in each alarm list. Moving this line
-            // earlier would expose lists that are still partly built.
-            lists_complete_flag = 1;
+                            RMS_current_L1_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 11, 1);
+                            RMS_current_L2_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 12, 1);
+                            RMS_current_L3_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 13, 1);
+                            Real_power_value = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadInputRegisters((byte)(j + 1), 17, 1);
+
+                            myDevices_current_L1_textbox[j].Text = (RMS_current_L1_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L2_textbox[j].Text = (RMS_current_L2_value[0] / 100.0).ToString("0.00");
+                            myDevices_current_L3_textbox[j].Text = (RMS_current_L3_value[0] / 100.0).ToString("0.00");
+                            myDevices_real_power_textbox[j].Text = (Real_power_value[0] * 10.0).ToString("0") + " W";
+                        }
+
+                        // The register value maps to a fixed text label rather than to an item
+                        // position, because each device type offers a different item list. If the
+                        // label is not among this device's items, nothing is selected.
+                        switch (Switching_mode_read[0])
+                        {
+                            case 0:
+                                myDevices_switching_mode_combobox[j].SelectedValue = "External control";
+                                // External control is the only mode that hides the control level
+                                // panel. Every other mode leaves that panel as the layout defines
+                                // it.
+                                myDevices_control_level_wrappanel[j].Visibility = System.Windows.Visibility.Collapsed;
+                                break;
+                            case 1:
+                                myDevices_switching_mode_combobox[j].SelectedValue = "ON / OFF";
+                                break;
+                            case 2:
+                                myDevices_switching_mode_combobox[j].SelectedValue = "Burst";
+                                // The burst timebase panel is made visible only for Burst. No case
+                                // hides it again.
+                                myDevices_burst_timebase_wrappanel[j].Visibility = System.Windows.Visibility.Visible;
+                                break;
+                            case 3:
+                                myDevices_switching_mode_combobox[j].SelectedValue = "Advanced Full Cycle";
+                                break;
+                            case 4:
+                                myDevices_switching_mode_combobox[j].SelectedValue = "Distributed Full Cycle";
+                                break;
+                            case 5:
+                                myDevices_switching_mode_combobox[j].SelectedValue = "Phase Angle";
+                                break;
+                        }
+                    }
+
+                    Auto_Config_Flag = ((MainWindow)System.Windows.Application.Current.MainWindow).master.ReadHoldingRegisters(255, 1, 1);
+                }
+                catch (SocketException ex)
+                {
+                    Device_connected_flag = 0;
+                    StopBUSWindowTimer();
+                    Console.WriteLine("SlaveException: {0}", ex);
+                    System.Windows.MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
+                    // Returning right after Close() skips the auto-config read and panel layout
+                    // below, since those would hit the same failed connection.
+                    Close();
+                    return;
+                }
+                catch (NModbus.SlaveException ex)
+                {
+                    Device_connected_flag = 0;
+                    StopBUSWindowTimer();
+                    Console.WriteLine("SlaveException: {0}", ex);
+                    System.Windows.MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
+                    Close();
+                    return;
+                }
+                catch (IOException ex)
+                {
+                    Device_connected_flag = 0;
+                    StopBUSWindowTimer();
+                    Console.WriteLine("SlaveException: {0}", ex);
+                    System.Windows.MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
+                    Close();
+                    return;
+                }
+                catch (InvalidOperationException ex)
+                {
+                    Device_connected_flag = 0;
+                    StopBUSWindowTimer();
+                    Console.WriteLine("SlaveException: {0}", ex);
+                    System.Windows.MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Device_connected_flag = 0;
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
+                    Close();
+                    return;
+                }
+            }
+
+            // Auto_Config_Flag is read at the end of the try block above, so a connection failure
+            // there takes the same close path as the device reads.
+            // Only the values 1 and 3 change the checkbox. Any other value leaves the state
+            // defined in the layout.
+            if (Auto_Config_Flag[0] == 1)
+            {
+                Auto_Addressing_Command.IsChecked = false;
+                Auto_Addressing_Command.IsEnabled = true;
+            }
+            else if (Auto_Config_Flag[0] == 3)
+            {
+                Auto_Addressing_Command.IsChecked = true;
+                Auto_Addressing_Command.IsEnabled = false;
+            }
+
+            // Layout is driven by device_order, not by the device count read from the controller.
+            // Each entry picks the picture for the panel at the same index, and devices_type must
+            // be at least as long as device_order.
+            for (int j = 0; j < device_order.Count; j++)
+            {
+                System.Diagnostics.Debug.WriteLine("Device order: " + device_order[j].ToString());
+                System.Diagnostics.Debug.WriteLine("Device type: " + devices_type[j]);
+
+                switch (device_order[j])
+                {
+                    // Order code 1 uses the RGx1P picture with a 10-pixel right margin. The last
+                    // position in device_order gets the "_lastdev" variant of the picture.
+                    case 1:
+                        myDevices_wrappanel[j].Visibility = System.Windows.Visibility.Visible;
+
+                        if (j == ( device_order.Count - 1))
+                            myDevices_image[j].Source = new BitmapImage(new Uri(@"pack://application:,,,/IXDALOR-MBTCP_config_sw;component/resources/RGx1P_front_FullBus_lastdev.png"));
+                        else
+                            myDevices_image[j].Source = new BitmapImage(new Uri(@"pack://application:,,,/IXDALOR-MBTCP_config_sw;component/resources/RGx1P_front_FullBus.png"));
+
+                        // The -20 left margin pulls each picture over its neighbour so adjacent
+                        // devices appear joined on the bus.
+                        myDevices_image[j].Margin = new Thickness(-20, 0, 10, 0);
+                        break;
+
+                    // Codes 2 and 3 show the same pictures. Only their right margins differ, 5
+                    // versus 0. Codes outside 1 to 3 leave the panel hidden and without a picture.
+                    case 2:
+                        myDevices_wrappanel[j].Visibility = System.Windows.Visibility.Visible;
+
+                        if (j == (device_order.Count - 1))
+                            myDevices_image[j].Source = new BitmapImage(new Uri(@"pack://application:,,,/IXDALOR-MBTCP_config_sw;component/resources/RGC3P_front_FullBus_lastdev.png"));
+                        else
+                            myDevices_image[j].Source = new BitmapImage(new Uri(@"pack://application:,,,/IXDALOR-MBTCP_config_sw;component/resources/RGC3P_front_FullBus_1.png"));
+                        
+                        myDevices_image[j].Margin = new Thickness(-20, 0, 5, 0);
+                        break;
+
+                    case 3:
+                        myDevices_wrappanel[j].Visibility = System.Windows.Visibility.Visible;
+
+                        if (j == (device_order.Count - 1))
+                            myDevices_image[j].Source = new BitmapImage(new Uri(@"pack://application:,,,/IXDALOR-MBTCP_config_sw;component/resources/RGC3P_front_FullBus_lastdev.png"));
+                        else
+                            myDevices_image[j].Source = new BitmapImage(new Uri(@"pack://application:,,,/IXDALOR-MBTCP_config_sw;component/resources/RGC3P_front_FullBus_1.png"));
+
+                        myDevices_image[j].Margin = new Thickness(-20, 0, 0, 0);
+                        break;
+                }
+            }
+            // This is set only after all reads and layout have succeeded. The catch blocks return
+            // before reaching it.
+            Device_connected_flag = 1;
         }
+
+        /// <summary>
+        /// Starts a repeating one-second System.Timers.Timer. Its Elapsed handler runs on a
+        /// thread-pool thread, not the UI thread, so any control access from OnTimedEvent needs the
+        /// dispatcher.
+        /// </summary>
+        public void SetBUSWindowTimer()
+        {
+            // Calling this twice replaces cTimer without stopping the earlier timer, which keeps
+            // firing.
+            cTimer = new System.Timers.Timer(1000);
+            cTimer.Elapsed += OnTimedEvent;
+            cTimer.AutoReset = true;
+            cTimer.Enabled = true;
+            // Timer_flag records whether the timer is running, so other code can check it without
+            // touching cTimer.
+            Timer_flag = 1;
+        }
+
+        public void StopBUSWindowTimer()
+        {
+            // AutoReset is cleared before Stop() so that an Elapsed event already being raised
+            // does not re-arm the timer. An Elapsed callback already running can still finish
+            // after Stop returns.
+            cTimer.AutoReset = false;
+            cTimer.Stop();
+            Timer_flag = 0;
+        }
+
+
     }
 }
