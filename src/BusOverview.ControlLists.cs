@@ -1,10 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using System.Net.Sockets;
-using NModbus;
-using System.Net.NetworkInformation;
-using System.Web;
-
 
 namespace DalbeVio
 {

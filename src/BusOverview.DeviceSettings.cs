@@ -7,8 +7,6 @@ using System.Net.Sockets;
 using System.Windows.Input;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.NetworkInformation;
-using static DalbeVio.MainWindow;
 
 namespace DalbeVio
 {
@@ -451,7 +449,7 @@ namespace DalbeVio
                     // write comes before the level write to register 130.
                     if (myDevices_control_level_slider[deviceAddress - 1].Value == 100)
                     {
-                        ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister(deviceAddress, 140, (ushort)((byte)1 << (deviceAddress - 1)));                        
+                        ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister(deviceAddress, 140, (ushort)(1 << (deviceAddress - 1)));                        
                     }
                     else
                     {
@@ -536,7 +534,7 @@ namespace DalbeVio
                         // 130 below.
                         if (Convert.ToInt16(myDevices_control_level_textbox[deviceAddress - 1].Text) == 100)
                         {
-                            ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister(deviceAddress, 140, (ushort)((byte)1 << (deviceAddress - 1)));
+                            ((MainWindow)System.Windows.Application.Current.MainWindow).master.WriteSingleRegister(deviceAddress, 140, (ushort)(1 << (deviceAddress - 1)));
                         }
                         else
                         {

@@ -1,6 +1,5 @@
 using NModbus;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
@@ -30,7 +29,7 @@ namespace DalbeVio
 
                 // Everything inside runs on the UI thread, including the exception handlers. That
                 // is why the message boxes and Close are called directly here.
-                base.Dispatcher.Invoke((Action)(() =>
+                Dispatcher.Invoke(() =>
                 {        
                     try
                     {
@@ -323,7 +322,7 @@ namespace DalbeVio
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Close();
                     }
-                }));
+                });
             }
         }
         #endregion
@@ -345,7 +344,7 @@ namespace DalbeVio
         public void Set_Auto_Addressing()
         {
             try{     
-                base.Dispatcher.BeginInvoke((Action)(() =>
+                Dispatcher.BeginInvoke(() =>
                 {
                         try
                         {
@@ -376,16 +375,16 @@ namespace DalbeVio
                             Console.WriteLine("SlaveException: {0}", x);
                             MessageBox.Show("Cannot set Auto-Addressing Command on IXDALOR." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         }
-                }));
+                });
             }
             catch (ThreadInterruptedException x)
             {
 
-                 base.Dispatcher.Invoke((Action)(() =>
+                 Dispatcher.Invoke(() =>
                  {
                         Console.WriteLine("SlaveException: {0}", x);
                         ((MainWindow)Application.Current.MainWindow).master = ((MainWindow)Application.Current.MainWindow).factory.CreateMaster(((MainWindow)Application.Current.MainWindow).client);              //This gets added when the BUS overview screen has been generated @241021
-                 }));
+                 });
             }
 
         }
