@@ -70,8 +70,8 @@ namespace DalbeVio
             // is indexed by address minus 1, so the lists must be filled in address order with no
             // gaps.
             Byte deviceAddress = 0;
-            ComboBox button = (ComboBox)sender;
-            deviceAddress = (Byte)Convert.ToInt16(button.Tag);
+            ComboBox comboBox = (ComboBox)sender;
+            deviceAddress = (Byte)Convert.ToInt16(comboBox.Tag);
             try //try read and write to show connection alarm if failed
             {
                 // The mode is picked by the item's displayed text, so renaming an item in the XAML
@@ -174,8 +174,8 @@ namespace DalbeVio
         {
             // The address comes from Tag, as in the switching mode handler.
             Byte deviceAddress = 0;
-            ComboBox button = (ComboBox)sender;
-            deviceAddress = (Byte)Convert.ToInt16(button.Tag);
+            ComboBox comboBox = (ComboBox)sender;
+            deviceAddress = (Byte)Convert.ToInt16(comboBox.Tag);
             // This handler has no read back, so the combo box keeps the user's choice even if the
             // device stores something else.
             try //try read and write to show connection alarm if failed
@@ -237,8 +237,8 @@ namespace DalbeVio
             if (lists_complete_flag == 1)
             {
                 Byte deviceAddress = 0;
-                Slider button = (Slider)sender;
-                deviceAddress = (Byte)Convert.ToInt16(button.Tag);
+                Slider slider = (Slider)sender;
+                deviceAddress = (Byte)Convert.ToInt16(slider.Tag);
                 try //try read and write to show connection alarm if failed
                 {
                     // The null checks only skip the work. They do not guard the list index, which
@@ -319,8 +319,8 @@ namespace DalbeVio
         {
             // The address comes from the text box Tag and indexes the lists as address minus 1.
             Byte deviceAddress = 0;
-            TextBox button = (TextBox)sender;
-            deviceAddress = (Byte)Convert.ToInt16(button.Tag);
+            TextBox textBox = (TextBox)sender;
+            deviceAddress = (Byte)Convert.ToInt16(textBox.Tag);
 
             // Nothing is sent until Return, so partial entries such as a single digit are never
             // written.
@@ -348,7 +348,7 @@ namespace DalbeVio
                     {
                         // An empty box, text that is not a number, zero, or a value over 100 shows
                         // the accepted range and clears the box.
-                        var WindowCloseDialog = MessageBox.Show
+                        MessageBox.Show
                         (
                             "Incorrect control input value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 1 - 100",
                             "Input error",
@@ -437,8 +437,8 @@ namespace DalbeVio
             {
                 // The address comes from the slider Tag and indexes the lists as address minus 1.
                 Byte deviceAddress = 0;
-                Slider button = (Slider)sender;
-                deviceAddress = (Byte)Convert.ToInt16(button.Tag);
+                Slider slider = (Slider)sender;
+                deviceAddress = (Byte)Convert.ToInt16(slider.Tag);
                 try //try read and write to show connection alarm if failed
                 {
                     // The text box is updated first so it matches the slider even if the write
@@ -514,8 +514,8 @@ namespace DalbeVio
         {
             // The address comes from the text box Tag and indexes the lists as address minus 1.
             Byte deviceAddress = 0;
-            TextBox button = (TextBox)sender;
-            deviceAddress = (Byte)Convert.ToInt16(button.Tag);
+            TextBox textBox = (TextBox)sender;
+            deviceAddress = (Byte)Convert.ToInt16(textBox.Tag);
 
             // Nothing is written until Return is pressed.
             if (e.Key == Key.Return)
@@ -551,7 +551,7 @@ namespace DalbeVio
                     {
                         // An empty box, text that is not a number, or a value over 100 or below 0
                         // shows the accepted range and clears the box.
-                        var WindowCloseDialog = MessageBox.Show
+                        MessageBox.Show
                         (
                             "Incorrect control input value." + System.Environment.NewLine + System.Environment.NewLine + "Acceptable values: 0 - 100",
                             "Input error",
