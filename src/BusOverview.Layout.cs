@@ -265,7 +265,7 @@ namespace DalbeVio
             IXDALOR_MBTCP = Named(new Button(), "IXDALOR_MBTCP");
             header.Children.Add(IXDALOR_MBTCP);
             Auto_Addressing_Command = Named(new CheckBox(), "Auto_Addressing_Command");
-            Auto_Addressing_Command.Checked += CheckBox_Checked;
+            Auto_Addressing_Command.Checked += Auto_Addressing_Command_Checked;
             header.Children.Add(Auto_Addressing_Command);
             Num_Connected_Devices = Named(new TextBox(), "Num_Connected_Devices");
             header.Children.Add(Num_Connected_Devices);

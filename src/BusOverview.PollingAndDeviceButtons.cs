@@ -78,10 +78,10 @@ namespace DalbeVio
                                     // one past the previous hit, so the alarms come out in
                                     // ascending bit order. For example, a register value of 5
                                     // (bits 0 and 2) yields indices 0 and then 2.
-                                    int Alarm_count_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
+                                    int Alarm_index_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
                                     Alarm_icon_1.Opacity = 1;
                                     Alarm_description_1.Opacity = 1;
-                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_count_1];
+                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_index_1];
                                     Alarm_2.Opacity = 0;
                                     Alarm_3.Opacity = 0;
                                     Alarm_4.Opacity = 0;
@@ -89,74 +89,74 @@ namespace DalbeVio
                                     break;
 
                                 case 2:
-                                    int Alarm_count_2_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
-                                    int Alarm_count_2_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_2_1 + 1);
+                                    int Alarm_index_2_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
+                                    int Alarm_index_2_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_2_1 + 1);
                                     Alarm_icon_1.Opacity = 1;
                                     Alarm_description_1.Opacity = 1;
-                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_count_2_1];
+                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_index_2_1];
                                     Alarm_2.Opacity = 1;
-                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_count_2_2];
+                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_index_2_2];
                                     Alarm_3.Opacity = 0;
                                     Alarm_4.Opacity = 0;
                                     Alarm_5.Opacity = 0;
                                     break;
 
                                 case 3:
-                                    int Alarm_count_3_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
-                                    int Alarm_count_3_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_3_1 + 1);
-                                    int Alarm_count_3_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_3_2 + 1);
+                                    int Alarm_index_3_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
+                                    int Alarm_index_3_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_3_1 + 1);
+                                    int Alarm_index_3_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_3_2 + 1);
                                     Alarm_icon_1.Opacity = 1;
                                     Alarm_description_1.Opacity = 1;
-                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_count_3_1];
+                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_index_3_1];
                                     Alarm_2.Opacity = 1;
-                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_count_3_2];
+                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_index_3_2];
                                     Alarm_3.Opacity = 1;
-                                    Alarm_description_3.Text = NRG_Alarm_descriptions[Alarm_count_3_3];
+                                    Alarm_description_3.Text = NRG_Alarm_descriptions[Alarm_index_3_3];
                                     Alarm_4.Opacity = 0;
                                     Alarm_5.Opacity = 0;
                                     break;
 
                                 case 4:
-                                    int Alarm_count_4_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
-                                    int Alarm_count_4_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_4_1 + 1);
-                                    int Alarm_count_4_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_4_2 + 1);
-                                    int Alarm_count_4_4 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_4_3 + 1);
+                                    int Alarm_index_4_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
+                                    int Alarm_index_4_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_4_1 + 1);
+                                    int Alarm_index_4_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_4_2 + 1);
+                                    int Alarm_index_4_4 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_4_3 + 1);
                                     Alarm_icon_1.Opacity = 1;
                                     Alarm_description_1.Opacity = 1;
-                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_count_4_1];
+                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_index_4_1];
                                     Alarm_2.Opacity = 1;
-                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_count_4_2];
+                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_index_4_2];
                                     Alarm_3.Opacity = 1;
-                                    Alarm_description_3.Text = NRG_Alarm_descriptions[Alarm_count_4_3];
+                                    Alarm_description_3.Text = NRG_Alarm_descriptions[Alarm_index_4_3];
                                     Alarm_4.Opacity = 1;
-                                    Alarm_description_4.Text = NRG_Alarm_descriptions[Alarm_count_4_4];
+                                    Alarm_description_4.Text = NRG_Alarm_descriptions[Alarm_index_4_4];
                                     Alarm_5.Opacity = 0;
                                     break;
 
                                 case 5: 
                                 default:
-                                    int Alarm_count_5_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
-                                    int Alarm_count_5_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_5_1 + 1);
-                                    int Alarm_count_5_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_5_2 + 1);
-                                    int Alarm_count_5_4 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_5_3 + 1);
-                                    int Alarm_count_5_5 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_count_5_4 + 1);
+                                    int Alarm_index_5_1 = bits_Alarms_IXDALOR.ToList().IndexOf(1);
+                                    int Alarm_index_5_2 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_5_1 + 1);
+                                    int Alarm_index_5_3 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_5_2 + 1);
+                                    int Alarm_index_5_4 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_5_3 + 1);
+                                    int Alarm_index_5_5 = bits_Alarms_IXDALOR.ToList().IndexOf(1, Alarm_index_5_4 + 1);
                                     Alarm_icon_1.Opacity = 1;
                                     Alarm_description_1.Opacity = 1;
-                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_count_5_1];
+                                    Alarm_description_1.Text = NRG_Alarm_descriptions[Alarm_index_5_1];
                                     Alarm_2.Opacity = 1;
-                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_count_5_2];
+                                    Alarm_description_2.Text = NRG_Alarm_descriptions[Alarm_index_5_2];
                                     Alarm_3.Opacity = 1;
-                                    Alarm_description_3.Text = NRG_Alarm_descriptions[Alarm_count_5_3];
+                                    Alarm_description_3.Text = NRG_Alarm_descriptions[Alarm_index_5_3];
                                     Alarm_4.Opacity = 1;
-                                    Alarm_description_4.Text = NRG_Alarm_descriptions[Alarm_count_5_4];
+                                    Alarm_description_4.Text = NRG_Alarm_descriptions[Alarm_index_5_4];
                                     Alarm_5.Opacity = 1;
-                                    Alarm_description_5.Text = NRG_Alarm_descriptions[Alarm_count_5_5];
+                                    Alarm_description_5.Text = NRG_Alarm_descriptions[Alarm_index_5_5];
                                     break;
                             }
                             #endregion
 
                             //Reading individual device Input Registers 256 on BUS
-                            int count_loop = 0;
+                            int alarm_slot = 0;
                             // IXDALOR_ip_registers_read[2] is the connected-device count reported by
                             // the controller, and it bounds this loop. Device i is polled at unit
                             // id i + 1, while its type, text boxes and alarm slots are found at
@@ -213,9 +213,9 @@ namespace DalbeVio
                                 Alarm_read = ((MainWindow)Application.Current.MainWindow).master.ReadInputRegisters((byte)(i + 1), 6, 1);  // Input Register 6 tells us of faults
 
                                 BitArray bitsAll_Alarms_SSR = new BitArray(new int[] { Alarm_read[0] });
-                                bool[] bits_Alarms_ = new bool[bitsAll_Alarms_SSR.Count];
-                                bitsAll_Alarms_SSR.CopyTo(bits_Alarms_, 0);
-                                var bits_Alarms_SSR = bits_Alarms_.Select(bits_Alarms_SSR => (byte)(bits_Alarms_SSR ? 1 : 0)).ToArray();
+                                bool[] bits_SSR = new bool[bitsAll_Alarms_SSR.Count];
+                                bitsAll_Alarms_SSR.CopyTo(bits_SSR, 0);
+                                var bits_Alarms_SSR = bits_SSR.Select(bit => (byte)(bit ? 1 : 0)).ToArray();
 
                                 #region "Alarm Checking of SSR"
                                 //Doing Alarm Check for individual SSRs
@@ -228,10 +228,10 @@ namespace DalbeVio
                                 switch (SSR_Alarm_count)
                                 {
                                     case 0:
-                                        myDevices_alarms_wrappanel[count_loop].Opacity = 0.3;
-                                        myDevices_alarm_descriptions_textbox[count_loop].Text = "No Alarm";
-                                        myDevices_alarms_wrappanel[count_loop + 1].Opacity = 0;
-                                        myDevices_alarms_wrappanel[count_loop + 2].Opacity = 0;
+                                        myDevices_alarms_wrappanel[alarm_slot].Opacity = 0.3;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = "No Alarm";
+                                        myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 0;
+                                        myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 0;
                                         break;
 
                                     case 1:
@@ -239,20 +239,20 @@ namespace DalbeVio
                                         // for the controller alarms. The bit position is also the
                                         // index into SSR_Alarm_descriptions.
                                         int Alarm_value_1 = bits_Alarms_SSR.ToList().IndexOf(1);
-                                        myDevices_alarms_wrappanel[count_loop].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[count_loop].Text = SSR_Alarm_descriptions[Alarm_value_1];
-                                        myDevices_alarms_wrappanel[count_loop + 1].Opacity = 0;
-                                        myDevices_alarms_wrappanel[count_loop + 2].Opacity = 0;
+                                        myDevices_alarms_wrappanel[alarm_slot].Opacity = 1;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[Alarm_value_1];
+                                        myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 0;
+                                        myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 0;
                                         break;
 
                                     case 2:
                                         int Alarm_value_2_1 = bits_Alarms_SSR.ToList().IndexOf(1);
                                         int Alarm_value_2_2 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_2_1 + 1);
-                                        myDevices_alarms_wrappanel[count_loop].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[count_loop].Text = SSR_Alarm_descriptions[Alarm_value_2_1];
-                                        myDevices_alarms_wrappanel[count_loop + 1].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[count_loop + 1].Text = SSR_Alarm_descriptions[Alarm_value_2_2];
-                                        myDevices_alarms_wrappanel[count_loop + 2].Opacity = 0;
+                                        myDevices_alarms_wrappanel[alarm_slot].Opacity = 1;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[Alarm_value_2_1];
+                                        myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 1;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot + 1].Text = SSR_Alarm_descriptions[Alarm_value_2_2];
+                                        myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 0;
                                         break;
 
                                     case 3:
@@ -260,12 +260,12 @@ namespace DalbeVio
                                         int Alarm_value_3_1 = bits_Alarms_SSR.ToList().IndexOf(1);
                                         int Alarm_value_3_2 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_3_1 + 1);
                                         int Alarm_value_3_3 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_3_2 + 1);
-                                        myDevices_alarms_wrappanel[count_loop].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[count_loop].Text = SSR_Alarm_descriptions[Alarm_value_3_1];
-                                        myDevices_alarms_wrappanel[count_loop + 1].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[count_loop + 1].Text = SSR_Alarm_descriptions[Alarm_value_3_2];
-                                        myDevices_alarms_wrappanel[count_loop + 2].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[count_loop + 2].Text = SSR_Alarm_descriptions[Alarm_value_3_3];
+                                        myDevices_alarms_wrappanel[alarm_slot].Opacity = 1;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[Alarm_value_3_1];
+                                        myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 1;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot + 1].Text = SSR_Alarm_descriptions[Alarm_value_3_2];
+                                        myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 1;
+                                        myDevices_alarm_descriptions_textbox[alarm_slot + 2].Text = SSR_Alarm_descriptions[Alarm_value_3_3];
                                         break;
                                 }
                                 // Each device owns three consecutive alarm slots, so device i uses
@@ -273,7 +273,7 @@ namespace DalbeVio
                                 // slots 6, 7 and 8. This step has to run once per device, even for
                                 // a type that matched no branch above, or the slots of every later
                                 // device shift.
-                                count_loop = count_loop + 3;
+                                alarm_slot = alarm_slot + 3;
                                 #endregion
                             }
                         }
@@ -336,10 +336,10 @@ namespace DalbeVio
 
         #region "Checkbox Checked"
         /// <summary>
-        /// This runs on the worker thread started by CheckBox_Checked. The register write itself is
-        /// queued on the UI thread with BeginInvoke, because both the Modbus master and the
-        /// controls are used there; the worker does not wait for it, so it never blocks the UI
-        /// thread that is waiting in Join.
+        /// This runs on the worker thread started by Auto_Addressing_Command_Checked. The register
+        /// write itself is queued on the UI thread with BeginInvoke, because both the Modbus master
+        /// and the controls are used there; the worker does not wait for it, so it never blocks
+        /// the UI thread that is waiting in Join.
         /// </summary>
         public void Set_Auto_Addressing()
         {
@@ -395,15 +395,15 @@ namespace DalbeVio
         /// The auto-addressing write is queued from a separate thread. The UI thread waits at most
         /// one second for that thread, and the write itself runs once this handler has returned.
         /// </summary>
-        private void CheckBox_Checked(object sender, RoutedEventArgs e)
+        private void Auto_Addressing_Command_Checked(object sender, RoutedEventArgs e)
         {
 
-            Thread thread1 = new Thread(Set_Auto_Addressing);
-            thread1.Start();
+            Thread auto_addressing_thread = new Thread(Set_Auto_Addressing);
+            auto_addressing_thread.Start();
             //Wait for thread for 1 second
-            if (!thread1.Join(TimeSpan.FromSeconds(1)))
+            if (!auto_addressing_thread.Join(TimeSpan.FromSeconds(1)))
             {
-                thread1.Interrupt();
+                auto_addressing_thread.Interrupt();
             }
         }
         #endregion
