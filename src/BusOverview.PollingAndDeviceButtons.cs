@@ -286,7 +286,7 @@ namespace DalbeVio
                         StopBUSWindowTimer();
                         Console.WriteLine("SlaveException: {0}", x);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect." , "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;                        //This gets added when  device_connected_flag = 1 and the BUS overview screen has been generated @241021
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         // Closing raises Window_Closed, which closes the timer and shows the main
                         // window again.
@@ -298,7 +298,7 @@ namespace DalbeVio
                         StopBUSWindowTimer();
                         Console.WriteLine("SlaveException: {0}", x);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;                        //This gets added when device_connected_flag = 1 and the BUS overview screen has been generated @241021
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Close();
                     }
@@ -308,7 +308,7 @@ namespace DalbeVio
                         StopBUSWindowTimer();
                         Console.WriteLine("SlaveException: {0}", x);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;                        //This gets added when device_connected_flag = 1 and the BUS overview screen has been generated @241021
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Close();
                     }
@@ -318,7 +318,7 @@ namespace DalbeVio
                         StopBUSWindowTimer();
                         Console.WriteLine("SlaveException: {0}", x);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;                        //This gets added when device_connected_flag = 1 and the BUS overview screen has been generated @241021
+                        ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Close();
                     }
@@ -352,7 +352,7 @@ namespace DalbeVio
                             // nothing is written and the button stays enabled.
                             if (Auto_Config_Flag[0] == 1)
                             {
-                                ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister(255, 1, 3);                         //This gets added when the BUS overview screen has been generated @241021
+                                ((MainWindow)Application.Current.MainWindow).master.WriteSingleRegister(255, 1, 3);
                                 // The button is disabled after a successful write, so the command
                                 // cannot be sent twice from this screen.
                                 Auto_Addressing_Command.IsEnabled = false;
@@ -383,7 +383,7 @@ namespace DalbeVio
                  Dispatcher.Invoke(() =>
                  {
                         Console.WriteLine("SlaveException: {0}", x);
-                        ((MainWindow)Application.Current.MainWindow).master = ((MainWindow)Application.Current.MainWindow).factory.CreateMaster(((MainWindow)Application.Current.MainWindow).client);              //This gets added when the BUS overview screen has been generated @241021
+                        ((MainWindow)Application.Current.MainWindow).master = ((MainWindow)Application.Current.MainWindow).factory.CreateMaster(((MainWindow)Application.Current.MainWindow).client);
                  });
             }
 
