@@ -47,7 +47,7 @@ namespace DalbeVio
         /// Static, so it is shared by every MainWindow instance. SetMainWindowTimer replaces it on
         /// each connect.
         /// </summary>
-        private static System.Timers.Timer? aTimer;
+        private static System.Timers.Timer? MainWindow_timer;
         private int Timer_flag = 0;
         public string? IP_address_input = null;
         /// <summary>
@@ -178,11 +178,11 @@ namespace DalbeVio
         {
             // Fires every 1000 ms on a thread-pool thread. AutoReset keeps it repeating until
             // Stop.
-            aTimer = new System.Timers.Timer(1000);
+            MainWindow_timer = new System.Timers.Timer(1000);
             // Hook up the Elapsed event for the timer. 
-            aTimer.Elapsed += OnTimedEvent;
-            aTimer.AutoReset = true;
-            aTimer.Enabled = true;
+            MainWindow_timer.Elapsed += OnTimedEvent;
+            MainWindow_timer.AutoReset = true;
+            MainWindow_timer.Enabled = true;
             // Timer_flag is what OnTimedEvent checks, so a tick that is already queued does
             // nothing once this is 0.
             Timer_flag = 1;
@@ -190,10 +190,10 @@ namespace DalbeVio
 
         public void StopMainWindowTimer()
         {
-            // Needs SetMainWindowTimer to have run at least once; with aTimer still null this
+            // Needs SetMainWindowTimer to have run at least once; with MainWindow_timer still null this
             // throws NullReferenceException.
-            aTimer.AutoReset = false;
-            aTimer.Stop();
+            MainWindow_timer.AutoReset = false;
+            MainWindow_timer.Stop();
             Timer_flag = 0;
         }
 
