@@ -98,6 +98,6 @@ namespace DalbeVio
         /// The timer is static, so every DeviceData window shares this one instance. It stays null
         /// until it is assigned, and callers must check for that.
         /// </summary>
-        private static System.Timers.Timer? bTimer;
+        private static System.Timers.Timer? DeviceWindow_timer;
     }
 }

@@ -45,7 +45,7 @@ namespace DalbeVio
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
                 Device_connected_flag = 0;
                 StopDeviceWindowTimer();
-                // Closing the window raises Window_Closed, which stops bTimer, restarts the main
+                // Closing the window raises Window_Closed, which stops DeviceWindow_timer, restarts the main
                 // window timer and shows the main window again, so the user is returned there.
                 this.Close();
             }
@@ -95,9 +95,9 @@ namespace DalbeVio
         /// </summary>
         private void Window_Closed(object sender, EventArgs e)
         {
-            // bTimer may never have been created, so it is stopped only when it exists.
-            if (bTimer != null)
-                bTimer.Stop();
+            // DeviceWindow_timer may never have been created, so it is stopped only when it exists.
+            if (DeviceWindow_timer != null)
+                DeviceWindow_timer.Stop();
 
             ((MainWindow)System.Windows.Application.Current.MainWindow).SetMainWindowTimer();
             ((MainWindow)System.Windows.Application.Current.MainWindow).Show();

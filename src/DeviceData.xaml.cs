@@ -369,11 +369,11 @@ namespace DalbeVio
         {
             // System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread.
             // OnTimedEvent must marshal any control access to the dispatcher.
-            bTimer = new Timer(1000);
-            bTimer.Elapsed += OnTimedEvent;
+            DeviceWindow_timer = new Timer(1000);
+            DeviceWindow_timer.Elapsed += OnTimedEvent;
             // AutoReset true repeats the read every 1000 ms until StopDeviceWindowTimer runs.
-            bTimer.AutoReset = true;
-            bTimer.Enabled = true;
+            DeviceWindow_timer.AutoReset = true;
+            DeviceWindow_timer.Enabled = true;
             // Timer_flag mirrors whether polling was started; StopDeviceWindowTimer resets it to
             // 0.
             Timer_flag = 1;
@@ -384,15 +384,15 @@ namespace DalbeVio
         /// </summary>
         public void StopDeviceWindowTimer()
         {
-            // bTimer is null when the constructor fails before SetDeviceWindowTimer, so the check
+            // DeviceWindow_timer is null when the constructor fails before SetDeviceWindowTimer, so the check
             // is needed.
-            if (bTimer != null)
+            if (DeviceWindow_timer != null)
             {
                 // Turning off AutoReset before Stop keeps the timer from re-arming. An Elapsed
                 // callback already queued on the thread pool can still run once after this
                 // returns.
-                bTimer.AutoReset = false;
-                bTimer.Stop();
+                DeviceWindow_timer.AutoReset = false;
+                DeviceWindow_timer.Stop();
             }
             // The flag is cleared even when no timer existed, so after this call it is always 0.
             Timer_flag = 0;
