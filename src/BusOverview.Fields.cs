@@ -42,7 +42,7 @@ namespace DalbeVio
         /// window replaces the reference held by the first, and the first window's Stop then acts
         /// on the newer timer.
         /// </summary>
-        private static System.Timers.Timer cTimer = null;
+        private static System.Timers.Timer BUSWindow_timer = null;
     }
 
     /// <summary>

@@ -418,7 +418,7 @@ namespace DalbeVio
         private void Window_Closed(object sender, EventArgs e)
         {
             //Close the timer
-            cTimer.Close();
+            BUSWindow_timer.Close();
 
             //Display main window
             ((MainWindow)Application.Current.MainWindow).SetMainWindowTimer();

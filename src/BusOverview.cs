@@ -417,14 +417,14 @@ namespace DalbeVio
         /// </summary>
         public void SetBUSWindowTimer()
         {
-            // Calling this twice replaces cTimer without stopping the earlier timer, which keeps
+            // Calling this twice replaces BUSWindow_timer without stopping the earlier timer, which keeps
             // firing.
-            cTimer = new System.Timers.Timer(1000);
-            cTimer.Elapsed += OnTimedEvent;
-            cTimer.AutoReset = true;
-            cTimer.Enabled = true;
+            BUSWindow_timer = new System.Timers.Timer(1000);
+            BUSWindow_timer.Elapsed += OnTimedEvent;
+            BUSWindow_timer.AutoReset = true;
+            BUSWindow_timer.Enabled = true;
             // Timer_flag records whether the timer is running, so other code can check it without
-            // touching cTimer.
+            // touching BUSWindow_timer.
             Timer_flag = 1;
         }
 
@@ -433,8 +433,8 @@ namespace DalbeVio
             // AutoReset is cleared before Stop() so that an Elapsed event already being raised
             // does not re-arm the timer. An Elapsed callback already running can still finish
             // after Stop returns.
-            cTimer.AutoReset = false;
-            cTimer.Stop();
+            BUSWindow_timer.AutoReset = false;
+            BUSWindow_timer.Stop();
             Timer_flag = 0;
         }
 
