@@ -417,8 +417,8 @@ namespace DalbeVio
         /// </summary>
         public void SetBUSWindowTimer()
         {
-            // Calling this twice replaces BUSWindow_timer without stopping the earlier timer, which keeps
-            // firing.
+            // Calling this twice replaces BUSWindow_timer without stopping the earlier timer, which
+            // keeps firing.
             BUSWindow_timer = new System.Timers.Timer(1000);
             BUSWindow_timer.Elapsed += OnTimedEvent;
             BUSWindow_timer.AutoReset = true;

@@ -45,8 +45,9 @@ namespace DalbeVio
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Change_connection_options(true);
                 Device_connected_flag = 0;
                 StopDeviceWindowTimer();
-                // Closing the window raises Window_Closed, which stops DeviceWindow_timer, restarts the main
-                // window timer and shows the main window again, so the user is returned there.
+                // Closing the window raises Window_Closed, which stops DeviceWindow_timer, restarts
+                // the main window timer and shows the main window again, so the user is returned
+                // there.
                 this.Close();
             }
             catch (System.Net.Sockets.SocketException socket_ex)

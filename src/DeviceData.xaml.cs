@@ -384,8 +384,8 @@ namespace DalbeVio
         /// </summary>
         public void StopDeviceWindowTimer()
         {
-            // DeviceWindow_timer is null when the constructor fails before SetDeviceWindowTimer, so the check
-            // is needed.
+            // DeviceWindow_timer is null when the constructor fails before SetDeviceWindowTimer, so
+            // the check is needed.
             if (DeviceWindow_timer != null)
             {
                 // Turning off AutoReset before Stop keeps the timer from re-arming. An Elapsed

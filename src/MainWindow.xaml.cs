@@ -190,8 +190,8 @@ namespace DalbeVio
 
         public void StopMainWindowTimer()
         {
-            // Needs SetMainWindowTimer to have run at least once; with MainWindow_timer still null this
-            // throws NullReferenceException.
+            // Needs SetMainWindowTimer to have run at least once; with MainWindow_timer still null
+            // this throws NullReferenceException.
             MainWindow_timer.AutoReset = false;
             MainWindow_timer.Stop();
             Timer_flag = 0;
