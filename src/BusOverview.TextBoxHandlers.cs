@@ -30,9 +30,9 @@ namespace DalbeVio
         private void Burst_timebase_setting_GotFocus(object sender, RoutedEventArgs e)
         {
             byte DeviceNumber = 0;
-            TextBox TempTextBox = (TextBox)sender;          // type casting of the sender object
+            TextBox textBox = (TextBox)sender;          // type casting of the sender object
             // The Tag holds the device number, counted from 1, so device 1 maps to index 0.
-            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            DeviceNumber = (byte)Convert.ToInt16(textBox.Tag);
             myDevices_burst_timebase_textbox[DeviceNumber - 1].Clear();
         }
 
@@ -40,8 +40,8 @@ namespace DalbeVio
         private void Burst_timebase_setting_LostFocus(object sender, RoutedEventArgs e)
         {
             byte DeviceNumber = 0;
-            TextBox TempTextBox = (TextBox)sender;                                  // type casting of the sender object
-            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            TextBox textBox = (TextBox)sender;                                  // type casting of the sender object
+            DeviceNumber = (byte)Convert.ToInt16(textBox.Tag);
             // Shows the timebase of this box's own device, which its slider holds.
             myDevices_burst_timebase_textbox[DeviceNumber - 1].Text = Convert.ToString(myDevices_burst_timebase_slider[DeviceNumber - 1].Value);
         }
@@ -49,8 +49,8 @@ namespace DalbeVio
         private void Control_level_setting_GotFocus(object sender, RoutedEventArgs e)
         {
             byte DeviceNumber = 0;
-            TextBox TempTextBox = (TextBox)sender;          // type casting of the sender object
-            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            TextBox textBox = (TextBox)sender;          // type casting of the sender object
+            DeviceNumber = (byte)Convert.ToInt16(textBox.Tag);
             myDevices_control_level_textbox[DeviceNumber - 1].Clear();
         }
 
@@ -58,8 +58,8 @@ namespace DalbeVio
         private void Control_level_setting_LostFocus(object sender, RoutedEventArgs e)
         {
             byte DeviceNumber;
-            TextBox TempTextBox = (TextBox)sender;                                      // type casting of the sender object
-            DeviceNumber = (byte)Convert.ToInt16(TempTextBox.Tag);
+            TextBox textBox = (TextBox)sender;                                      // type casting of the sender object
+            DeviceNumber = (byte)Convert.ToInt16(textBox.Tag);
             // Restores the control level of this box's own device, which its slider holds.
             myDevices_control_level_textbox[DeviceNumber - 1].Text = Convert.ToString(myDevices_control_level_slider[DeviceNumber - 1].Value);
         }
