@@ -278,13 +278,13 @@ namespace DalbeVio
                             }
                         }
                     }
-                    catch (System.IO.IOException x)
+                    catch (System.IO.IOException io_ex)
                     {
                         // The flag is cleared first, so a tick already queued behind this one
                         // skips the bus reads.
                         Device_connected_flag = 0;
                         StopBUSWindowTimer();
-                        Console.WriteLine("SlaveException: {0}", x);
+                        Console.WriteLine("SlaveException: {0}", io_ex);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect." , "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -292,31 +292,31 @@ namespace DalbeVio
                         // window again.
                         Close();
                     }
-                    catch (SocketException x)
+                    catch (SocketException socket_ex)
                     {
                         Device_connected_flag = 0;
                         StopBUSWindowTimer();
-                        Console.WriteLine("SlaveException: {0}", x);
+                        Console.WriteLine("SlaveException: {0}", socket_ex);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Close();
                     }
-                    catch (InvalidOperationException x)
+                    catch (InvalidOperationException invalid_ex)
                     {
                         Device_connected_flag = 0;
                         StopBUSWindowTimer();
-                        Console.WriteLine("SlaveException: {0}", x);
+                        Console.WriteLine("SlaveException: {0}", invalid_ex);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
                         Close();
                     }
-                    catch (SlaveException x)
+                    catch (SlaveException slave_ex)
                     {
                         Device_connected_flag = 0;
                         StopBUSWindowTimer();
-                        Console.WriteLine("SlaveException: {0}", x);
+                        Console.WriteLine("SlaveException: {0}", slave_ex);
                         MessageBox.Show("Cannot read data from the end-devices." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         ((MainWindow)Application.Current.MainWindow).Device_connected_flag = 0;
                         ((MainWindow)Application.Current.MainWindow).Change_connection_options(true);
@@ -359,30 +359,30 @@ namespace DalbeVio
                                 MessageBox.Show("Auto-Addressing Set.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                             }
                         }
-                        catch (System.IO.IOException x)
+                        catch (System.IO.IOException io_ex)
                         {
-                            Console.WriteLine("SlaveException: {0}", x);
+                            Console.WriteLine("SlaveException: {0}", io_ex);
                             Auto_Addressing_Command.IsEnabled = false;
                             // In case it fails, user must have set the Auto-addressing using the rotary switch so it is ok to uncheck here
                         }
-                        catch (SocketException x)
+                        catch (SocketException socket_ex)
                         {
-                            Console.WriteLine("SlaveException: {0}", x);
+                            Console.WriteLine("SlaveException: {0}", socket_ex);
                             MessageBox.Show("Cannot set Auto-Addressing Command on IXDALOR." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         }
-                        catch (InvalidOperationException x)
+                        catch (InvalidOperationException invalid_ex)
                         {
-                            Console.WriteLine("SlaveException: {0}", x);
+                            Console.WriteLine("SlaveException: {0}", invalid_ex);
                             MessageBox.Show("Cannot set Auto-Addressing Command on IXDALOR." + Environment.NewLine + Environment.NewLine + "Please check that the BUS connection is still intact and reconnect.", "Connection Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                         }
                 });
             }
-            catch (ThreadInterruptedException x)
+            catch (ThreadInterruptedException interrupted_ex)
             {
 
                  Dispatcher.Invoke(() =>
                  {
-                        Console.WriteLine("SlaveException: {0}", x);
+                        Console.WriteLine("SlaveException: {0}", interrupted_ex);
                         ((MainWindow)Application.Current.MainWindow).master = ((MainWindow)Application.Current.MainWindow).factory.CreateMaster(((MainWindow)Application.Current.MainWindow).client);
                  });
             }
