@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,8 +15,6 @@ public partial class BusOrderWindow : Window {
     private readonly int RGC2P_selected;
     private readonly int RGC3P_selected;
     private readonly int total_devices = 0;
-
-    private readonly MainWindow mainWindow = (MainWindow)Application.Current.MainWindow; // Instance of Main window
 
     private bool changing_dropdowns = false;
     private string Combobox_selected_value = "";
@@ -458,8 +455,8 @@ public partial class BusOrderWindow : Window {
         Debug.WriteLine(RGx1_devices);
         // Got to set Device_XX_type
         for (int i = 0; i < total_devices; i++) {
-            Combobox_selected_old = ((string)myDevices_type[i].SelectedValue);
-            if (((((MainWindow)Application.Current.MainWindow)).device_order[i] == 1)) {
+            Combobox_selected_old = (string)myDevices_type[i].SelectedValue;
+            if (((MainWindow)Application.Current.MainWindow).device_order[i] == 1) {
                 if(((MainWindow)Application.Current.MainWindow).devices_type[i] == "RGx1A..N")
                     myDevices_type[i].SelectedIndex = myDevices_type[i].Items.IndexOf("RGx1A..N");
                 else if (((MainWindow)Application.Current.MainWindow).devices_type[i] == "RGx1P..N")
@@ -514,22 +511,22 @@ public partial class BusOrderWindow : Window {
     private void Window_Closed(object sender, EventArgs e) {
         ((MainWindow)Application.Current.MainWindow).Show();
         ((MainWindow)Application.Current.MainWindow).Opacity = 1;
-        int check = 0;
+        int order_sum = 0;
         for (int i = 0; i < ((MainWindow)Application.Current.MainWindow).device_order.Count; i++) {
-            check += ((MainWindow)Application.Current.MainWindow).device_order[i];
+            order_sum += ((MainWindow)Application.Current.MainWindow).device_order[i];
         }
 
-        if (check == 0) {
-            int x;
-            for (x = 0; x < Math.Max(0, ((MainWindow)Application.Current.MainWindow).Combo_RGx1.SelectedIndex); x++)
-                ((MainWindow)Application.Current.MainWindow).device_order[x] = 1;
+        if (order_sum == 0) {
+            int rgx1_count;
+            for (rgx1_count = 0; rgx1_count < Math.Max(0, ((MainWindow)Application.Current.MainWindow).Combo_RGx1.SelectedIndex); rgx1_count++)
+                ((MainWindow)Application.Current.MainWindow).device_order[rgx1_count] = 1;
 
-            int z;
-            for (z = 0; z < Math.Max(0, ((MainWindow)Application.Current.MainWindow).Combo_RGC2P.SelectedIndex); z++)
-                ((MainWindow)Application.Current.MainWindow).device_order[x+z] = 2;
+            int rgc2p_count;
+            for (rgc2p_count = 0; rgc2p_count < Math.Max(0, ((MainWindow)Application.Current.MainWindow).Combo_RGC2P.SelectedIndex); rgc2p_count++)
+                ((MainWindow)Application.Current.MainWindow).device_order[rgx1_count+rgc2p_count] = 2;
 
             for (int i = 0; i < Math.Max(0, ((MainWindow)Application.Current.MainWindow).Combo_RGC3P.SelectedIndex); i++)
-                ((MainWindow)Application.Current.MainWindow).device_order[x + z + i] = 3;
+                ((MainWindow)Application.Current.MainWindow).device_order[rgx1_count + rgc2p_count + i] = 3;
         }
 
     #if DEBUG
@@ -538,7 +535,7 @@ public partial class BusOrderWindow : Window {
     #endif
     }
 
-    private void Clear(object sender, RoutedEventArgs e) {
+    private void ClearAll_Click(object sender, RoutedEventArgs e) {
         for (int i = 0; i < total_devices; i++) {
             Combobox_selected_old = (string)myDevices_type[i].SelectedValue;
             
