@@ -238,34 +238,34 @@ namespace DalbeVio
                                         // Set bits are found in ascending order, the same way as
                                         // for the controller alarms. The bit position is also the
                                         // index into SSR_Alarm_descriptions.
-                                        int Alarm_value_1 = bits_Alarms_SSR.ToList().IndexOf(1);
+                                        int SSR_alarm_index_1 = bits_Alarms_SSR.ToList().IndexOf(1);
                                         myDevices_alarms_wrappanel[alarm_slot].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[Alarm_value_1];
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[SSR_alarm_index_1];
                                         myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 0;
                                         myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 0;
                                         break;
 
                                     case 2:
-                                        int Alarm_value_2_1 = bits_Alarms_SSR.ToList().IndexOf(1);
-                                        int Alarm_value_2_2 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_2_1 + 1);
+                                        int SSR_alarm_index_2_1 = bits_Alarms_SSR.ToList().IndexOf(1);
+                                        int SSR_alarm_index_2_2 = bits_Alarms_SSR.ToList().IndexOf(1, SSR_alarm_index_2_1 + 1);
                                         myDevices_alarms_wrappanel[alarm_slot].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[Alarm_value_2_1];
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[SSR_alarm_index_2_1];
                                         myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[alarm_slot + 1].Text = SSR_Alarm_descriptions[Alarm_value_2_2];
+                                        myDevices_alarm_descriptions_textbox[alarm_slot + 1].Text = SSR_Alarm_descriptions[SSR_alarm_index_2_2];
                                         myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 0;
                                         break;
 
                                     case 3:
                                     default:
-                                        int Alarm_value_3_1 = bits_Alarms_SSR.ToList().IndexOf(1);
-                                        int Alarm_value_3_2 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_3_1 + 1);
-                                        int Alarm_value_3_3 = bits_Alarms_SSR.ToList().IndexOf(1, Alarm_value_3_2 + 1);
+                                        int SSR_alarm_index_3_1 = bits_Alarms_SSR.ToList().IndexOf(1);
+                                        int SSR_alarm_index_3_2 = bits_Alarms_SSR.ToList().IndexOf(1, SSR_alarm_index_3_1 + 1);
+                                        int SSR_alarm_index_3_3 = bits_Alarms_SSR.ToList().IndexOf(1, SSR_alarm_index_3_2 + 1);
                                         myDevices_alarms_wrappanel[alarm_slot].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[Alarm_value_3_1];
+                                        myDevices_alarm_descriptions_textbox[alarm_slot].Text = SSR_Alarm_descriptions[SSR_alarm_index_3_1];
                                         myDevices_alarms_wrappanel[alarm_slot + 1].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[alarm_slot + 1].Text = SSR_Alarm_descriptions[Alarm_value_3_2];
+                                        myDevices_alarm_descriptions_textbox[alarm_slot + 1].Text = SSR_Alarm_descriptions[SSR_alarm_index_3_2];
                                         myDevices_alarms_wrappanel[alarm_slot + 2].Opacity = 1;
-                                        myDevices_alarm_descriptions_textbox[alarm_slot + 2].Text = SSR_Alarm_descriptions[Alarm_value_3_3];
+                                        myDevices_alarm_descriptions_textbox[alarm_slot + 2].Text = SSR_Alarm_descriptions[SSR_alarm_index_3_3];
                                         break;
                                 }
                                 // Each device owns three consecutive alarm slots, so device i uses
